@@ -1,0 +1,91 @@
+using System;
+using System.Xml.Serialization;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Json;
+using UnityEngine;
+using Parse;
+
+/// <summary>
+/// Shows a one-off tip the first time crows appear. The game stays paused until the player closes
+/// the tip.
+/// </summary>
+[DataContract]
+[Serializable]
+public class AppearCrowsTutorial : BaseTutorial
+{
+    [NonSerialized]
+    private bool started = false;
+    
+    protected override void Init()
+    {
+        base.Init();
+        // Set before CheckTutorial, which is queried with this type. The handler is added only
+        // while that check returns false.
+        type = TutorialType.AppearCrows;
+        if (!ProfileService.instance.tutorialData.CheckTutorial(type))
+        {
+            EventDispatcher.instance.Subscribe(EventTypes.NewEnemyAppear, NewEnemyAppearHandler);
+        }
+    }
+    
+    public override void CloseTip()
+    {
+        Debug.Log("CloseTip");
+        // A close before StartTutorial ran is ignored, so the tutorial never completes unseen.
+        // Play undoes the Pause in StartTutorial.
+        if (started)
+        {
+            Debug.Log("Complete");
+            base.Complete();
+            GameService.instance.Play();
+        }
+    }
+    
+    private void LevelWasLoadedHandler()
+    {
+        StartTutorial();
+    }
+    
+    private void NewEnemyAppearHandler(object _object)
+    {
+        // Stops a second crow from opening another tip and pausing again.
+        if (!started)
+        {
+            if ((int)_object == (int)EnemyType.Crows)
+            {
+                StartTutorial();
+            }    
+        }
+    }
+    
+    protected override void StartTutorial()
+    {
+        base.StartTutorial();
+        started = true;
+        
+        GameService.instance.Pause();
+        // With the screen UI at (0, 0, z) the tip opens at (-256, 0, z).
+        var position = GameService.instance.screenUIController.transform.position;
+        
+        tooltip = Instantiate(Resources.Load("ui.tooltip")) as GameObject;
+        tooltip.GetComponent<Tooltip>().Open
+        (
+            360,
+            Tooltip.ArrowPos.TopLeft,
+            Tooltip.TextType.AppearCrows,
+            new Vector3
+            (
+                position.x - 256, 
+                position.y, 
+                position.z
+            ),
+            this
+        );
+    }
+    
+    protected override void Unsubscribe()
+    {
+        base.Unsubscribe();
+        EventDispatcher.instance.Unsubscribe(EventTypes.NewEnemyAppear, NewEnemyAppearHandler);
+    }
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class EnemyCard : MonoBehaviour
+{
+	public tk2dSprite enemyPicture;
+	public tk2dSprite background;
+	public tk2dTextMesh enemyNumber;
+	public string backName_0 = "enemyCardBack_0";
+	public string backName_1 = "enemyCardBack_1";
+
+
+	public void Init(EnemyType _type, int _count)
+	{
+		var descr = GameService.instance.enemyUnitDescriptorCollection.GetDescriptor(_type);
+		enemyPicture.SetSprite(descr.iconName);
+		enemyPicture.GetComponent<tk2dButton>().buttonDownSprite = descr.iconName;
+		enemyPicture.GetComponent<tk2dButton>().buttonPressedSprite = descr.iconName;
+		enemyPicture.GetComponent<tk2dButton>().buttonUpSprite = descr.iconName;
+
+		enemyNumber.text = _count.ToString();
+	}
+
+	public void SetBack(bool _flag)
+	{
+		if (_flag)
+		{
+			background.SetSprite(backName_0);
+
+		}
+		else
+		{
+			background.SetSprite(backName_1);
+		}
+	}
+}

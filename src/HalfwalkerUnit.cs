@@ -1,0 +1,47 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Ground unit that dies like a vehicle: truck-style explosion sounds and debris, with footstep
+/// sounds while moving.
+/// </summary>
+internal class HalfwalkerUnit : EnemyUnit {
+    public HalfwalkerUnit() {}
+
+    public override void Init(SubWave subwave, EnemyType _type, BSpline _spline) {
+        base.Init(subwave, _type, _spline);
+    }
+
+    protected override void ExplodeSound() {
+        GameService.instance.soundManager.PlaySound("explode_unit_ground");
+        GameService.instance.soundManager.PlaySound("explode_unit_truck_bonus");
+    }
+
+    protected override void PlayEngineSound() {
+        GameService.instance.soundManager.PlaySound("unit_soldier_step");
+    }
+
+    protected override void ExplodeEffect() {
+        // PlayEffect may return null, so each placement is guarded; the -0.5 z offset draws the
+        // effect in front of the unit.
+        GameObject obj1 = GameService.instance.effectManager.PlayEffect("parts_truck");
+        if (obj1 != null) {
+            obj1.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
+        }
+        // Range(0, 2) on ints excludes 2, so each explosion variant is picked with equal chance.
+        string name = UnityEngine.Random.Range(0, 2) != 0 ? "exploding_technics_2" : "exploding_technics_1";
+        GameObject obj2 = GameService.instance.effectManager.PlayEffect(name);
+        if (obj2 == null) {
+            return;
+        }
+        obj2.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
+    }
+
+    protected override void HitEffect() {
+        GameObject obj = GameService.instance.effectManager.PlayEffect("hit_ground");
+        if (obj == null) {
+            return;
+        }
+        obj.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
+    }
+}

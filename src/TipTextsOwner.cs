@@ -1,0 +1,87 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Sets the briefing text for each enemy type from localised strings; every TipFor_ method replaces
+/// the whole text.
+/// </summary>
+public class TipTextsOwner : MonoBehaviour {
+	
+	public tk2dTextMesh textMesh;
+	
+	public static int counter = 0;
+	
+	public static List<Dictionary<int, string>> TipsText = new List<Dictionary<int, string>>(){
+	
+		new Dictionary<int, string>(){
+	{100, "Briefing1"}}
+};
+
+	
+	
+	
+	// Use this for initialization
+	void Start () {
+		// The start briefing is shown until a TipFor_ method is called.
+		textMesh.text = LanguageDispatcher.instance.GetString("Briefing_start");
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	}
+	
+	public void TipFor_walker()
+	{
+		textMesh.text = LanguageDispatcher.instance.GetString("Briefing_walker");
+	}
+	
+	public void TipFor_halfwalker()
+	{
+		textMesh.text = LanguageDispatcher.instance.GetString("Briefing_halfwalker");
+	}
+	
+	public void TipFor_dogwalker()
+	{
+		textMesh.text = LanguageDispatcher.instance.GetString("Briefing_dogwalker");
+	}
+	
+	public void TipFor_dog()
+	{
+		textMesh.text = LanguageDispatcher.instance.GetString("Briefing_dogs");
+	}
+	
+	public void TipFor_demoman()
+	{
+		textMesh.text = LanguageDispatcher.instance.GetString("Briefing_demoman");
+	}
+	
+	public void TipFor_toxic()
+	{
+		textMesh.text = LanguageDispatcher.instance.GetString("Briefing_toxic");
+	}
+	
+	public void TipFor_hulk()
+	{
+		textMesh.text = LanguageDispatcher.instance.GetString("Briefing_hulk");
+	}
+	
+	public void TipFor_phoenix()
+	{
+		textMesh.text = LanguageDispatcher.instance.GetString("Briefing_phoenix");
+	}
+	
+	public void TipFor_crows()
+	{
+		textMesh.text = LanguageDispatcher.instance.GetString("Briefing_crows");
+	}
+	
+	public void TipFor_wings()
+	{
+		textMesh.text = LanguageDispatcher.instance.GetString("Briefing_wings");
+	}
+	
+	public void TipFor_flyingfat()
+	{
+		textMesh.text = LanguageDispatcher.instance.GetString("Briefing_flyingfat");
+	}
+}

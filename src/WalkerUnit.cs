@@ -1,0 +1,40 @@
+using UnityEngine;
+
+/// <summary>
+/// Infantry unit; EnemyBullet checks for this class to give its shells a lobbed scaling arc.
+/// </summary>
+internal class WalkerUnit : EnemyUnit {
+    public WalkerUnit() {}
+
+    protected override void ExplodeSound() {
+        GameService.instance.soundManager.PlaySound("explode_unit_soldier");
+        GameService.instance.soundManager.PlaySound("explode_unit_soldier_bonus0");
+    }
+
+    protected override void ExplodeEffect() {
+        GameObject obj1 = GameService.instance.effectManager.PlayEffect("parts_soldier");
+        if (obj1 != null) {
+            obj1.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
+        }
+
+        // Debris and explosion are placed independently, so one missing effect does not block the
+        // other.
+        GameObject obj2 = GameService.instance.effectManager.PlayEffect("exploding_soldier");
+        if (obj2 == null) {
+            return;
+        }
+        obj2.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
+    }
+
+    protected override void PlayEngineSound() {
+        GameService.instance.soundManager.PlaySound("unit_soldier_step");
+    }
+
+    protected override void HitEffect() {
+        GameObject obj = GameService.instance.effectManager.PlayEffect("hit_soldier");
+        if (obj == null) {
+            return;
+        }
+        obj.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
+    }
+}
