@@ -51,7 +51,7 @@ public class AppearCrowsTutorial : BaseTutorial
         // Stops a second crow from opening another tip and pausing again.
         if (!started)
         {
-            if ((int)_object == (int)EnemyType.Crows)
+            if ((int)_object == (int)EnemyType.crows)
             {
                 StartTutorial();
             }    

@@ -51,7 +51,7 @@ public class AppearDemomanTutorial : BaseTutorial
         // Stops a second demoman from opening another tip.
         if (!started)
         {
-            if ((int)_object == (int)EnemyType.Demoman)
+            if ((int)_object == (int)EnemyType.demoman)
             {
                 StartTutorial();
             }    

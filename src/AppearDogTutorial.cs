@@ -51,7 +51,7 @@ public class AppearDogTutorial : BaseTutorial
         // Stops a second dog from opening another tip.
         if (!started)
         {
-            if ((int)_object == (int)EnemyType.Dog)
+            if ((int)_object == (int)EnemyType.dog)
             {
                 StartTutorial();
             }    

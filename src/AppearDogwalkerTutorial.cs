@@ -51,7 +51,7 @@ public class AppearDogwalkerTutorial : BaseTutorial
         // Stops a second dogwalker from opening another tip.
         if (!started)
         {
-            if ((int)_object == (int)EnemyType.Dogwalker)
+            if ((int)_object == (int)EnemyType.dogwalker)
             {
                 StartTutorial();
             }    

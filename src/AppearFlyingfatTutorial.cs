@@ -48,7 +48,7 @@ public class AppearFlyingfatTutorial : BaseTutorial
         // Stops a second flyingfat from opening another tip.
         if (!started)
         {
-            if ((int)_object == (int)EnemyType.Flyingfat)
+            if ((int)_object == (int)EnemyType.flyingfat)
             {
                 StartTutorial();
             }    

@@ -190,7 +190,7 @@ public class AppearHulkTutorial : BaseTutorial
     
     private void NewEnemyAppearHandler(object _object)
     {
-        if (step == 0 && (int)_object == (int)EnemyType.Hulk)
+        if (step == 0 && (int)_object == (int)EnemyType.hulk)
         {
             StartTutorial();
         }

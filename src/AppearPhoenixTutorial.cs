@@ -51,7 +51,7 @@ public class AppearPhoenixTutorial : BaseTutorial
         // Stops a second phoenix from opening another tip.
         if (!started)
         {
-            if ((int)_object == (int)EnemyType.Phoenix)
+            if ((int)_object == (int)EnemyType.phoenix)
             {
                 StartTutorial();
             }    

@@ -51,7 +51,7 @@ public class AppearToxicTutorial : BaseTutorial
         // Stops a second toxic enemy from opening another tip.
         if (!started)
         {
-            if ((int)_object == (int)EnemyType.Toxic)
+            if ((int)_object == (int)EnemyType.toxic)
             {
                 StartTutorial();
             }    

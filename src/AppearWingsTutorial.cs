@@ -242,7 +242,7 @@ public class AppearWingsTutorial : BaseTutorial
     
     private void NewEnemyAppearHandler(object _object)
     {
-        if (step == 0 && (int)_object == (int)EnemyType.Wings)
+        if (step == 0 && (int)_object == (int)EnemyType.wings)
         {
             // This must be set before StartTutorial, which picks the place and the tip sides from
             // it. It stays true if StartTutorial is reached any other way.

@@ -14,7 +14,7 @@ public class BarrelThrowerTower : BaseTower
 	{
 		base.Update();
 
-		if (GameService.instance.mode == GameMode.Field && state == TowerStates.Live)
+		if (GameService.instance.mode == GameModes.Play && state == TowerStates.Live)
 		{
 			// State is copied only while live in field mode, so Death and Ressurect set the
 			// thrower state themselves.

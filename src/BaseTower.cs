@@ -6,7 +6,7 @@ using System.Linq;
 public class BaseTower : BaseBehaviour 
 {
     public UpgradeTypes type = UpgradeTypes.bowman;
-    public UpgradeLevels level = UpgradeLevels.first;
+    public UpgradeLevels level = UpgradeLevels.Level_1;
     public tk2dSprite radius;
     public tk2dSprite strap;
     public UpgradeDescriptor descriptor;
@@ -325,7 +325,7 @@ public class BaseTower : BaseBehaviour
     public virtual void Update()
     {
         WoundingUpdate();
-        if (GameService.instance.mode == Mode.Walk && state == TowerStates.Live)
+        if (GameService.instance.mode == GameModes.Play && state == TowerStates.Live)
         {
             // Sorting runs before target selection, because ties in GetBestTarget fall to list
             // order.
@@ -701,7 +701,7 @@ public class BaseTower : BaseBehaviour
             bool bought = false;
             foreach (UpgradeDescriptor ud in descriptor.next)
             {
-                ProductPurchaseData ppd = ProfileService.instance.purchasesData.GetPurchaseItem(ud.type, ud.upgradeLevel);
+                PurchaseItem ppd = ProfileService.instance.purchasesData.GetPurchaseItem(ud.type, ud.upgradeLevel);
                 if (ppd.bought)
                 {
                     bought = true;
@@ -726,7 +726,7 @@ public class BaseTower : BaseBehaviour
         bool bought = false;
         foreach (UpgradeDescriptor ud in descriptor.next)
         {
-            ProductPurchaseData ppd = ProfileService.instance.purchasesData.GetPurchaseItem(ud.type, ud.upgradeLevel);
+            PurchaseItem ppd = ProfileService.instance.purchasesData.GetPurchaseItem(ud.type, ud.upgradeLevel);
             if (ppd.bought)
             {
                 bought = true;
@@ -907,9 +907,9 @@ public class BaseTower : BaseBehaviour
     {
         while (time > 0)
         {
-            if (GameService.instance.mode == Mode.Walk)
+            if (GameService.instance.mode == GameModes.Play)
             {
-                // Healing time only runs down in Walk mode.
+                // Healing time only runs down in Play mode.
                 time -= GameService.instance.timeManager.LastDeltaTime;
                 if (health < MaxHealth)
                 {
@@ -1045,9 +1045,9 @@ public class BaseTower : BaseBehaviour
         immortal = true;
         while (time > 0f)
         {
-            if (GameService.instance.mode == Mode.Walk)
+            if (GameService.instance.mode == GameModes.Play)
             {
-                // Immortality time counts only in Walk mode, using the time manager's last delta.
+                // Immortality time counts only in Play mode, using the time manager's last delta.
                 time -= GameService.instance.timeManager.LastDeltaTime;
             }
             yield return null;

@@ -90,4 +90,9 @@ public class BaseTutorial
 	public virtual void CloseTip()
 	{
 	}
+
+	protected static UnityEngine.Object Instantiate(UnityEngine.Object original)
+	{
+		return UnityEngine.Object.Instantiate(original);
+	}
 }

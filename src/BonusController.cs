@@ -77,9 +77,9 @@ class BonusController: BaseBehaviour
 	
 	private void Update ()
 	{
-		if (GameService.instance.mode == GameMode.Live) {
+		if (GameService.instance.mode == GameModes.Play) {
 			// Walks backwards so that an entry removed through CompleteBonus during the pass does
-			// not make the loop skip the next one. This only ticks in Live mode, so timed bonuses
+			// not make the loop skip the next one. This only ticks in Play mode, so timed bonuses
 			// hold still otherwise.
 			for (int i = currentBonuses.Count - 1; i >= 0; i--) {
 				CurrentBonus cb = currentBonuses [i];
@@ -188,12 +188,12 @@ class BonusController: BaseBehaviour
 	
 	/// <summary>
 	/// Adds at most one life per frame and stops adding at 100. Both timers hold still outside
-	/// Live. For example, healing 0.05 gives 100 × 0.05 = 5 lives per second of game time.
+	/// Play. For example, healing 0.05 gives 100 × 0.05 = 5 lives per second of game time.
 	/// </summary>
 	private IEnumerator HealingCastle(float time, float healing){
 		float timer = 0f;
 		while (time > 0) {
-			if (GameService.instance.mode == GameMode.Live) {
+			if (GameService.instance.mode == GameModes.Play) {
 				time -= GameService.instance.timeManager.LastDeltaTime;
 				
 				if (ProfileService.instance.currentLevelData.lives < 100) {
@@ -306,8 +306,8 @@ class BonusController: BaseBehaviour
 		
 	private void SquashingDownHandler (int Button, Vector3 position, MouseEventReceiver rec)
 	{
-		// Taps outside Live are ignored, and the handler stays subscribed for the next one.
-		if (GameService.instance.mode != GameMode.Live) {
+		// Taps outside Play are ignored, and the handler stays subscribed for the next one.
+		if (GameService.instance.mode != GameModes.Play) {
 			return;
 		}
 		
@@ -439,7 +439,7 @@ class BonusController: BaseBehaviour
 		
 		buttons [BonusTypes.Freeze].SwitchToNormal ();
 		
-		if (GameService.instance.mode == GameMode.Live) {
+		if (GameService.instance.mode == GameModes.Play) {
 			GameService.instance.timeManager.timeScale = prevTimeScale;
 		}
 	}
@@ -510,7 +510,7 @@ class BonusController: BaseBehaviour
 		
 		while (time > 0) {
 			
-			if (GameService.instance.mode == GameMode.Live) {
+			if (GameService.instance.mode == GameModes.Play) {
 				
 				time -= GameService.instance.timeManager.LastDeltaTime;
 				

@@ -36,9 +36,9 @@ public class BonusTutorial : BaseTutorial
 	//EventTypes.GameModeChanged
 	private void GameModeChangedHandler()
 	{
-		// Shows only when the mode becomes NOT_RUNNING after a bonus count change. Complete runs
+		// Shows only when the mode becomes Play after a bonus count change. Complete runs
 		// at once, so the hint is shown only one time.
-		if (GameService.instance.mode == GameMode.NOT_RUNNING && timeToShow) {
+		if (GameService.instance.mode == GameModes.Play && timeToShow) {
 			GameService.instance.screenUIController.PlayButtonClick();
 			StartTutorial();
 			Complete();

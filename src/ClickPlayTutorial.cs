@@ -28,8 +28,8 @@ public class ClickPlayTutorial : BaseTutorial
 	private void BuyTowerTutorialDoneHandler()
 	{
 		built = true;
-		// The tooltip is not shown if the mode is already NOT_RUNNING.
-		if (GameService.instance.mode != GameMode.NOT_RUNNING)
+		// The tooltip is not shown if the mode is already Play.
+		if (GameService.instance.mode != GameModes.Play)
 		{
 			StartTutorial();
 		}
@@ -38,9 +38,9 @@ public class ClickPlayTutorial : BaseTutorial
 	//EventTypes.GameModeChanged
 	private void GameModeChangedHandler()
 	{
-		// Completes when the mode switches to NOT_RUNNING after the buy-tower hint, and stops the
+		// Completes when the mode switches to Play after the buy-tower hint, and stops the
 		// play button highlight.
-		if (GameService.instance.mode == GameMode.NOT_RUNNING && built)
+		if (GameService.instance.mode == GameModes.Play && built)
 		{
             Complete();
             tk2dSpriteExtends.StopLight(GameService.instance.screenUIController.playButton.GetComponent<tk2dSprite>());

@@ -19,8 +19,8 @@ class DissolveItem : BaseBehaviour
         float timer = time;
         while (timer >= 0)
         {
-            // Outside normal mode the fade pauses, but the loop keeps yielding every frame.
-            if (GameService.instance.mode == GameMode.Normal)
+            // Outside Play mode the fade pauses, but the loop keeps yielding every frame.
+            if (GameService.instance.mode == GameModes.Play)
             {
                 timer -= GameService.GameDeltaTime();
                 Color c = sprite.color;

@@ -59,8 +59,8 @@ internal class EnemyBullet : BaseBehaviour {
     }
 
     private void Update() {
-        // The shell is frozen outside PVE mode; neither flight nor landing happens.
-        if (GameService.instance.mode != GAME_MODE.PVE) {
+        // The shell is frozen outside Play mode; neither flight nor landing happens.
+        if (GameService.instance.mode != GameModes.Play) {
             return;
         }
         if (distance > 0.0f) {

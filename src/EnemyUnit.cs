@@ -276,7 +276,7 @@ public class EnemyUnit : BaseBehaviour
             healthBar.gameObject.transform.localScale = scale;
         }
 
-        if (GameService.instance.mode == GameMode.Simulate)
+        if (GameService.instance.mode == GameModes.Play)
         {
             if (state == EnemyUnitState.Move || state == EnemyUnitState.MoveAndAttack)
                 Move();

@@ -15,7 +15,7 @@ public class LevelData
     {
         levelType = lt;
         // Only the first level of the first world starts unlocked.
-        if (lt == LevelTypes.Firstlevel && wt == WorldTypes.FirstBlood)
+        if (lt == LevelTypes.Level_1 && wt == WorldTypes.FirstBlood)
         {
             opened = true;
         }

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Towers;
 using Random = UnityEngine.Random;
 
 /// <summary>

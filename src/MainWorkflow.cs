@@ -495,7 +495,7 @@ internal class MainWorkflow : MonoBehaviour
 	{
 		// Pauses on any focus change during play, including regaining focus. The game saves on
 		// losing focus and rechecks play time on regaining it.
-		if (GameService.instance.mode == GameMode.Play)
+		if (GameService.instance.mode == GameModes.Play)
 			GameService.instance.Pause();
 		
 		if (!val)

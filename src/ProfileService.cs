@@ -265,7 +265,7 @@ public class CommonData
                 foreach (LevelData lev in d.levels)
                 {
                     // A level counts as completed when it has any result other than None.
-                    if (lev.levelResult != LevelResults.None) result++;
+                    if (lev.levelResult != LevelResult.None) result++;
                 }
             }
             return result;

@@ -6,10 +6,6 @@ using System.Xml;
 using UnityEngine;
 using TowerWars.Enums;
 
-using TowerWars.Defenition.Shop;
-using TowerWars.Defenition.Shop.Bonus;
-using TowerWars.Defenition.Shop.Castle;
-
 /// <summary>
 /// Builds the tower upgrade tree, castle upgrades and bonuses from bundled XML under Resources,
 /// with per-level tower stats taken from a CSV.

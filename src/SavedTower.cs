@@ -12,7 +12,7 @@ public class SavedTower
     [DataMember]
     public UpgradeTypes type = UpgradeTypes.bowman;
     [DataMember]
-    public UpgradeLevels level = UpgradeLevels.first;
+    public UpgradeLevels level = UpgradeLevels.Level_1;
     [DataMember]
     public float health = 0.0f;
     [DataMember]

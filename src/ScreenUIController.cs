@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Towers;
 /// <summary>
 /// Drives the in-level HUD: wave counter, current and next wave enemy icons, speed, play and pause
 /// buttons, and the timed skip-wave bar.

@@ -86,15 +86,15 @@ internal class ShopTabsController : BaseBehaviour
 
         // Relies on UpgradeTypes being declared in tab order. The checks run from the highest
         // boundary down, so each type lands in the last range it reaches.
-        if ((int)upgradeType >= (int)UpgradeTypes.AcidTower_2_0)
+        if ((int)upgradeType >= (int)UpgradeTypes.rocketman)
         {
             tab = tabs[3];
         }
-        else if ((int)upgradeType >= (int)UpgradeTypes.LaserTower_0_0)
+        else if ((int)upgradeType >= (int)UpgradeTypes.sniper)
         {
             tab = tabs[2];
         }
-        else if ((int)upgradeType >= (int)UpgradeTypes.MachineTower_0_0)
+        else if ((int)upgradeType >= (int)UpgradeTypes.flamethrower)
         {
             tab = tabs[1];
         }

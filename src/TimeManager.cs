@@ -34,7 +34,7 @@ internal class TimeManager : MonoBehaviour
 	}
 	
 	void Update () {
-		if(GameService.instance.mode == GameMode.InGame) {
+		if(GameService.instance.mode == GameModes.Play) {
 			// Scaled frame time, e.g. a 0.02 s frame at timeScale 2 gives 0.04 s.
 			LastDeltaTime = Time.deltaTime*timeScale;
 			_currentLevelTime += LastDeltaTime;

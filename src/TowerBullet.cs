@@ -134,7 +134,7 @@ internal class TowerBullet : BaseBehaviour {
     }
 
     private void Update() {
-        if (GameService.instance.mode != GAME_MODE.PVE) {
+        if (GameService.instance.mode != GameModes.Play) {
             return;
         }
         // A bullet whose tower was destroyed removes itself, since damage and experience need the

@@ -169,8 +169,8 @@ public class Utils
 	        {
 		        using (var cryptoStream = new CryptoStream(memStream, decryptor, CryptoStreamMode.Read))
 		        {
-			        // A single Read call is made and only byteCount bytes are decoded as UTF-8.
-			        byteCount = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+			        // Reads to the end of the stream; only byteCount bytes are decoded as UTF-8.
+			        byteCount = cryptoStream.ReadAtLeast(plainTextBytes, plainTextBytes.Length, false);
 			        memStream.Close();
 			        cryptoStream.Close();
 		        }

@@ -12,7 +12,7 @@ class ShopDescriptionCollection
 {
     List<UpgradeDescriptor> upgradeDescriptors = new List<UpgradeDescriptor>();
     List<BonusDescriptor> bonusDescriptors = new List<BonusDescriptor>();
-    List<TowerWars.Defenition.Shop.Magic.BaseMagicDescriptor> magicDescriptors = new List<TowerWars.Defenition.Shop.Magic.BaseMagicDescriptor>();
+    List<BaseMagicDescriptor> magicDescriptors = new List<BaseMagicDescriptor>();
     List<CastleDescriptor> castleDescriptors = new List<CastleDescriptor>();
 
     public ShopDescriptionCollection()
@@ -33,12 +33,12 @@ class ShopDescriptionCollection
         upgradeDescriptors.Add(descriptor);
     }
 
-    public List<TowerWars.Defenition.Shop.Bonus.BonusItem> InitBonuses()
+    public List<BonusItem> InitBonuses()
     {
-        var items = new List<TowerWars.Defenition.Shop.Bonus.BonusItem>();
+        var items = new List<BonusItem>();
         foreach (var i in bonusDescriptors)
         {
-            var item = new TowerWars.Defenition.Shop.Bonus.BonusItem();
+            var item = new BonusItem();
             // Repair is the only bonus that starts out owned.
             item.bought = (i.type == BonusTypes.Repair);
             item.bonusType = i.type;
@@ -47,12 +47,12 @@ class ShopDescriptionCollection
         return items;
     }
 
-    public List<TowerWars.Defenition.Shop.Purchase.PurchaseItem> InitUpgrades()
+    public List<PurchaseItem> InitUpgrades()
     {
-        var items = new List<TowerWars.Defenition.Shop.Purchase.PurchaseItem>();
+        var items = new List<PurchaseItem>();
         foreach (var i in upgradeDescriptors)
         {
-            var item = new TowerWars.Defenition.Shop.Purchase.PurchaseItem();
+            var item = new PurchaseItem();
             item.type = i.type;
             item.upgradeLevel = i.upgradeLevel;
 
@@ -65,12 +65,12 @@ class ShopDescriptionCollection
         return items;
     }
 
-    public List<TowerWars.Defenition.Shop.Castle.CastleItem> InitCastleUps()
+    public List<CastleItem> InitCastleUps()
     {
-        var items = new List<TowerWars.Defenition.Shop.Castle.CastleItem>();
+        var items = new List<CastleItem>();
         foreach (var i in castleDescriptors)
         {
-            var item = new TowerWars.Defenition.Shop.Castle.CastleItem();
+            var item = new CastleItem();
             item.type = i.type;
             item.upgradeLevel = i.level;
             
@@ -97,7 +97,7 @@ class ShopDescriptionCollection
         return bonusDescriptors.AsEnumerable().FirstOrDefault(a => a.type == type);
     }
 
-    public TowerWars.Defenition.Shop.Magic.BaseMagicDescriptor GetMagicDescriptor(TowerWars.Enums.BonusTypes type)
+    public BaseMagicDescriptor GetMagicDescriptor(TowerWars.Enums.BonusTypes type)
     {
         return magicDescriptors.AsEnumerable().FirstOrDefault(a => a.type == type);
     }

@@ -1,0 +1,7 @@
+public enum BuyHealthPackages
+{
+    Unknown,
+    HealthPackage1,
+    HealthPackage2,
+    HealthPackage3
+}

@@ -1,0 +1,9 @@
+public enum DialogTextTypes
+{
+    Quit,
+    Restart,
+    RestartAll,
+    ContinuePrev,
+    NoInternet,
+    UpgradeWithGoldAndCoins
+}

@@ -1,0 +1,7 @@
+public enum TowerStates
+{
+    Buy,
+    BuyHero,
+    Live,
+    Died
+}

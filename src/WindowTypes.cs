@@ -1,0 +1,25 @@
+public enum WindowTypes
+{
+    Dialog,
+    OneButtonDialog,
+    Options,
+    Credits,
+    Cheats,
+    Achievements,
+    GetAchievement,
+    GetReward,
+    DailyPresents,
+    TournamentWindow,
+    LevelStart,
+    UpgradesShop,
+    MagicShop,
+    GetFreeStars,
+    Bank,
+    BankMap,
+    PauseMenu,
+    TowerMenu,
+    TowerTargetPlaceMenu,
+    NewPossibilities,
+    VictoryWindow,
+    GameOverWindow
+}

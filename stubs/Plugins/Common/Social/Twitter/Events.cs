@@ -1,0 +1,13 @@
+// Stand-in for the maker's Twitter wrapper: its sign-in event. A login never completes here, so
+// it is never raised.
+using System;
+
+namespace Common.Social.Twitter
+{
+#pragma warning disable 67 // raised only by the real service
+	public static class Events
+	{
+		public static event Action<User> PlayerLogined;
+	}
+#pragma warning restore 67
+}

@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts each test on a new game: an empty engine, no services, the events as the game starts
+/// them, and a save folder of its own.
+/// </summary>
+public abstract class TestGame : IDisposable
+{
+	const BindingFlags AnyStatic = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+	static readonly Dictionary<FieldInfo, object> startEvents = new Dictionary<FieldInfo, object>();
+	protected readonly string saveFolder;
+
+	static TestGame()
+	{
+		foreach (FieldInfo f in typeof(CommonEvents).GetFields(AnyStatic))
+			if (typeof(Delegate).IsAssignableFrom(f.FieldType))
+				startEvents[f] = f.GetValue(null);
+	}
+
+	protected TestGame()
+	{
+		Engine.Reset();
+		foreach (KeyValuePair<FieldInfo, object> e in startEvents)
+			e.Key.SetValue(null, e.Value);
+		foreach (Type t in new[] { typeof(GameService), typeof(ProfileService), typeof(EventDispatcher), typeof(LanguageDispatcher), typeof(WindowManager) })
+			foreach (FieldInfo f in t.GetFields(AnyStatic))
+				if (f.FieldType == t)
+					f.SetValue(null, null);
+		UnityEngine.Random.seed = 1;
+		saveFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveFolder);
+	}
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		if (Directory.Exists(saveFolder))
+			Directory.Delete(saveFolder, true);
+	}
+}
