@@ -157,9 +157,9 @@ internal class BankController : MainWindowScript
 		Common.SingletonMonoBehaviour<Common.Statistic.ReportSystem>.Instance.ReportEvent("BankButtonTapped", new Dictionary<string, object>() {{"button", _bonusType.ToString() + _package.ToString()}});
 		if (ProfileService.instance.commonData.gold >= (int) supplyPackages[_package].price)
 		{
-			ProfileService.instance.commonData.gold -= (int) supplyPackages[_package].price;
 			// Supplies go to the bonus item's count in purchasesData, not to level data.
 			ProfileService.instance.purchasesData.GetBonusItem(_bonusType).count +=(int) supplyPackages[_package].result;
+			ProfileService.instance.commonData.gold -= (int) supplyPackages[_package].price;
 			UpdateLabels();
 		}
 		else

@@ -875,7 +875,7 @@ public class BaseTower : BaseBehaviour
             ressurectEffect = ressE.GetComponent<EffectsController>();
             ressurectEffect.SetDeepAndLayer(_animation.renderer.sortingLayerName, _animation.renderer.sortingOrder + 1);
             ressurectEffect.Play();
-            ressurectEffect.DestroyDelay(ressurectionEffectDelay);
+            ressurectEffect.DestroyWithDelay(ressurectionEffectDelay);
         }
     }
 

@@ -258,9 +258,8 @@ public class EnemyUnit : BaseBehaviour
         {
             burningEffect.transform.position = transform.position;
             burningTmr += Time.deltaTime;
-            // The flame stops after the duration of the most recently added burn, counted from
-            // when the effect was first started.
-            if (burningTmr > burningCoefs.Last().burningTimer)
+            // The flame stops once every burn on the unit has run its time.
+            if (burningCoefs.Count == 0)
             {
 				burningEffect.particleSystem.Stop(true);
                 burningTmr = -1f;
@@ -534,7 +533,7 @@ public class EnemyUnit : BaseBehaviour
     {
         var t = Instantiate(Resources.Load("EnemyDeathBonus")) as GameObject;
         // Money is paid and the kill counted here before the state becomes Lost; deathEvent is
-        // raised after that.
+        // raised after the carried troops are counted as waiting, so they keep the wave going.
         healthBar.gameObject.SetActive(false);
         t.GetComponent<EnemyDeathBonusText>().Init("@ " + money);
         t.transform.position = transform.position + new Vector3(0, 20, -5);
@@ -542,7 +541,6 @@ public class EnemyUnit : BaseBehaviour
         ProfileService.instance.currentLevelData.killed += 1;
         CommonEvents.EnemyDeath();
         state = EnemyUnitState.Lost;
-        deathEvent(this);
         _animation.State = IsometricAnimation.StateType.Lost;
         GetComponent<tk2dSprite>().renderer.sortingLayerName = SortingLayerNameDeath;
         if (haveShadow)
@@ -568,6 +566,7 @@ public class EnemyUnit : BaseBehaviour
                 StartCoroutine(CreateAfterDeath());
             }
         }
+        deathEvent(this);
         if (!godDamage){
             ExplodeSound();
         }

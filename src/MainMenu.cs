@@ -8,8 +8,8 @@ using DialogCallback = Dialog.Handler;
 class MainMenu : BaseBehaviour
 {
 
-    Transform playButton;
-    Transform tournButton;
+    public Transform playButton;
+    public Transform tournButton;
     
     public GameObject RussianLogo;
     public GameObject EnglishLogo;

@@ -69,8 +69,8 @@ internal class MainWorkflow : MonoBehaviour
 
 	void Awake()
 	{
-		// Only the first instance registers, survives loads and loads the save. Later copies are
-		// ignored by OnLevelWasLoaded.
+		// Only the first instance registers, survives loads and loads the save. A later copy, from
+		// a StartScene reload, destroys itself.
 		if (GameService.instance.mainWorkflow == null)
 		{
 
@@ -80,13 +80,19 @@ internal class MainWorkflow : MonoBehaviour
 
 
 		}
+		else
+			Destroy(gameObject);
 	}
 
 	void OnLevelWasLoaded()
 	{
 		if (GameService.instance.mainWorkflow != this) return;
 
-		switch (loadType)
+		// Reset first so that a later scene load without a new intent does not repeat this
+		// transition, while a transition that itself reloads StartScene keeps its new intent.
+		StartSceneLoadType type = loadType;
+		loadType = StartSceneLoadType.Default;
+		switch (type)
 		{
 			case StartSceneLoadType.Default:
 				break;
@@ -103,9 +109,6 @@ internal class MainWorkflow : MonoBehaviour
 				FromLevelToMapIncomplete();
 				break;
 		}
-
-		// Reset so that a later scene load without a new intent does not repeat this transition.
-		loadType = StartSceneLoadType.Default;
 	}
 
 	private void OnEnable()

@@ -197,6 +197,7 @@ class NewLevelManager : MonoBehaviour
                             // MaxHealth 100 with saved health 60 deals 40.
                             baseTower.GetDamage(baseTower.MaxHealth - tower.health);
                             baseTower.experience = tower.experience;
+                            baseTower.reachedExperience = tower.reachedExperience;
                             break;
                         }
                     }

@@ -169,7 +169,7 @@ class NewWaveManager : MonoBehaviour
 	
 	
     /// <summary>
-    /// Past the last wave, a death only removes the unit. Otherwise the wave can only advance when
+    /// Past the last wave, or once the level is lost, a death only removes the unit. Otherwise the wave can only advance when
     /// no attackers are alive, waitingUnitsAfterDeath is zero and every subwave has started and
     /// finished creating.
     /// </summary>
@@ -178,7 +178,7 @@ class NewWaveManager : MonoBehaviour
         attackers.Remove(unit);
         unit.deathEvent -= UnitDeath;
 		
-		if(currentWave >= waves.Count)
+		if(currentWave >= waves.Count || ProfileService.instance.currentLevelData.finished)
 			return;
         
 

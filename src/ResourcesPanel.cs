@@ -146,13 +146,13 @@ internal class ResourcesPanel : MonoBehaviour
         {
             WindowPanelController objecBank = WindowManager.instance.OpenWindow(WindowTypes.BankMap);
             BankController bank = objecBank.mainWindowScript as BankController;
-            bank.Init((int)BonusTypes.Gold);
+            bank.Init(1);
         }
         else
         {
             WindowPanelController objecBank = WindowManager.instance.OpenWindow(WindowTypes.Bank);
             BankController bank = objecBank.mainWindowScript as BankController;
-            bank.Init((int)BonusTypes.Gold);
+            bank.Init(1);
         }
     }
 

@@ -95,7 +95,7 @@ internal class Shop : MainWindowScript
         {
             BankController dialog = newWindowController.mainWindowScript as BankController;
             if (dialog != null)
-                dialog.Init((int)BonusTypes.Gold);
+                dialog.Init(1);
             newWindowController.onChangeState += SubWindowClosed;
             gameObject.SetActive(false);
         }

@@ -533,6 +533,7 @@ internal class ShopElementInfo : BaseBehaviour
 		if(ProfileService.instance.commonData.TrySpendGold(price) == true)
 		{
 			ProfileService.instance.purchasesData.UpgradeBonus(descriptor);
+			CommonEvents.SupplyUpgraded(descriptor.type);
 			currentElement.ReInit();
 		}
 		else
@@ -552,18 +553,19 @@ internal class ShopElementInfo : BaseBehaviour
 	public void BuyBonusButtonStarsClick ()
 	{
 		BonusDescriptor descriptor = currentDescriptor as BonusDescriptor;
-		int price = buyBonusButtonGold.activeSelf ? descriptor.price : descriptor.unlockPrice;
+		int price = ProfileService.instance.purchasesData.GetBonusItem(descriptor.type).bought ? descriptor.price : descriptor.unlockPrice;
 		
 		if(ProfileService.instance.commonData.TrySpendStars(price) == true)
 		{
-			if(buyBonusButtonGold.activeSelf == true)
+			if(ProfileService.instance.purchasesData.GetBonusItem(descriptor.type).bought == true)
 			{
-				ProfileService.instance.purchasesData.BuyBonus(descriptor, true, false);
+				ProfileService.instance.purchasesData.BuyBonus(descriptor, false, false);
 			}
 			else
 			{
 				ProfileService.instance.purchasesData.BuyBonus(descriptor, false, true);
 			}
+			SaveLoader.Save();
 			
 			currentElement.ReInit();
 		}
@@ -596,12 +598,13 @@ internal class ShopElementInfo : BaseBehaviour
 		{
 			if(isBought == true)
 			{
-				ProfileService.instance.purchasesData.BuyBonus(descriptor, true, false);
+				ProfileService.instance.purchasesData.BuyBonus(descriptor, false, false);
 			}
 			else
 			{
 				ProfileService.instance.purchasesData.BuyBonus(descriptor, false, true);
 			}
+			SaveLoader.Save();
 			
 			currentElement.ReInit();
 		}

@@ -76,6 +76,7 @@ internal class ShopUpgradeElement : ShopBuyElement
 
         if (enableBorder == true)
         {
+            this.icon.SetSprite(this.enableSpriteName);
             this.border.SetSprite(this.enableBorderSpriteName);
 
             if (this.previousArrow != null)

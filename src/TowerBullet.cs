@@ -98,15 +98,15 @@ internal class TowerBullet : BaseBehaviour {
                 }
             }
             foreach (EnemyUnit target in enemyUnitList) {
+                float targetDamage = damage;
                 if (tower.descriptor.criticalStrikeProbability > 0.0) {
                     System.Random random = new System.Random();
                     if (random.NextDouble() < tower.descriptor.criticalStrikeProbability) {
-                        // The multiplier is applied to the shared damage field, so a critical also
-                        // raises damage for the targets after it in this list.
-                        damage *= tower.descriptor.criticalStrikeMultiplier;
+                        // A critical multiplies the damage of this target only.
+                        targetDamage *= tower.descriptor.criticalStrikeMultiplier;
                     }
                 }
-                tower.experience += target.GetDamage(damage * hitCoefficient) / tower.descriptor.expCoefficient;
+                tower.experience += target.GetDamage(targetDamage * hitCoefficient) / tower.descriptor.expCoefficient;
                 if (tower.descriptor.GetSlowFlag(target.descriptor.type) > 0.0) {
                     // Probability exactly 1 slows without drawing a random number.
                     if (tower.descriptor.slow_probability == 1.0) {

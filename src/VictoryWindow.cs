@@ -63,12 +63,12 @@ internal class VictoryWindow : MainWindowScript
 	}
 
 	/// <summary>
-	/// Stars already earned in earlier runs are shown at once without their effect; the reveal then
-	/// starts almost immediately.
+	/// Stars already earned in earlier runs are shown at once without their effect; the reveal of the
+	/// stars newly earned, if any, then starts almost immediately.
 	/// </summary>
 	private void Start()
 	{
-		nextStarAppearsTimer = 0.01f;
+		nextStarAppearsTimer = currOpenedStars < starsToOpen ? 0.01f : -1f;
 
 		for (int starCounter = 0; starCounter < currOpenedStars; ++starCounter)
 		{

@@ -104,6 +104,17 @@ namespace UnityEngine
 			coroutines.RemoveAll(c => c.done || !c.owner);
 			foreach (MonoBehaviour mb in Scripts())
 				if (mb.started && Runs(mb)) mb.Send("LateUpdate");
+			DestroyDue();
+			if (pendingScene != null)
+			{
+				LoadNow();
+				// As in Unity, what is destroyed while the scene loads is gone before the next frame.
+				DestroyDue();
+			}
+		}
+
+		static void DestroyDue()
+		{
 			for (int i = 0; i < destroyQueue.Count; )
 			{
 				if (destroyQueue[i].Value > Time.timeD) { i++; continue; }
@@ -111,7 +122,6 @@ namespace UnityEngine
 				destroyQueue.RemoveAt(i);
 				DestroyNow(o);
 			}
-			if (pendingScene != null) LoadNow();
 		}
 
 		static bool Runs(MonoBehaviour mb)

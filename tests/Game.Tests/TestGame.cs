@@ -25,6 +25,15 @@ public abstract class TestGame : IDisposable
 
 	protected TestGame()
 	{
+		NewSession();
+		UnityEngine.Random.seed = 1;
+		saveFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveFolder);
+	}
+
+	/// <summary>As a new start of the program: an empty engine, no services, the events as the game starts them; the save folder stays.</summary>
+	protected static void NewSession()
+	{
 		Engine.Reset();
 		foreach (KeyValuePair<FieldInfo, object> e in startEvents)
 			e.Key.SetValue(null, e.Value);
@@ -32,9 +41,23 @@ public abstract class TestGame : IDisposable
 			foreach (FieldInfo f in t.GetFields(AnyStatic))
 				if (f.FieldType == t)
 					f.SetValue(null, null);
-		UnityEngine.Random.seed = 1;
-		saveFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveFolder);
+	}
+
+	/// <summary>StartScene's root objects as host/Program.cs builds them, with these worlds or else the host's.</summary>
+	internal static MainWorkflow BuildStartScene(List<WorldDefinition> worlds = null)
+	{
+		GameObject root = new GameObject("MainWorkflow");
+		root.SetActive(false);
+		MainWorkflow workflow = root.AddComponent<MainWorkflow>();
+		workflow.worlds = worlds ?? new List<WorldDefinition>
+		{
+			new WorldDefinition { worldType = WorldTypes.FirstBlood, worldName = "world_01_name", levelCount = 2, starsPerLevel = 3, nextWorld = WorldTypes.None, weatherName = "rain" },
+			new WorldDefinition { worldType = WorldTypes.Tournament, worldName = "world_06_name", levelCount = 1, nextWorld = WorldTypes.None, weatherName = "fog" }
+		};
+		root.SetActive(true);
+		new GameObject("SoundManager").AddComponent<SoundManager>();
+		new GameObject("WindowManager").AddComponent<WindowManager>();
+		return workflow;
 	}
 
 	public void Dispose()

@@ -1,0 +1,150 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// StartScene built as host/Program.cs builds it (its worlds set by the test), a Level scene that
+/// only counts its loads, and the map prefabs the flow opens, made as data-formats.md describes them.
+/// </summary>
+public abstract class FlowTest : TestGame
+{
+	protected readonly List<WorldDefinition> worlds = new List<WorldDefinition>
+	{
+		new WorldDefinition { worldType = WorldTypes.FirstBlood, worldName = "world_01_name", levelCount = 2, starsPerLevel = 3, levelSpritePrefix = "level_", nextWorld = WorldTypes.None },
+		new WorldDefinition { worldType = WorldTypes.HardWinter, worldName = "world_02_name", levelCount = 2, starsPerLevel = 3, levelSpritePrefix = "level_", nextWorld = WorldTypes.None }
+	};
+	protected int levelLoads;
+
+	protected FlowTest()
+	{
+		Engine.RegisterScene("StartScene", () => BuildStartScene(worlds));
+		Engine.RegisterScene("Level", () => levelLoads++);
+		Resources.Register("ui.map", MapPrefab());
+		Resources.Register("ui.map.world1", WorldPrefab());
+		Resources.Register("ui.map.world2", WorldPrefab());
+		Resources.Register("ui.window.Dialog", DialogPrefab());
+		Resources.Register("ui.window.UpgradesShop", ShopPrefab());
+	}
+
+	internal MainWorkflow Workflow
+	{
+		get { return GameService.instance.mainWorkflow; }
+	}
+
+	/// <summary>Loads StartScene and runs to MainWorkflow.Start (the main menu), with today's gift already taken.</summary>
+	protected void Boot()
+	{
+		ProfileService.instance.dailyGifts._previousTimeRewarded = ProfileService.instance.everyDayManager.LastSavedTime;
+		Application.LoadLevel("StartScene");
+		Engine.Step(2);
+	}
+
+	protected static int MainMenusShown()
+	{
+		return Object.FindObjectsOfType<GameObject>().Count(go => go.name == "ui.main.menu(Clone)");
+	}
+
+	static GameObject MapPrefab()
+	{
+		GameObject go = Engine.Prefab("ui.map");
+		Map map = go.AddComponent<Map>();
+		map.levelsCamera = Child(go, "levelsCamera").AddComponent<Camera>();
+		map.levelPanel = Child(go, "levelPanel").AddComponent<ScrollPanel>();
+		map.levelPanel.mouseEventReceiver = map.levelPanel.gameObject.AddComponent<MouseEventReceiver>();
+		map.levelPanel.gameObject.AddComponent<BoxCollider>();
+		map.levelPanel.camera = map.levelsCamera;
+		map.levelPanel.distance = 1000;
+		map.worldsRegion = Child(go, "worldsRegion");
+		map.levelsRegion = Child(go, "levelsRegion");
+		map.resPanel = ResourcesPanel(go);
+		return go;
+	}
+
+	internal static ResourcesPanel ResourcesPanel(GameObject parent)
+	{
+		ResourcesPanel panel = Child(parent, "resPanel").AddComponent<ResourcesPanel>();
+		panel.healthPanel = Child(panel.gameObject, "healthPanel");
+		panel.moneyPanel = Child(panel.gameObject, "moneyPanel");
+		panel.goldPanel = Child(panel.gameObject, "goldPanel");
+		panel.mCoinPanel = Child(panel.gameObject, "mCoinPanel");
+		panel.goldLabel = Label(panel.goldPanel);
+		panel.mCoinLabel = Label(panel.mCoinPanel);
+		return panel;
+	}
+
+	static CounterLabel Label(GameObject parent)
+	{
+		CounterLabel label = Child(parent, "label").AddComponent<CounterLabel>();
+		label.textMesh = label.gameObject.AddComponent<tk2dTextMesh>();
+		return label;
+	}
+
+	static GameObject WorldPrefab()
+	{
+		GameObject go = Engine.Prefab("ui.map.world");
+		WorldMapScript world = go.AddComponent<WorldMapScript>();
+		world.worldName = Child(go, "worldName").AddComponent<tk2dTextMesh>();
+		world.starsStat = Child(go, "starsStat").AddComponent<tk2dTextMesh>();
+		world.levels = new List<GameObject>();
+		tk2dSpriteCollectionData sprites = Child(go, "sprites").AddComponent<tk2dSpriteCollectionData>();
+		sprites.spriteDefinitions = Enumerable.Range(1, 5).Select(i => new tk2dSpriteDefinition { name = "level_" + i, uvs = new Vector2[4] }).ToArray();
+		for (int i = 0; i < 2; i++)
+		{
+			LevelCard card = Child(go, "level" + i).AddComponent<LevelCard>();
+			card.sprite = card.gameObject.AddComponent<tk2dSprite>();
+			card.sprite.SetSprite(sprites, 0);
+			card.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null) { mainTexture = new Texture { width = 512, height = 512 } };
+			card.button = card.gameObject.AddComponent<tk2dButton>();
+			card.gameObject.AddComponent<BoxCollider>();
+			card.levelLabel = Child(card.gameObject, "levelLabel").AddComponent<tk2dTextMesh>();
+			world.levels.Add(card.gameObject);
+		}
+		return go;
+	}
+
+	static GameObject DialogPrefab()
+	{
+		GameObject go = Engine.Prefab("ui.window.Dialog");
+		WindowPanelController window = go.AddComponent<WindowPanelController>();
+		Dialog dialog = go.AddComponent<Dialog>();
+		window.mainWindowScript = dialog;
+		dialog.windowController = window;
+		dialog.strings.Add(new DialogText(DialogTextTypes.ContinuePrev, "ContinuePrev"));
+		dialog.textMesh = go.AddComponent<tk2dTextMesh>();
+		dialog.okButton = Button(go, "OkClick").transform;
+		dialog.cancelButton = Button(go, "CancelClick");
+		return go;
+	}
+
+	static GameObject Button(GameObject window, string message)
+	{
+		tk2dButton button = Child(window, message).AddComponent<tk2dButton>();
+		button.targetObject = window;
+		button.messageName = message;
+		return button.gameObject;
+	}
+
+	static GameObject ShopPrefab()
+	{
+		GameObject go = Engine.Prefab("ui.window.UpgradesShop");
+		WindowPanelController window = go.AddComponent<WindowPanelController>();
+		Shop shop = go.AddComponent<Shop>();
+		window.mainWindowScript = shop;
+		shop.windowController = window;
+		shop.tabsController = Child(go, "tabs").AddComponent<ShopTabsController>();
+		shop.tabsController.shopElementInfo = Child(go, "info").AddComponent<ShopElementInfo>();
+		shop.tabsController.shopElementInfo.buyUpgradeForStarsButton = Child(go, "buyUpgradeStarsButton");
+		shop.tabsController.shopElementInfo.buyUpgradeForStarsButton.AddComponent<tk2dSprite>();
+		shop.nextButton = Child(go, "nextButton");
+		shop.resPanel = ResourcesPanel(go);
+		return go;
+	}
+
+	/// <summary>A part of a prefab: outside the scene, as its parent is.</summary>
+	internal static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = Engine.Prefab(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+}

@@ -1,0 +1,91 @@
+using System;
+using System.Linq;
+using TowerWars;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The tutorials as the Level scene runs them: NewLevelManager.Init calls tutorialData.Reinit, the
+/// level's objects fire the events, and a tip is a "ui.tooltip" prefab closed by a mouse-down.
+/// </summary>
+public class TutorialTests : TestGame
+{
+	public TutorialTests()
+	{
+		GameObject tooltip = Engine.Prefab("ui.tooltip");
+		Tooltip tip = tooltip.AddComponent<Tooltip>();
+		tip.label = tooltip.AddComponent<tk2dTextMesh>();
+		tip.topArrow = FlowTest.Child(tooltip, "topArrow").transform;
+		tip.bottomArrow = FlowTest.Child(tooltip, "bottomArrow").transform;
+		Resources.Register("ui.tooltip", tooltip);
+		// The level's input and HUD register in Awake; the tips need no more of them, so they do not run.
+		new GameObject("MouseDispatcher").AddComponent<MouseDispatcher>().enabled = false;
+		ScreenUIController ui = new GameObject("ScreenUIController").AddComponent<ScreenUIController>();
+		ui.enabled = false;
+		ui.skipWaveButton = new GameObject("skipWaveButton").AddComponent<tk2dButton>();
+	}
+
+	static BaseTutorial Tutorial(TutorialType type)
+	{
+		return ProfileService.instance.tutorialData.tutorials.Single(t => t.type == type);
+	}
+
+	[Fact]
+	public void SkipWaveTutorial_InLevel2_PausesOnWaveReadyToEnd_CompletesOnSkip_AndStaysCompletedAfterSaveAndLoad()
+	{
+		ProfileService.instance.currentLevelData = new CurrentLevelData(WorldTypes.FirstBlood, LevelTypes.Level_2);
+		ProfileService.instance.tutorialData.Reinit();
+
+		EventDispatcher.instance.FireEvent(EventTypes.WaveReadyToEnd);
+		Assert.Equal(GameModes.Pause, GameService.instance.mode);
+		EventDispatcher.instance.FireEvent(EventTypes.SkipWaveButtonPressed);
+		Assert.Equal(GameModes.Play, GameService.instance.mode);
+		Assert.True(Tutorial(TutorialType.SkipWave).finished);
+
+		SaveLoader.Save();
+		ProfileService saved = ProfileService.instance;
+		SaveLoader.Load();
+		Assert.NotSame(saved, ProfileService.instance);
+		ProfileService.instance.currentLevelData = new CurrentLevelData(WorldTypes.FirstBlood, LevelTypes.Level_2);
+		ProfileService.instance.tutorialData.Reinit();
+		EventDispatcher.instance.FireEvent(EventTypes.WaveReadyToEnd);
+
+		Assert.Equal(GameModes.Play, GameService.instance.mode);
+		Assert.True(Tutorial(TutorialType.SkipWave).finished);
+		// One entry per tutorial, each kept with its type. BonusTutorial is not registered (fault 34).
+		Assert.Equal(Enum.GetValues(typeof(TutorialType)).Cast<TutorialType>().Where(t => t != TutorialType.Bonuses),
+			ProfileService.instance.tutorialData.tutorials.Select(t => t.type).OrderBy(t => t));
+	}
+
+	[Fact]
+	public void SkipWaveTutorial_OutsideLevel2_NeitherStartsNorCompletes()
+	{
+		ProfileService.instance.currentLevelData = new CurrentLevelData(WorldTypes.FirstBlood, LevelTypes.Level_1);
+		ProfileService.instance.tutorialData.Reinit();
+
+		EventDispatcher.instance.FireEvent(EventTypes.WaveReadyToEnd);
+		EventDispatcher.instance.FireEvent(EventTypes.SkipWaveButtonPressed);
+
+		Assert.Equal(GameModes.Play, GameService.instance.mode);
+		Assert.False(Tutorial(TutorialType.SkipWave).finished);
+	}
+
+	[Fact]
+	public void FirstWaveCompletedTutorial_PausesWithATip_AndCompletesWhenTheTipIsClosed()
+	{
+		// Rearm, on the same event, is done, so only this tip opens.
+		ProfileService.instance.tutorialData.tutorials.OfType<RearmTutorial>().Single().finished = true;
+		ProfileService.instance.tutorialData.Reinit();
+
+		EventDispatcher.instance.FireEvent(EventTypes.FirstWaveCompleted);
+		Assert.Equal(GameModes.Pause, GameService.instance.mode);
+		Tooltip tip = UnityEngine.Object.FindObjectOfType<Tooltip>();
+		Assert.True(tip);
+		MouseDispatcher.instance.onMouseDown(0, Vector3.zero, null);
+		Engine.Step(1);
+
+		Assert.Equal(GameModes.Play, GameService.instance.mode);
+		Assert.True(Tutorial(TutorialType.FirstWaveCompleted).finished);
+		Assert.False(tip);
+	}
+}

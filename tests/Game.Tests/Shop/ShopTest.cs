@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using TowerWars;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// What the shop and bank tests share: the StartScene's workflow with one world, the profile as
+/// save.dat gives it back, the log of a step, and the screen parts a prefab would hold.
+/// </summary>
+public abstract class ShopTest : TestGame
+{
+	protected string SavePath
+	{
+		get { return Path.Combine(saveFolder, "save.dat"); }
+	}
+
+	/// <summary>The scene's MainWorkflow with one world of four levels, the first <paramref name="completed"/> of them won.</summary>
+	protected static void StartScene(int completed)
+	{
+		GameObject root = new GameObject("MainWorkflow");
+		root.SetActive(false);
+		MainWorkflow workflow = root.AddComponent<MainWorkflow>();
+		workflow.worlds = new List<WorldDefinition>
+		{
+			new WorldDefinition { worldType = WorldTypes.FirstBlood, worldName = "world_01_name", levelCount = 4, starsPerLevel = 3, weatherName = "rain" }
+		};
+		root.SetActive(true);
+		for (int i = 0; i < completed; i++)
+			ProfileService.instance.worlds[WorldTypes.FirstBlood].levels[i]._levelResult = LevelResult.Gold;
+	}
+
+	/// <summary>
+	/// The shop window's tabs and detail panel, as its prefab holds them, with one tab of these
+	/// elements (made by Part, each with its background sprite on its root), initialised as
+	/// Shop.Init does. The stars buy button sends its message to the panel.
+	/// </summary>
+	internal static ShopTabsController ShopWindow(params ShopBuyElement[] elements)
+	{
+		new GameObject("EffectManager").AddComponent<EffectManager>();
+		ShopElementInfo info = Part<ShopElementInfo>();
+		info.buyUpgradeForStarsButton.AddComponent<tk2dButton>().targetObject = info.gameObject;
+		ShopTabsController tabs = Part<ShopTabsController>();
+		tabs.shopElementInfo = info;
+		ShopTab tab = Part<ShopTab>();
+		tab.controller = tabs;
+		tabs.tabs.Add(tab);
+		tab.icon = elements[0];
+		foreach (ShopBuyElement element in elements)
+		{
+			element.gameObject.AddComponent<tk2dSprite>().SetSprite(element.icon.Collection, 0);
+			element.tab = tab;
+			tab.elements.Add(element);
+			element.gameObject.SetActive(true);
+		}
+		foreach (MonoBehaviour part in new MonoBehaviour[] { info, tabs, tab })
+			part.gameObject.SetActive(true);
+		tabs.Init();
+		return tabs;
+	}
+
+	/// <summary>The profile read back from save.dat into a new one.</summary>
+	protected static ProfileService Reload()
+	{
+		ProfileService before = ProfileService.instance;
+		SaveLoader.Load();
+		Assert.NotSame(before, ProfileService.instance);
+		return ProfileService.instance;
+	}
+
+	/// <summary>What the game writes to the log while <paramref name="step"/> runs.</summary>
+	protected static string Logged(Action step)
+	{
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try { step(); }
+		finally { Console.SetOut(console); }
+		return log.ToString();
+	}
+
+	/// <summary>
+	/// A script on an inactive scene object, its fields filled as its prefab fills them: strings
+	/// empty, each GameObject, text, sprite, table or transform field a child object carrying it
+	/// (sprites on a collection holding <paramref name="sprites"/>, the first one shown). Activate it
+	/// once the rest is set.
+	/// </summary>
+	protected static T Part<T>(params string[] sprites) where T : MonoBehaviour
+	{
+		GameObject go = new GameObject(typeof(T).Name);
+		go.SetActive(false);
+		return Fill<T>(go, name => new GameObject(name), sprites);
+	}
+
+	/// <summary>The same, as a prefab under <paramref name="path"/> that the game instantiates.</summary>
+	protected static T Prefab<T>(string path) where T : MonoBehaviour
+	{
+		T script = Fill<T>(Engine.Prefab(path), Engine.Prefab);
+		Resources.Register(path, script.gameObject);
+		return script;
+	}
+
+	static T Fill<T>(GameObject go, Func<string, GameObject> make, params string[] sprites) where T : MonoBehaviour
+	{
+		T script = go.AddComponent<T>();
+		tk2dSpriteCollectionData collection = make("sprites").AddComponent<tk2dSpriteCollectionData>();
+		List<string> names = new List<string>(sprites) { "blank" };
+		collection.spriteDefinitions = names.ConvertAll(n => new tk2dSpriteDefinition { name = n }).ToArray();
+		for (Type t = typeof(T); t != typeof(MonoBehaviour); t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+			{
+				if (f.GetValue(script) != null)
+					continue;
+				if (f.FieldType == typeof(string))
+				{
+					f.SetValue(script, "");
+					continue;
+				}
+				Type type = f.FieldType;
+				if (type != typeof(GameObject) && type != typeof(Transform) && type != typeof(tk2dTextMesh) && type != typeof(Table) && type != typeof(tk2dSprite))
+					continue;
+				GameObject child = make(f.Name);
+				child.transform.parent = go.transform;
+				if (type == typeof(GameObject))
+					f.SetValue(script, child);
+				else if (type == typeof(Transform))
+					f.SetValue(script, child.transform);
+				else if (type == typeof(tk2dTextMesh))
+					f.SetValue(script, child.AddComponent<tk2dTextMesh>());
+				else if (type == typeof(Table))
+					f.SetValue(script, child.AddComponent<Table>());
+				else
+				{
+					tk2dSprite sprite = child.AddComponent<tk2dSprite>();
+					sprite.SetSprite(collection, 0);
+					f.SetValue(script, sprite);
+				}
+			}
+		return script;
+	}
+}
