@@ -60,6 +60,31 @@ public abstract class TestGame : IDisposable
 		return workflow;
 	}
 
+	/// <summary>The Dialog window's prefab with these texts; its OK and Cancel buttons send OkClick and CancelClick to it.</summary>
+	internal static Dialog DialogWindow(params DialogText[] texts)
+	{
+		GameObject go = Engine.Prefab("ui.window.Dialog");
+		Dialog dialog = go.AddComponent<Dialog>();
+		dialog.windowController = go.AddComponent<WindowPanelController>();
+		dialog.windowController.mainWindowScript = dialog;
+		dialog.textMesh = go.AddComponent<tk2dTextMesh>();
+		dialog.strings.AddRange(texts);
+		dialog.okButton = DialogButton(go, "OkClick").transform;
+		dialog.cancelButton = DialogButton(go, "CancelClick");
+		Resources.Register("ui.window.Dialog", go);
+		return dialog;
+	}
+
+	static GameObject DialogButton(GameObject dialog, string message)
+	{
+		GameObject go = Engine.Prefab(message);
+		go.transform.parent = dialog.transform;
+		tk2dButton button = go.AddComponent<tk2dButton>();
+		button.targetObject = dialog;
+		button.messageName = message;
+		return go;
+	}
+
 	public void Dispose()
 	{
 		Engine.Reset();

@@ -25,7 +25,7 @@ static class LevelScene
 		CurrentLevelData saved = ProfileService.instance.beetweenWavesData.currentLevelData;
 		bool asked = saved != null && saved.worldType == world && saved.levelType == level;
 		if (asked)
-			RegisterDialog();
+			TestGame.DialogWindow(new DialogText(DialogTextTypes.ContinuePrev, "dialog_continue_prev"));
 		workflow.ToLevel(world, level);
 		// A between-waves save of this level makes the game ask whether to continue it; the player does.
 		if (asked)
@@ -85,24 +85,6 @@ static class LevelScene
 
 		MissionDescriptor mission = GameService.instance.worldDescriptorCollection.GetWorldDescriptor(world).missions[(int)level];
 		Resources.Register(mission.mapPrefabName, Map(mission));
-	}
-
-	/// <summary>The dialog window, with its OK button and the ContinuePrev text.</summary>
-	static void RegisterDialog()
-	{
-		GameObject go = Engine.Prefab("ui.window.Dialog");
-		WindowPanelController controller = go.AddComponent<WindowPanelController>();
-		Dialog dialog = go.AddComponent<Dialog>();
-		dialog.windowController = controller;
-		controller.mainWindowScript = dialog;
-		dialog.textMesh = go.AddComponent<tk2dTextMesh>();
-		dialog.strings.Add(new DialogText(DialogTextTypes.ContinuePrev, "dialog_continue_prev"));
-		GameObject ok = Part(go, "OkButton");
-		tk2dButton okButton = ok.AddComponent<tk2dButton>();
-		okButton.targetObject = go;
-		okButton.messageName = "OkClick";
-		dialog.okButton = ok.transform;
-		Resources.Register("ui.window.Dialog", go);
 	}
 
 	/// <summary>

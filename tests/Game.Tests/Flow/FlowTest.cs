@@ -22,7 +22,7 @@ public abstract class FlowTest : TestGame
 		Resources.Register("ui.map", MapPrefab());
 		Resources.Register("ui.map.world1", WorldPrefab());
 		Resources.Register("ui.map.world2", WorldPrefab());
-		Resources.Register("ui.window.Dialog", DialogPrefab());
+		DialogWindow(new DialogText(DialogTextTypes.ContinuePrev, "ContinuePrev"));
 		Resources.Register("ui.window.UpgradesShop", ShopPrefab());
 	}
 
@@ -100,28 +100,6 @@ public abstract class FlowTest : TestGame
 			world.levels.Add(card.gameObject);
 		}
 		return go;
-	}
-
-	static GameObject DialogPrefab()
-	{
-		GameObject go = Engine.Prefab("ui.window.Dialog");
-		WindowPanelController window = go.AddComponent<WindowPanelController>();
-		Dialog dialog = go.AddComponent<Dialog>();
-		window.mainWindowScript = dialog;
-		dialog.windowController = window;
-		dialog.strings.Add(new DialogText(DialogTextTypes.ContinuePrev, "ContinuePrev"));
-		dialog.textMesh = go.AddComponent<tk2dTextMesh>();
-		dialog.okButton = Button(go, "OkClick").transform;
-		dialog.cancelButton = Button(go, "CancelClick");
-		return go;
-	}
-
-	static GameObject Button(GameObject window, string message)
-	{
-		tk2dButton button = Child(window, message).AddComponent<tk2dButton>();
-		button.targetObject = window;
-		button.messageName = message;
-		return button.gameObject;
 	}
 
 	static GameObject ShopPrefab()

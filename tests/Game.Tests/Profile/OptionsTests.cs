@@ -55,13 +55,7 @@ public class OptionsTests : ProfileGame
 	{
 		MyAchievement repair = Achievement<RepairTowerAchievement>(AchievementTypes.RepairTower, 3, MyAchievement.RewardType.Stars, 10);
 		AchievementSystem(repair);
-		Dialog dialog = Window<Dialog>(WindowTypes.Dialog);
-		tk2dButton ok = Child(dialog, "OkClick").AddComponent<tk2dButton>();
-		ok.targetObject = dialog.gameObject;
-		ok.messageName = "OkClick";
-		dialog.okButton = ok.transform;
-		dialog.textMesh = ok.gameObject.AddComponent<tk2dTextMesh>();
-		dialog.strings = new List<DialogText> { new DialogText(DialogTextTypes.RestartAll, "dialog_restart_all") };
+		DialogWindow(new DialogText(DialogTextTypes.RestartAll, "dialog_restart_all"));
 		Boot();
 		ProfileService p = ProfileService.instance;
 		p.commonData.stars = 40;

@@ -54,20 +54,6 @@ public class TowerUpgradeShopTests : ShopTest
 		Assert.False(saved.purchasesData.GetPurchaseItem(UpgradeTypes.shooter, UpgradeLevels.Level_3).bought);
 	}
 
-	/// <summary>The Dialog window's prefab: its OK button sends OkClick to the dialog.</summary>
-	static Dialog DialogPrefab()
-	{
-		Dialog dialog = Prefab<Dialog>("ui.window.Dialog");
-		WindowPanelController window = dialog.gameObject.AddComponent<WindowPanelController>();
-		window.mainWindowScript = dialog;
-		dialog.windowController = window;
-		tk2dButton ok = dialog.okButton.gameObject.AddComponent<tk2dButton>();
-		ok.targetObject = dialog.gameObject;
-		ok.messageName = "OkClick";
-		dialog.strings.Add(new DialogText(DialogTextTypes.UpgradeWithGoldAndCoins, "{0} stars and {1} gold"));
-		return dialog;
-	}
-
 	/// <summary>
 	/// Short of stars, the dialog offers all the stars plus a tenth of the rest in gold, rounded
 	/// up; OK charges exactly that and buys the upgrade.
@@ -75,7 +61,7 @@ public class TowerUpgradeShopTests : ShopTest
 	[Fact]
 	public void ShortOfStarsTheDialogOffersTheCombinedPriceThatOkCharges()
 	{
-		DialogPrefab();
+		DialogWindow(new DialogText(DialogTextTypes.UpgradeWithGoldAndCoins, "{0} stars and {1} gold"));
 		OpenShop(2, 0);
 		Item(UpgradeTypes.shooter, UpgradeLevels.Level_2).bought = true;
 		Item(UpgradeTypes.shooter, UpgradeLevels.Level_3).bought = true;
