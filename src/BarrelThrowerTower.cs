@@ -16,7 +16,7 @@ public class BarrelThrowerTower : BaseTower
 
 		if (GameService.instance.mode == GameModes.Play && state == TowerStates.Live)
 		{
-			// State is copied only while live in field mode, so Death and Ressurect set the
+			// State is copied only while live in play mode, so Death and Ressurect set the
 			// thrower state themselves.
 			throwerAnimation.State = _animation.State;
 		}

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Resources (Unity 4.x): loads by path from a Resources folder beside the
 // program. A text file gives a TextAsset; prefabs and art are not written, so any other path gives
-// a blank placeholder prefab (a GameObject outside the scene). Tests may register an object under a path.
+// a blank placeholder prefab (a GameObject outside the scene). The host and tests may register an object under a path.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,7 +13,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 		static readonly string[] textExtensions = { "xml", "txt", "csv", "json", "bytes" };
 
-		/// <summary>For tests: Load(path) gives this object (a prefab the repository does not have).</summary>
+		/// <summary>Load(path) gives this object, a prefab the repository does not have: the host registers the two its run opens, tests the others they use.</summary>
 		public static void Register(string path, Object obj)
 		{
 			registered[path] = obj;

@@ -46,21 +46,13 @@ public abstract class TestGame : IDisposable
 					f.SetValue(null, null);
 	}
 
-	/// <summary>StartScene's root objects as host/Program.cs builds them, with these worlds or else the host's.</summary>
-	internal static MainWorkflow BuildStartScene(List<WorldDefinition> worlds = null)
+	/// <summary>save.dat read back by the game into a new profile.</summary>
+	internal static ProfileService Reload()
 	{
-		GameObject root = new GameObject("MainWorkflow");
-		root.SetActive(false);
-		MainWorkflow workflow = root.AddComponent<MainWorkflow>();
-		workflow.worlds = worlds ?? new List<WorldDefinition>
-		{
-			new WorldDefinition { worldType = WorldTypes.FirstBlood, worldName = "world_01_name", levelCount = 2, starsPerLevel = 3, nextWorld = WorldTypes.None, weatherName = "rain" },
-			new WorldDefinition { worldType = WorldTypes.Tournament, worldName = "world_06_name", levelCount = 1, nextWorld = WorldTypes.None, weatherName = "fog" }
-		};
-		root.SetActive(true);
-		new GameObject("SoundManager").AddComponent<SoundManager>();
-		new GameObject("WindowManager").AddComponent<WindowManager>();
-		return workflow;
+		ProfileService before = ProfileService.instance;
+		TowerWars.SaveLoader.Load();
+		Xunit.Assert.NotSame(before, ProfileService.instance);
+		return ProfileService.instance;
 	}
 
 	/// <summary>The Dialog window's prefab with these texts; its OK and Cancel buttons send OkClick and CancelClick to it.</summary>

@@ -36,16 +36,23 @@ static class LevelScene
 
 	/// <summary>
 	/// The MainWorkflow that StartScene leaves behind (DontDestroyOnLoad), with the worlds as the
-	/// host sets them, and StartScene's SoundManager and WindowManager; today's daily gift is
-	/// marked taken, so the main menu opens no gift window.
+	/// host sets them, and StartScene's SoundManager, WindowManager and EffectManager; today's
+	/// daily gift is marked taken, so the main menu opens no gift window.
 	/// </summary>
 	public static MainWorkflow Workflow()
 	{
 		if (GameService.instance.mainWorkflow != null)
 			return GameService.instance.mainWorkflow;
-		MainWorkflow workflow = TestGame.BuildStartScene();
+		MainWorkflow workflow = Program.BuildStartScene();
 		ProfileService.instance.dailyGifts._previousTimeRewarded = ProfileService.instance.everyDayManager.LastSavedTime;
 		return workflow;
+	}
+
+	/// <summary>Kills every enemy on the field, as the towers' bullets would.</summary>
+	public static void KillAll(NewWaveManager waves)
+	{
+		foreach (EnemyUnit unit in waves.attackers.ToArray())
+			unit.GetDamage(unit.MaxHealth);
 	}
 
 	/// <summary>The enemy prefabs of the shipped unit types, the map prefab and the HUD prefabs the level loads.</summary>
@@ -76,8 +83,8 @@ static class LevelScene
 		GameObject tooltipObject = Engine.Prefab("ui.tooltip");
 		Tooltip tooltip = tooltipObject.AddComponent<Tooltip>();
 		tooltip.label = tooltipObject.AddComponent<tk2dTextMesh>();
-		tooltip.topArrow = Part(tooltipObject, "TopArrow").transform;
-		tooltip.bottomArrow = Part(tooltipObject, "BottomArrow").transform;
+		tooltip.topArrow = Program.Child(tooltipObject, "TopArrow").transform;
+		tooltip.bottomArrow = Program.Child(tooltipObject, "BottomArrow").transform;
 		Resources.Register("ui.tooltip", tooltipObject);
 
 		Resources.Register("ui.flag.victory", Flag("ui.flag.victory"));
@@ -117,12 +124,12 @@ static class LevelScene
 		unit.attackEffectsSequencePrefabs = new GameObject[0];
 		unit.attackEffectsSequenceDelays = new float[0];
 
-		GameObject bar = Part(go, "HealthBar");
+		GameObject bar = Program.Child(go, "HealthBar");
 		bar.SetActive(false);
 		unit.healthBar = bar.AddComponent<tk2dUIProgressBar>();
 		if (shooter)
 		{
-			EnemyCannon cannon = Part(go, "Cannon").AddComponent<EnemyCannon>();
+			EnemyCannon cannon = Program.Child(go, "Cannon").AddComponent<EnemyCannon>();
 			cannon.parent = unit;
 			unit.cannons.Add(cannon);
 		}
@@ -136,8 +143,8 @@ static class LevelScene
 		flag.sprite = go.AddComponent<tk2dSprite>();
 		flag.sprite.color = new Color(1, 1, 1, 0);
 		flag.textMesh = go.AddComponent<tk2dTextMesh>();
-		flag.EngText = Part(go, "EngText");
-		flag.RuText = Part(go, "RuText");
+		flag.EngText = Program.Child(go, "EngText");
+		flag.RuText = Program.Child(go, "RuText");
 		return go;
 	}
 
@@ -150,20 +157,20 @@ static class LevelScene
 		GameObject map = Engine.Prefab(mission.mapPrefabName);
 		foreach (WavePath path in mission.pathes)
 		{
-			GameObject pathObject = Part(map, "path");
+			GameObject pathObject = Program.Child(map, "path");
 			EditablePath editable = pathObject.AddComponent<EditablePath>();
 			editable.Id = path.Id;
 			// The first and last points are the ends the reader added to the XML points.
 			for (int i = 1; i < path.Points.Count - 1; i++)
 			{
-				EditablePathPoint point = Part(pathObject, "point").AddComponent<EditablePathPoint>();
+				EditablePathPoint point = Program.Child(pathObject, "point").AddComponent<EditablePathPoint>();
 				point.OrderNumber = i - 1;
 				point.transform.position = new Vector3(path.Points[i].x - editable.MapOffset.x, -path.Points[i].y - editable.MapOffset.y, 0);
 			}
 		}
 		foreach (Vector3 position in new[] { new Vector3(-300, 80, 0), new Vector3(-100, 100, 0), new Vector3(100, -120, 0), new Vector3(300, 60, 0) })
 		{
-			GameObject placeObject = Part(map, "TowerPlace");
+			GameObject placeObject = Program.Child(map, "TowerPlace");
 			placeObject.transform.position = position;
 			placeObject.AddComponent<BoxCollider>();
 			TowerTargetPlace place = placeObject.AddComponent<TowerTargetPlace>();
@@ -291,18 +298,11 @@ static class LevelScene
 		return button;
 	}
 
+	/// <summary>A child of a scene object, in the scene as its parent is.</summary>
 	internal static GameObject Child(GameObject parent, string name)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent.transform;
-		return go;
-	}
-
-	/// <summary>A child of a prefab, outside the scene as its prefab is.</summary>
-	internal static GameObject Part(GameObject prefab, string name)
-	{
-		GameObject go = Engine.Prefab(name);
-		go.transform.parent = prefab.transform;
 		return go;
 	}
 }

@@ -38,10 +38,10 @@ public class VictoryTests : TestGame
 		victoryWindow.windowController = victoryPanel;
 		victoryPanel.mainWindowScript = victoryWindow;
 		victoryWindow.mission = victory.AddComponent<tk2dTextMesh>();
-		victoryWindow.world = Part(victory, "World").AddComponent<tk2dTextMesh>();
-		victoryWindow.award = Part(victory, "Award").AddComponent<tk2dTextMesh>();
-		victoryWindow.nextButton = Part(victory, "Next").AddComponent<tk2dButton>();
-		tk2dSpriteCollectionData atlas = Part(victory, "Atlas").AddComponent<tk2dSpriteCollectionData>();
+		victoryWindow.world = Program.Child(victory, "World").AddComponent<tk2dTextMesh>();
+		victoryWindow.award = Program.Child(victory, "Award").AddComponent<tk2dTextMesh>();
+		victoryWindow.nextButton = Program.Child(victory, "Next").AddComponent<tk2dButton>();
+		tk2dSpriteCollectionData atlas = Program.Child(victory, "Atlas").AddComponent<tk2dSpriteCollectionData>();
 		atlas.spriteDefinitions = new[] { new tk2dSpriteDefinition { name = "next", uvs = new Vector2[4] } };
 		victoryWindow.nextButton.gameObject.AddComponent<tk2dSprite>().SetSprite(atlas, "next");
 		Material material = new Material((Shader)null);
@@ -50,7 +50,7 @@ public class VictoryTests : TestGame
 		victoryWindow.stars = new List<tk2dSprite>();
 		for (int i = 0; i < 3; i++)
 		{
-			GameObject star = Part(victory, "Star" + i);
+			GameObject star = Program.Child(victory, "Star" + i);
 			star.SetActive(false);
 			victoryWindow.stars.Add(star.AddComponent<tk2dSprite>());
 		}
@@ -66,20 +66,6 @@ public class VictoryTests : TestGame
 		Resources.Register("ui.window.GameOverWindow", gameOver);
 	}
 
-	static GameObject Part(GameObject prefab, string name)
-	{
-		GameObject go = Engine.Prefab(name);
-		go.transform.parent = prefab.transform;
-		return go;
-	}
-
-	/// <summary>Kills every enemy on the field, as the towers' bullets would.</summary>
-	void KillAll()
-	{
-		foreach (EnemyUnit unit in waves.attackers.ToArray())
-			unit.GetDamage(unit.MaxHealth);
-	}
-
 	/// <summary>Plays on, skipping each wave as soon as it may be skipped, until the last wave is running.</summary>
 	void DefendToTheLastWave()
 	{
@@ -87,7 +73,7 @@ public class VictoryTests : TestGame
 		{
 			Assert.True(frame < 30 * 120, "the last wave never came");
 			Engine.Step(1);
-			KillAll();
+			LevelScene.KillAll(waves);
 			if (hud.skipWaveButton.gameObject.activeSelf)
 				hud.skipWaveButton.Click();
 		}
@@ -113,7 +99,7 @@ public class VictoryTests : TestGame
 		{
 			Assert.True(frame < 30 * 120, "the level was not won");
 			Engine.Step(1);
-			KillAll();
+			LevelScene.KillAll(waves);
 		}
 
 		CurrentLevelData data = ProfileService.instance.currentLevelData;
@@ -220,7 +206,7 @@ public class VictoryTests : TestGame
 			Engine.Step(1);
 			if (waves.AllSubwavesComplitlyStarted)
 				break;
-			KillAll();
+			LevelScene.KillAll(waves);
 		}
 		Assert.Single(waves.attackers);
 		ProfileService.instance.currentLevelData.lives = 1;

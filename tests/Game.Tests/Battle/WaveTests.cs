@@ -33,13 +33,6 @@ public class WaveTests : TestGame
 		return waves.attackers.Count(u => Vector3.Distance(waves.Splines[path].GetPointByDistance(u.distance, out end), u.transform.position) < 12);
 	}
 
-	/// <summary>Kills every enemy on the field, as the towers' bullets would.</summary>
-	void KillAll()
-	{
-		foreach (EnemyUnit unit in waves.attackers.ToArray())
-			unit.GetDamage(unit.MaxHealth);
-	}
-
 	[Fact]
 	public void SubwavesMakeTheirUnitsOnTimeOnTheirPathsAndTheSkipButtonPaysAndSaves()
 	{
@@ -96,7 +89,7 @@ public class WaveTests : TestGame
 		while (waves.currentWave < 3)
 		{
 			Engine.Step(1);
-			KillAll();
+			LevelScene.KillAll(waves);
 			Assert.Equal("music_level", sound.currentMusic);
 			if (hud.skipWaveButton.gameObject.activeSelf)
 				hud.skipWaveButton.Click();
@@ -120,7 +113,7 @@ public class WaveTests : TestGame
 		while (waves.currentWave < 1)
 		{
 			Engine.Step(1);
-			KillAll();
+			LevelScene.KillAll(waves);
 			if (hud.skipWaveButton.gameObject.activeSelf)
 				hud.skipWaveButton.Click();
 		}

@@ -82,24 +82,24 @@ static class CombatScene
 		tower.mouseEventReceiver = go.AddComponent<MouseEventReceiver>();
 		tower.attackSoundName = "tower_shot";
 		tower.fastAttackSoundName = "tower_shot_fast";
-		tower.radius = Sprite(LevelScene.Part(go, "Radius"));
-		tower.strap = Sprite(LevelScene.Part(go, "Strap"));
-		tower.substrate = Sprite(LevelScene.Part(go, "Substrate"));
-		tower.healthBar = LevelScene.Part(go, "HealthBar").AddComponent<tk2dUIProgressBar>();
-		tower.expBar = LevelScene.Part(go, "ExpBar").AddComponent<tk2dUIProgressBar>();
-		tower.expBar.clippedSpriteBar = LevelScene.Part(tower.expBar.gameObject, "Bar").AddComponent<tk2dClippedSprite>();
+		tower.radius = Sprite(Program.Child(go, "Radius"));
+		tower.strap = Sprite(Program.Child(go, "Strap"));
+		tower.substrate = Sprite(Program.Child(go, "Substrate"));
+		tower.healthBar = Program.Child(go, "HealthBar").AddComponent<tk2dUIProgressBar>();
+		tower.expBar = Program.Child(go, "ExpBar").AddComponent<tk2dUIProgressBar>();
+		tower.expBar.clippedSpriteBar = Program.Child(tower.expBar.gameObject, "Bar").AddComponent<tk2dClippedSprite>();
 		tower.expBar.clippedSpriteBar.SetSprite(sprites, "ExpMax");
 		tower.expBar.gameObject.SetActive(false);
-		tower.levelUp = LevelScene.Part(go, "LevelUp");
+		tower.levelUp = Program.Child(go, "LevelUp");
 		tower.levelUp.SetActive(false);
-		tower.grave = LevelScene.Part(go, "Grave");
+		tower.grave = Program.Child(go, "Grave");
 		tower.grave.SetActive(false);
-		tower.place = LevelScene.Part(go, "Place");
+		tower.place = Program.Child(go, "Place");
 		Sprite(tower.place);
-		tower.effect = LevelScene.Part(go, "Muzzle").AddComponent<AttackEffect>(); // where bullets leave, per direction
+		tower.effect = Program.Child(go, "Muzzle").AddComponent<AttackEffect>(); // where bullets leave, per direction
 		tower.effect.effectOffset = new List<Vector2>(new Vector2[8]);
 		tower.effect.onlyForOffsets = true;
-		tower.animation = LevelScene.Part(go, "Animation");
+		tower.animation = Program.Child(go, "Animation");
 		Sprite(tower.animation);
 		tk2dSpriteAnimation library = tower.animation.AddComponent<tk2dSpriteAnimation>();
 		List<tk2dSpriteAnimationClip> clips = new List<tk2dSpriteAnimationClip>();
@@ -141,7 +141,7 @@ static class CombatScene
 
 	static GameObject BuyButton(GameObject menu, UpgradeTypes type, string prefabName)
 	{
-		GameObject go = LevelScene.Part(menu, prefabName + "Button");
+		GameObject go = Program.Child(menu, prefabName + "Button");
 		go.AddComponent<BoxCollider>();
 		BuyTowerScreenButton button = go.AddComponent<BuyTowerScreenButton>();
 		button.towerType = type;
@@ -152,8 +152,8 @@ static class CombatScene
 		button.okName = "buy_ok";
 		button.lockedName = "buy_locked";
 		button.mouseEventReceiver = go.AddComponent<MouseEventReceiver>();
-		button.priceBlock = LevelScene.Part(go, "PriceBlock");
-		button.priceLabel = LevelScene.Part(button.priceBlock, "Price").AddComponent<tk2dTextMesh>();
+		button.priceBlock = Program.Child(go, "PriceBlock");
+		button.priceLabel = Program.Child(button.priceBlock, "Price").AddComponent<tk2dTextMesh>();
 		return go;
 	}
 
@@ -165,21 +165,21 @@ static class CombatScene
 		TowerMenu menu = go.AddComponent<TowerMenu>();
 		menu.windowController = controller;
 		controller.mainWindowScript = menu;
-		menu.sellButton = LevelScene.Part(go, "SellButton");
-		menu.toMaxExpButton = LevelScene.Part(go, "ToMaxExpButton");
-		GameObject repair = LevelScene.Part(go, "RepairButton");
+		menu.sellButton = Program.Child(go, "SellButton");
+		menu.toMaxExpButton = Program.Child(go, "ToMaxExpButton");
+		GameObject repair = Program.Child(go, "RepairButton");
 		repair.AddComponent<BoxCollider>();
 		menu.repairSprite = Sprite(repair);
-		menu.repairPrice = LevelScene.Part(repair, "Price").AddComponent<tk2dTextMesh>();
-		menu.sellPrice = LevelScene.Part(menu.sellButton, "Price").AddComponent<tk2dTextMesh>();
+		menu.repairPrice = Program.Child(repair, "Price").AddComponent<tk2dTextMesh>();
+		menu.sellPrice = Program.Child(menu.sellButton, "Price").AddComponent<tk2dTextMesh>();
 		menu.updateButtons = new TowerMenuUpdateButton[2];
 		for (int i = 0; i < 2; i++)
 		{
-			GameObject update = LevelScene.Part(go, "UpdateButton" + i);
+			GameObject update = Program.Child(go, "UpdateButton" + i);
 			TowerMenuUpdateButton button = update.AddComponent<TowerMenuUpdateButton>();
 			button.sprite = Sprite(update);
-			button.backColorSprite = Sprite(LevelScene.Part(update, "Back"));
-			button.label = LevelScene.Part(update, "Price").AddComponent<tk2dTextMesh>();
+			button.backColorSprite = Sprite(Program.Child(update, "Back"));
+			button.label = Program.Child(update, "Price").AddComponent<tk2dTextMesh>();
 			menu.updateButtons[i] = button;
 		}
 		Resources.Register("ui.window.TowerMenu", go);

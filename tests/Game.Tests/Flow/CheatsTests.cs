@@ -10,10 +10,10 @@ public class CheatsTests : FlowTest
 		GameObject window = Engine.Prefab("ui.window.Cheats");
 		window.AddComponent<WindowPanelController>();
 		Cheats cheats = window.AddComponent<Cheats>();
-		cheats.Container = Child(window, "Container");
+		cheats.Container = Program.Child(window, "Container");
 		cheats.DefaultButton = Engine.Prefab("DefaultButton");
 		cheats.DefaultButton.AddComponent<tk2dButton>();
-		Child(cheats.DefaultButton, "label").AddComponent<tk2dTextMesh>();
+		Program.Child(cheats.DefaultButton, "label").AddComponent<tk2dTextMesh>();
 		Resources.Register("ui.window.Cheats", window);
 	}
 

@@ -17,7 +17,7 @@ public abstract class FlowTest : TestGame
 
 	protected FlowTest()
 	{
-		Engine.RegisterScene("StartScene", () => BuildStartScene(worlds));
+		Engine.RegisterScene("StartScene", () => Program.BuildStartScene(worlds));
 		Engine.RegisterScene("Level", () => levelLoads++);
 		Resources.Register("ui.map", MapPrefab());
 		Resources.Register("ui.map.world1", WorldPrefab());
@@ -48,25 +48,25 @@ public abstract class FlowTest : TestGame
 	{
 		GameObject go = Engine.Prefab("ui.map");
 		Map map = go.AddComponent<Map>();
-		map.levelsCamera = Child(go, "levelsCamera").AddComponent<Camera>();
-		map.levelPanel = Child(go, "levelPanel").AddComponent<ScrollPanel>();
+		map.levelsCamera = Program.Child(go, "levelsCamera").AddComponent<Camera>();
+		map.levelPanel = Program.Child(go, "levelPanel").AddComponent<ScrollPanel>();
 		map.levelPanel.mouseEventReceiver = map.levelPanel.gameObject.AddComponent<MouseEventReceiver>();
 		map.levelPanel.gameObject.AddComponent<BoxCollider>();
 		map.levelPanel.camera = map.levelsCamera;
 		map.levelPanel.distance = 1000;
-		map.worldsRegion = Child(go, "worldsRegion");
-		map.levelsRegion = Child(go, "levelsRegion");
+		map.worldsRegion = Program.Child(go, "worldsRegion");
+		map.levelsRegion = Program.Child(go, "levelsRegion");
 		map.resPanel = ResourcesPanel(go);
 		return go;
 	}
 
 	internal static ResourcesPanel ResourcesPanel(GameObject parent)
 	{
-		ResourcesPanel panel = Child(parent, "resPanel").AddComponent<ResourcesPanel>();
-		panel.healthPanel = Child(panel.gameObject, "healthPanel");
-		panel.moneyPanel = Child(panel.gameObject, "moneyPanel");
-		panel.goldPanel = Child(panel.gameObject, "goldPanel");
-		panel.mCoinPanel = Child(panel.gameObject, "mCoinPanel");
+		ResourcesPanel panel = Program.Child(parent, "resPanel").AddComponent<ResourcesPanel>();
+		panel.healthPanel = Program.Child(panel.gameObject, "healthPanel");
+		panel.moneyPanel = Program.Child(panel.gameObject, "moneyPanel");
+		panel.goldPanel = Program.Child(panel.gameObject, "goldPanel");
+		panel.mCoinPanel = Program.Child(panel.gameObject, "mCoinPanel");
 		panel.goldLabel = Label(panel.goldPanel);
 		panel.mCoinLabel = Label(panel.mCoinPanel);
 		return panel;
@@ -74,7 +74,7 @@ public abstract class FlowTest : TestGame
 
 	static CounterLabel Label(GameObject parent)
 	{
-		CounterLabel label = Child(parent, "label").AddComponent<CounterLabel>();
+		CounterLabel label = Program.Child(parent, "label").AddComponent<CounterLabel>();
 		label.textMesh = label.gameObject.AddComponent<tk2dTextMesh>();
 		return label;
 	}
@@ -83,20 +83,20 @@ public abstract class FlowTest : TestGame
 	{
 		GameObject go = Engine.Prefab("ui.map.world");
 		WorldMapScript world = go.AddComponent<WorldMapScript>();
-		world.worldName = Child(go, "worldName").AddComponent<tk2dTextMesh>();
-		world.starsStat = Child(go, "starsStat").AddComponent<tk2dTextMesh>();
+		world.worldName = Program.Child(go, "worldName").AddComponent<tk2dTextMesh>();
+		world.starsStat = Program.Child(go, "starsStat").AddComponent<tk2dTextMesh>();
 		world.levels = new List<GameObject>();
-		tk2dSpriteCollectionData sprites = Child(go, "sprites").AddComponent<tk2dSpriteCollectionData>();
+		tk2dSpriteCollectionData sprites = Program.Child(go, "sprites").AddComponent<tk2dSpriteCollectionData>();
 		sprites.spriteDefinitions = Enumerable.Range(1, 5).Select(i => new tk2dSpriteDefinition { name = "level_" + i, uvs = new Vector2[4] }).ToArray();
 		for (int i = 0; i < 2; i++)
 		{
-			LevelCard card = Child(go, "level" + i).AddComponent<LevelCard>();
+			LevelCard card = Program.Child(go, "level" + i).AddComponent<LevelCard>();
 			card.sprite = card.gameObject.AddComponent<tk2dSprite>();
 			card.sprite.SetSprite(sprites, 0);
 			card.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null) { mainTexture = new Texture { width = 512, height = 512 } };
 			card.button = card.gameObject.AddComponent<tk2dButton>();
 			card.gameObject.AddComponent<BoxCollider>();
-			card.levelLabel = Child(card.gameObject, "levelLabel").AddComponent<tk2dTextMesh>();
+			card.levelLabel = Program.Child(card.gameObject, "levelLabel").AddComponent<tk2dTextMesh>();
 			world.levels.Add(card.gameObject);
 		}
 		return go;
@@ -109,20 +109,12 @@ public abstract class FlowTest : TestGame
 		Shop shop = go.AddComponent<Shop>();
 		window.mainWindowScript = shop;
 		shop.windowController = window;
-		shop.tabsController = Child(go, "tabs").AddComponent<ShopTabsController>();
-		shop.tabsController.shopElementInfo = Child(go, "info").AddComponent<ShopElementInfo>();
-		shop.tabsController.shopElementInfo.buyUpgradeForStarsButton = Child(go, "buyUpgradeStarsButton");
+		shop.tabsController = Program.Child(go, "tabs").AddComponent<ShopTabsController>();
+		shop.tabsController.shopElementInfo = Program.Child(go, "info").AddComponent<ShopElementInfo>();
+		shop.tabsController.shopElementInfo.buyUpgradeForStarsButton = Program.Child(go, "buyUpgradeStarsButton");
 		shop.tabsController.shopElementInfo.buyUpgradeForStarsButton.AddComponent<tk2dSprite>();
-		shop.nextButton = Child(go, "nextButton");
+		shop.nextButton = Program.Child(go, "nextButton");
 		shop.resPanel = ResourcesPanel(go);
-		return go;
-	}
-
-	/// <summary>A part of a prefab: outside the scene, as its parent is.</summary>
-	internal static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = Engine.Prefab(name);
-		go.transform.parent = parent.transform;
 		return go;
 	}
 }

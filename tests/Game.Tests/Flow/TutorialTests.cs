@@ -15,8 +15,8 @@ public class TutorialTests : TestGame
 		GameObject tooltip = Engine.Prefab("ui.tooltip");
 		Tooltip tip = tooltip.AddComponent<Tooltip>();
 		tip.label = tooltip.AddComponent<tk2dTextMesh>();
-		tip.topArrow = FlowTest.Child(tooltip, "topArrow").transform;
-		tip.bottomArrow = FlowTest.Child(tooltip, "bottomArrow").transform;
+		tip.topArrow = Program.Child(tooltip, "topArrow").transform;
+		tip.bottomArrow = Program.Child(tooltip, "bottomArrow").transform;
 		Resources.Register("ui.tooltip", tooltip);
 		// The level's input and HUD register in Awake; the tips need no more of them, so they do not run.
 		new GameObject("MouseDispatcher").AddComponent<MouseDispatcher>().enabled = false;

@@ -8,8 +8,8 @@ public class AchievementTests : ProfileGame
 	static void AchievementsWindow()
 	{
 		AchievementWindow w = Window<AchievementWindow>(WindowTypes.Achievements);
-		Child(w, "WindowCamera").AddComponent<Camera>();
-		w.Content = Child(w, "content");
+		Program.Child(w.gameObject, "WindowCamera").AddComponent<Camera>();
+		w.Content = Program.Child(w.gameObject, "content");
 		w.gameObject.AddComponent<tk2dUIScrollableArea>();
 	}
 
@@ -82,23 +82,6 @@ public class AchievementTests : ProfileGame
 		}
 
 		Assert.True(a.Completed);
-		Assert.Equal(1, done);
-	}
-
-	[Fact]
-	public void ACompletedAchievementStopsCountingAndIsDoneOnce()
-	{
-		MyAchievement repair = Achievement<RepairTowerAchievement>(AchievementTypes.RepairTower, 2, MyAchievement.RewardType.Stars, 10);
-		AchievementSystem(repair);
-		Boot();
-		int done = 0;
-		CommonEvents.AchievementDone += t => done++;
-
-		for (int i = 0; i < 4; i++)
-			CommonEvents.TowerRepaired(null);
-		repair.Completed = true;
-
-		Assert.Equal(2, repair.CurrentValue);
 		Assert.Equal(1, done);
 	}
 

@@ -25,19 +25,21 @@ public class DailyGiftTests : ProfileGame
 	public void TheMainMenuGivesTheDailyGiftOncePerCalendarDay()
 	{
 		MainWorkflow workflow = Boot();
-		Assert.Equal(new[] { 5, 3, 1, 1 }, Supplies()); // each supply starts at 1; no level completed
+		Assert.Equal(new[] { 5, 1, 1, 1 }, Supplies()); // each supply starts at 1; no level completed, so Repair alone
 		Assert.Equal("4", GameObject.Find("repair").GetComponent<tk2dTextMesh>().text);
+		Reload();
+		Assert.Equal(new[] { 5, 1, 1, 1 }, Supplies()); // saved when the program lost focus
 
 		workflow.FromMapToMainMenu();
-		Assert.Equal(new[] { 5, 3, 1, 1 }, Supplies());
+		Assert.Equal(new[] { 5, 1, 1, 1 }, Supplies());
 
 		ProfileService.instance.worlds[WorldTypes.FirstBlood].levels[0].Init(new CurrentLevelData(WorldTypes.FirstBlood, LevelTypes.Level_1) { result = LevelResult.Bronze });
 		NextDay(workflow);
-		Assert.Equal(new[] { 9, 5, 2, 1 }, Supplies());
+		Assert.Equal(new[] { 9, 3, 2, 1 }, Supplies());
 	}
 
 	[Theory]
-	[InlineData(0, new[] { 4, 2, 0, 0 })]
+	[InlineData(0, new[] { 4, 0, 0, 0 })]
 	[InlineData(1, new[] { 4, 2, 1, 0 })]
 	[InlineData(2, new[] { 4, 2, 1, 1 })]
 	[InlineData(5, new[] { 6, 3, 1, 1 })]

@@ -11,13 +11,13 @@ public class OptionsTests : ProfileGame
 	static OptionsController OpenOptions()
 	{
 		OptionsController w = Window<OptionsController>(WindowTypes.Options);
-		w.musicBar = Child(w, "music").AddComponent<tk2dUIScrollbar>();
-		w.soundBar = Child(w, "sound").AddComponent<tk2dUIScrollbar>();
-		w.FbButtonText = Child(w, "facebook").AddComponent<tk2dTextMesh>();
-		w.TwButtonText = Child(w, "twitter").AddComponent<tk2dTextMesh>();
+		w.musicBar = Program.Child(w.gameObject, "music").AddComponent<tk2dUIScrollbar>();
+		w.soundBar = Program.Child(w.gameObject, "sound").AddComponent<tk2dUIScrollbar>();
+		w.FbButtonText = Program.Child(w.gameObject, "facebook").AddComponent<tk2dTextMesh>();
+		w.TwButtonText = Program.Child(w.gameObject, "twitter").AddComponent<tk2dTextMesh>();
 		foreach (string message in new[] { "RestartButtonClick", "CreditsButtonClick" })
 		{
-			tk2dButton button = Child(w, message).AddComponent<tk2dButton>();
+			tk2dButton button = Program.Child(w.gameObject, message).AddComponent<tk2dButton>();
 			button.targetObject = w.gameObject;
 			button.messageName = message;
 		}

@@ -3,16 +3,15 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// A new game with StartScene built as the host builds it, the windows these jobs open made as
-/// their prefabs would be, and a way to read save.dat back into a fresh profile.
+/// A new game started as the host starts it, and the windows these jobs open made as their
+/// prefabs would be.
 /// </summary>
 public abstract class ProfileGame : TestGame
 {
 	/// <summary>Starts the program as the host does and runs its first frame (the main menu may open the daily gift window).</summary>
 	internal static MainWorkflow Boot()
 	{
-		DailyPresentsWindow();
-		Engine.RegisterScene("StartScene", () => BuildStartScene());
+		Program.Register();
 		Engine.Run(1);
 		return GameService.instance.mainWorkflow;
 	}
@@ -26,16 +25,6 @@ public abstract class ProfileGame : TestGame
 		script.windowController.mainWindowScript = script;
 		Resources.Register("ui.window." + type, go);
 		return script;
-	}
-
-	/// <summary>The daily gift window: one icon with its count label per supply.</summary>
-	internal static void DailyPresentsWindow()
-	{
-		DailyPresents w = Window<DailyPresents>(WindowTypes.DailyPresents);
-		w.repairText = Child<tk2dTextMesh>(w, "repair", out w.repairGO);
-		w.resurectText = Child<tk2dTextMesh>(w, "resurect", out w.resurectGO);
-		w.freezeText = Child<tk2dTextMesh>(w, "freeze", out w.freezeGO);
-		w.meteorText = Child<tk2dTextMesh>(w, "meteor", out w.meteorGO);
 	}
 
 	/// <summary>
@@ -73,9 +62,9 @@ public abstract class ProfileGame : TestGame
 		go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("tk2d/BlendVertexColor"));
 		AchievementWindowItem item = go.AddComponent<AchievementWindowItem>();
 		item.sprite = go.AddComponent<tk2dSprite>();
-		item.title = Child(item, "title").AddComponent<tk2dTextMesh>();
-		item.description = Child(item, "description").AddComponent<tk2dTextMesh>();
-		item.getButton = Child(item, "get").AddComponent<tk2dButton>();
+		item.title = Program.Child(go, "title").AddComponent<tk2dTextMesh>();
+		item.description = Program.Child(go, "description").AddComponent<tk2dTextMesh>();
+		item.getButton = Program.Child(go, "get").AddComponent<tk2dButton>();
 		item.getButton.targetObject = go;
 		item.getButton.messageName = "GetReward";
 		return item;
@@ -101,28 +90,13 @@ public abstract class ProfileGame : TestGame
 	/// <summary>A new child of a prefab, holding a T.</summary>
 	internal static T Child<T>(Component parent, string name, out GameObject go) where T : Component
 	{
-		go = Child(parent, name);
+		go = Program.Child(parent.gameObject, name);
 		return go.AddComponent<T>();
-	}
-
-	internal static GameObject Child(Component parent, string name)
-	{
-		GameObject go = Engine.Prefab(name);
-		go.transform.parent = parent.transform;
-		return go;
 	}
 
 	/// <summary>Forgets the profile in memory, as a new start of the program would.</summary>
 	internal static void ForgetProfile()
 	{
 		typeof(ProfileService).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-	}
-
-	/// <summary>save.dat read back by the game into a fresh profile.</summary>
-	internal static ProfileService Reload()
-	{
-		ForgetProfile();
-		TowerWars.SaveLoader.Load();
-		return ProfileService.instance;
 	}
 }

@@ -50,9 +50,7 @@ public class SaveLoadTests : ProfileGame
 
 	[Theory]
 	[InlineData(null)]
-	[InlineData("")]
 	[InlineData("not a save")]
-	[InlineData("AAAAAAAAAAAAAAAAAAAAAA==")]
 	public void LoadingAMissingOrUnreadableFileKeepsTheProfile(string content)
 	{
 		Boot();

@@ -31,15 +31,15 @@ public class BankTests : ShopTest
 		};
 		foreach (Action<BankButton> set in buttons)
 		{
-			BankTab tab = Child(root, "tab").AddComponent<BankTab>();
+			BankTab tab = Program.Child(root, "tab").AddComponent<BankTab>();
 			tab.controller = bank.tabsController;
 			tab.activeTabSprite = tab.passiveTabSprite = "";
-			tab.tabBack = Child(tab.gameObject, "back");
+			tab.tabBack = Program.Child(tab.gameObject, "back");
 			tab.tabBack.AddComponent<tk2dSprite>().SetSprite(sprites, 0);
-			BankButton button = Child(tab.gameObject, "button").AddComponent<BankButton>();
+			BankButton button = Program.Child(tab.gameObject, "button").AddComponent<BankButton>();
 			button.controller = bank;
-			button.priceLabel = Child(button.gameObject, "price").AddComponent<tk2dTextMesh>();
-			button.resultLabel = Child(button.gameObject, "result").AddComponent<tk2dTextMesh>();
+			button.priceLabel = Program.Child(button.gameObject, "price").AddComponent<tk2dTextMesh>();
+			button.resultLabel = Program.Child(button.gameObject, "result").AddComponent<tk2dTextMesh>();
 			set(button);
 			tab.elements.Add(button);
 			bank.tabsController.tabs.Add(tab);
@@ -47,18 +47,10 @@ public class BankTests : ShopTest
 		Resources.Register("ui.window." + window, root);
 	}
 
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject child = Engine.Prefab(name);
-		child.transform.parent = parent.transform;
-		return child;
-	}
-
 	/// <summary>A bank in a level, opened on the level money tab, as the level money counter opens it.</summary>
 	static BankController OpenBankInLevel()
 	{
 		StartScene(1);
-		new GameObject("WindowManager").AddComponent<WindowManager>();
 		BankPrefab(WindowTypes.Bank);
 		ProfileService.instance.currentLevelData = new CurrentLevelData(WorldTypes.FirstBlood, LevelTypes.Level_1);
 		ProfileService.instance.currentLevelData.money = 30;
@@ -137,7 +129,6 @@ public class BankTests : ShopTest
 	public void TheCoinsButtonsOpenTheBankOnItsCoinsTab(string button)
 	{
 		StartScene(1);
-		new GameObject("WindowManager").AddComponent<WindowManager>();
 		BankPrefab(WindowTypes.Bank);
 		BankPrefab(WindowTypes.BankMap);
 		if (button == "shop")

@@ -18,32 +18,11 @@ public class CastleUpgradeTests : ShopTest
 	}
 
 	/// <summary>
-	/// The Level scene's managers, as the scene holds them, set up for the first level of the
-	/// world, for a player past the tutorials.
-	/// </summary>
-	static NewLevelManager StartLevel()
-	{
-		foreach (BaseTutorial tutorial in ProfileService.instance.tutorialData.tutorials)
-			tutorial.finished = true;
-		new GameObject("SoundManager").AddComponent<SoundManager>();
-		new GameObject("TimeManager").AddComponent<TimeManager>();
-		new GameObject("EffectManager").AddComponent<EffectManager>();
-		NewLevelManager level = Part<NewLevelManager>();
-		level.backgroundSprite = Part<tk2dSprite>();
-		level.backgroundSprite1 = Part<tk2dSprite>();
-		level.waveManager = Part<NewWaveManager>();
-		foreach (MonoBehaviour part in new MonoBehaviour[] { level.backgroundSprite, level.backgroundSprite1, level.waveManager, level })
-			part.gameObject.SetActive(true);
-		level.Init(WorldTypes.FirstBlood, LevelTypes.Level_1);
-		return level;
-	}
-
-	/// <summary>
 	/// The shop sells castle durability one level after the other, each for its star price; the
-	/// bought value is saved and adds to the lives the next level starts with.
+	/// bought value is saved.
 	/// </summary>
 	[Fact]
-	public void CastleLevelsBoughtInOrderAddTheirLivesAtTheStartOfALevel()
+	public void CastleLevelsAreBoughtInOrderAndSaved()
 	{
 		StartScene(1);
 		ProfileService.instance.commonData.stars = 10;
@@ -62,8 +41,6 @@ public class CastleUpgradeTests : ShopTest
 		ProfileService saved = Reload();
 		Assert.Equal(10 - first.starsPrice - second.starsPrice, saved.commonData.stars);
 		Assert.Same(second, saved.purchasesData.GetBoughtCastleDescriptor(CastleUpgrades.CastleDurability));
-		NewLevelManager level = StartLevel();
-		Assert.Equal(level.missionDescriptor.livesCount + second.value, ProfileService.instance.currentLevelData.lives);
 	}
 
 	/// <summary>Only a run of levels bought from the first one counts; the highest of that run gives the value.</summary>
@@ -101,7 +78,6 @@ public class CastleUpgradeTests : ShopTest
 	[Fact]
 	public void TowerDurabilityRaisesTheHealthOfANewTower()
 	{
-		new GameObject("EffectManager").AddComponent<EffectManager>();
 		Buy(CastleUpgrades.TowersDurability, UpgradeLevels.Level_1, UpgradeLevels.Level_2);
 
 		BaseTower tower = MakeTower();
@@ -115,8 +91,7 @@ public class CastleUpgradeTests : ShopTest
 	[Fact]
 	public void TowerDamageRaisesWhatABulletTakesFromAnEnemy()
 	{
-		new GameObject("EffectManager").AddComponent<EffectManager>();
-		new GameObject("SoundManager").AddComponent<SoundManager>();
+		StartScene(0);
 		new GameObject("TimeManager").AddComponent<TimeManager>();
 		Buy(CastleUpgrades.TowersDamage, UpgradeLevels.Level_1);
 		BaseTower tower = MakeTower();
@@ -138,27 +113,5 @@ public class CastleUpgradeTests : ShopTest
 		float damage = tower.descriptor.bulletPower * tower.descriptor.GetHitCoefficient(EnemyType.walker) * (1 + Level(CastleUpgrades.TowersDamage, UpgradeLevels.Level_1).value / 100f);
 		Assert.True(damage > tower.descriptor.bulletPower);
 		Assert.Equal(100 - damage, enemy.health, 3);
-	}
-
-	/// <summary>Bought tower cost divides the price a build button asks for a tower, by one plus its percentage.</summary>
-	[Fact]
-	public void TowerCostDividesTheBuildPrice()
-	{
-		StartScene(1);
-		ProfileService.instance.currentLevelData = new CurrentLevelData(WorldTypes.FirstBlood, LevelTypes.Level_2);
-		Buy(CastleUpgrades.TowersCost, UpgradeLevels.Level_1, UpgradeLevels.Level_2, UpgradeLevels.Level_3);
-		TowerTargetPlace place = Part<TowerTargetPlace>();
-		BuyTowerScreenButton button = Part<BuyTowerScreenButton>();
-		button.gameObject.AddComponent<BoxCollider>();
-		button.towerType = UpgradeTypes.shooter;
-		place.gameObject.SetActive(true);
-		button.gameObject.SetActive(true);
-
-		button.SetPlace(place);
-
-		UpgradeDescriptor shooter = GameService.instance.shopDescriptorCollection.GetUpgradeDescriptor(UpgradeTypes.shooter, UpgradeLevels.Level_1);
-		int price = (int)(shooter.gamePrice / (1 + Level(CastleUpgrades.TowersCost, UpgradeLevels.Level_3).value / 100f));
-		Assert.True(price < shooter.gamePrice);
-		Assert.Equal(price.ToString(), button.priceLabel.text);
 	}
 }

@@ -2,13 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using TowerWars;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// What the shop and bank tests share: the StartScene's workflow with one world, the profile as
-/// save.dat gives it back, the log of a step, and the screen parts a prefab would hold.
+/// What the shop and bank tests share: StartScene with one world, the log of a step, and the
+/// screen parts a prefab would hold.
 /// </summary>
 public abstract class ShopTest : TestGame
 {
@@ -17,17 +16,13 @@ public abstract class ShopTest : TestGame
 		get { return Path.Combine(saveFolder, "save.dat"); }
 	}
 
-	/// <summary>The scene's MainWorkflow with one world of four levels, the first <paramref name="completed"/> of them won.</summary>
+	/// <summary>StartScene, as the host builds it, with one world of four levels, the first <paramref name="completed"/> of them won.</summary>
 	protected static void StartScene(int completed)
 	{
-		GameObject root = new GameObject("MainWorkflow");
-		root.SetActive(false);
-		MainWorkflow workflow = root.AddComponent<MainWorkflow>();
-		workflow.worlds = new List<WorldDefinition>
+		Program.BuildStartScene(new List<WorldDefinition>
 		{
 			new WorldDefinition { worldType = WorldTypes.FirstBlood, worldName = "world_01_name", levelCount = 4, starsPerLevel = 3, weatherName = "rain" }
-		};
-		root.SetActive(true);
+		});
 		for (int i = 0; i < completed; i++)
 			ProfileService.instance.worlds[WorldTypes.FirstBlood].levels[i]._levelResult = LevelResult.Gold;
 	}
@@ -39,7 +34,6 @@ public abstract class ShopTest : TestGame
 	/// </summary>
 	internal static ShopTabsController ShopWindow(params ShopBuyElement[] elements)
 	{
-		new GameObject("EffectManager").AddComponent<EffectManager>();
 		ShopElementInfo info = Part<ShopElementInfo>();
 		info.buyUpgradeForStarsButton.AddComponent<tk2dButton>().targetObject = info.gameObject;
 		ShopTabsController tabs = Part<ShopTabsController>();
@@ -59,15 +53,6 @@ public abstract class ShopTest : TestGame
 			part.gameObject.SetActive(true);
 		tabs.Init();
 		return tabs;
-	}
-
-	/// <summary>The profile read back from save.dat into a new one.</summary>
-	protected static ProfileService Reload()
-	{
-		ProfileService before = ProfileService.instance;
-		SaveLoader.Load();
-		Assert.NotSame(before, ProfileService.instance);
-		return ProfileService.instance;
 	}
 
 	/// <summary>What the game writes to the log while <paramref name="step"/> runs.</summary>
