@@ -80,18 +80,24 @@ static class LevelScene
 		label.label = waveLabel.AddComponent<tk2dTextMesh>();
 		Resources.Register("ui.next.wave.label", waveLabel);
 
-		GameObject tooltipObject = Engine.Prefab("ui.tooltip");
-		Tooltip tooltip = tooltipObject.AddComponent<Tooltip>();
-		tooltip.label = tooltipObject.AddComponent<tk2dTextMesh>();
-		tooltip.topArrow = Program.Child(tooltipObject, "TopArrow").transform;
-		tooltip.bottomArrow = Program.Child(tooltipObject, "BottomArrow").transform;
-		Resources.Register("ui.tooltip", tooltipObject);
+		TooltipPrefab();
 
 		Resources.Register("ui.flag.victory", Flag("ui.flag.victory"));
 		Resources.Register("ui.flag.gameover", Flag("ui.flag.gameover"));
 
 		MissionDescriptor mission = GameService.instance.worldDescriptorCollection.GetWorldDescriptor(world).missions[(int)level];
 		Resources.Register(mission.mapPrefabName, Map(mission));
+	}
+
+	/// <summary>The tutorials' tip, "ui.tooltip": its label and two arrows.</summary>
+	internal static void TooltipPrefab()
+	{
+		GameObject go = Engine.Prefab("ui.tooltip");
+		Tooltip tooltip = go.AddComponent<Tooltip>();
+		tooltip.label = go.AddComponent<tk2dTextMesh>();
+		tooltip.topArrow = Program.Child(go, "TopArrow").transform;
+		tooltip.bottomArrow = Program.Child(go, "BottomArrow").transform;
+		Resources.Register("ui.tooltip", go);
 	}
 
 	/// <summary>

@@ -12,12 +12,7 @@ public class TutorialTests : TestGame
 {
 	public TutorialTests()
 	{
-		GameObject tooltip = Engine.Prefab("ui.tooltip");
-		Tooltip tip = tooltip.AddComponent<Tooltip>();
-		tip.label = tooltip.AddComponent<tk2dTextMesh>();
-		tip.topArrow = Program.Child(tooltip, "topArrow").transform;
-		tip.bottomArrow = Program.Child(tooltip, "bottomArrow").transform;
-		Resources.Register("ui.tooltip", tooltip);
+		LevelScene.TooltipPrefab();
 		// The level's input and HUD register in Awake; the tips need no more of them, so they do not run.
 		new GameObject("MouseDispatcher").AddComponent<MouseDispatcher>().enabled = false;
 		ScreenUIController ui = new GameObject("ScreenUIController").AddComponent<ScreenUIController>();
