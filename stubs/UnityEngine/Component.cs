@@ -13,7 +13,6 @@ namespace UnityEngine
 		public Transform transform { get { return gameObject.transform; } }
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public Collider collider { get { return gameObject.collider; } }
-		public ParticleSystem particleSystem { get { return gameObject.particleSystem; } }
 
 		public override string name
 		{
