@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 using System.Xml;
 
 /// <summary>
@@ -46,6 +47,8 @@ public class MeteorMagicDescriptor : BaseMagicDescriptor
 		
 		int i = 0;
 		foreach(XmlNode fields in node.ChildNodes) {
+			if (fields is XmlComment)
+				continue;
 			// Attributes missing on a node leave 0 or null in that slot; unknown names are only
 			// logged. Parse throws on malformed numbers.
 			foreach(XmlAttribute item in fields.Attributes) {
@@ -60,19 +63,19 @@ public class MeteorMagicDescriptor : BaseMagicDescriptor
 					description[i] = item.Value;
 					break;
 				case "explosion_damage":
-					explosion_damage[i] = float.Parse(item.Value);
+					explosion_damage[i] = float.Parse(item.Value, CultureInfo.InvariantCulture);
 					break;
 				case "explosion_damage_max":
-					explosion_damage_max[i] = float.Parse(item.Value);
+					explosion_damage_max[i] = float.Parse(item.Value, CultureInfo.InvariantCulture);
 					break;
 				case "radius":
-					radius[i] = float.Parse(item.Value);
+					radius[i] = float.Parse(item.Value, CultureInfo.InvariantCulture);
 					break;
 				case "burning_area_damage":
-					burning_area_damage[i] = float.Parse(item.Value);
+					burning_area_damage[i] = float.Parse(item.Value, CultureInfo.InvariantCulture);
 					break;
 				case "burning_area_time":
-					burning_area_time[i] = float.Parse(item.Value);
+					burning_area_time[i] = float.Parse(item.Value, CultureInfo.InvariantCulture);
 					break;
 				default:
 					Debug.Log(item.Name);
@@ -105,6 +108,8 @@ public class RessurectMagicDescriptor : BaseMagicDescriptor
 		
 		int i = 0;
 		foreach(XmlNode fields in node.ChildNodes) {
+			if (fields is XmlComment)
+				continue;
 			foreach(XmlAttribute item in fields.Attributes) {
 				switch (item.Name) {
 				case "price_gold":
@@ -117,13 +122,13 @@ public class RessurectMagicDescriptor : BaseMagicDescriptor
 					description[i] = item.Value;
 					break;
 				case "tower_health_percent":
-					tower_health_percent[i] = float.Parse(item.Value);
+					tower_health_percent[i] = float.Parse(item.Value, CultureInfo.InvariantCulture);
 					break;
 				case "castle_health_percent":
-					castle_health_percent[i] = float.Parse(item.Value);
+					castle_health_percent[i] = float.Parse(item.Value, CultureInfo.InvariantCulture);
 					break;
 				case "immortal_time":
-					immortal_time[i] = float.Parse(item.Value);
+					immortal_time[i] = float.Parse(item.Value, CultureInfo.InvariantCulture);
 					break;
 				default:
 					Debug.Log(item.Name);
@@ -156,6 +161,8 @@ public class RepairingMagicDescriptor : BaseMagicDescriptor
 		
 		int i = 0;
 		foreach(XmlNode fields in node.ChildNodes) {
+			if (fields is XmlComment)
+				continue;
 			foreach(XmlAttribute item in fields.Attributes) {
 				switch (item.Name) {
 				case "price_gold":
@@ -168,13 +175,13 @@ public class RepairingMagicDescriptor : BaseMagicDescriptor
 					description[i] = item.Value;
 					break;
 				case "repair_time":
-					repair_time[i] = float.Parse(item.Value);
+					repair_time[i] = float.Parse(item.Value, CultureInfo.InvariantCulture);
 					break;
 				case "castle_health_repair":
-					castle_health_repair[i] = float.Parse(item.Value);
+					castle_health_repair[i] = float.Parse(item.Value, CultureInfo.InvariantCulture);
 					break;
 				case "tower_health_repair":
-					tower_health_repair[i] = float.Parse(item.Value);
+					tower_health_repair[i] = float.Parse(item.Value, CultureInfo.InvariantCulture);
 					break;
 				default:
 					Debug.Log(item.Name);

@@ -56,20 +56,26 @@ public class CSVData
 			    record_component = record_components[j];
 			}
 			
-			//should be parsed on quote here, but let's handle only simple quotes
-			if (record_component.StartsWith("\"") && !record_component.EndsWith("\"") ||
-				record_component.StartsWith("'") && !record_component.EndsWith("'"))
+			//should be parsed on quote here, but let's handle only simple quotes; a quote closed
+			//right before a line break ends the record's last field
+			if ((record_component.StartsWith("\"") && !record_component.EndsWith("\"") ||
+				record_component.StartsWith("'") && !record_component.EndsWith("'")) &&
+				!record_component.Contains(record_component[0] + new_line))
 			{
 				quoted = true;
 				continue;
 			}
 			
 			//if current record didn't end with '\n' but this record ends with '\n'
-			if (!record_component.StartsWith("\"") && !record_component.StartsWith("'") && record_component.Contains(new_line))
+			if ((!record_component.StartsWith("\"") && !record_component.StartsWith("'") ||
+				record_component.Contains(record_component[0] + new_line)) && record_component.Contains(new_line))
 			{
 				//working with empty lines
 				string[] record_and_next_header = record_component.Split(new_line_separators, 2, System.StringSplitOptions.None);
-				record.Add(header[i], record_and_next_header[0]);
+				string last_component = record_and_next_header[0];
+				if (last_component.StartsWith("\"") || last_component.StartsWith("'"))
+					last_component = last_component.Substring(1, last_component.Length - 2);
+				record.Add(header[i], last_component);
 								
 				data.Add(record);
 				record = new Dictionary<string, string>();
@@ -92,6 +98,9 @@ public class CSVData
 				record.Add(header[i++], record_component);
 			}
 		}
+		// A last record with no line break after it is stored as well.
+		if (!dataString.EndsWith(new_line))
+			data.Add(record);
 	}
 
 	//provides access to individual records

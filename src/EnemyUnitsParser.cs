@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -34,9 +35,8 @@ internal class EnemyUnitsParser
 					switch (name)
 					{
 					case "health":
-						// Numbers are parsed with the current culture's format, so the decimal
-						// separator in the file must match it.
-						enemyUnitDescriptor.health = float.Parse(xmlAttribute.Value);
+						// Numbers are written with a dot, whatever the device's language.
+						enemyUnitDescriptor.health = float.Parse(xmlAttribute.Value, CultureInfo.InvariantCulture);
 						break;
 					default:
 						switch (name)
@@ -48,7 +48,7 @@ internal class EnemyUnitsParser
 							switch (name)
 							{
 							case "money":
-								enemyUnitDescriptor.money = float.Parse(xmlAttribute.Value);
+								enemyUnitDescriptor.money = float.Parse(xmlAttribute.Value, CultureInfo.InvariantCulture);
 								break;
 							case "health_delta":{
                                 // Needs at least two space-separated numbers, e.g. "5 10" gives
@@ -56,8 +56,8 @@ internal class EnemyUnitsParser
                                 string[] array = xmlAttribute.Value.Split(' ');
 								enemyUnitDescriptor.healthDelta = new float[]
 								{
-									float.Parse(array[0]),
-									float.Parse(array[1])
+									float.Parse(array[0], CultureInfo.InvariantCulture),
+									float.Parse(array[1], CultureInfo.InvariantCulture)
 								};
 								break;
 							}
@@ -65,31 +65,31 @@ internal class EnemyUnitsParser
 								enemyUnitDescriptor.kind = int.Parse(xmlAttribute.Value);
 								break;
 							case "self_radius":
-								enemyUnitDescriptor.selfRadius = float.Parse(xmlAttribute.Value);
+								enemyUnitDescriptor.selfRadius = float.Parse(xmlAttribute.Value, CultureInfo.InvariantCulture);
 								break;
 							case "bonus_chance":
-								enemyUnitDescriptor.bonusChance = float.Parse(xmlAttribute.Value);
+								enemyUnitDescriptor.bonusChance = float.Parse(xmlAttribute.Value, CultureInfo.InvariantCulture);
 								break;
 							case "shoot_period":
-								enemyUnitDescriptor.shootPeriod = float.Parse(xmlAttribute.Value);
+								enemyUnitDescriptor.shootPeriod = float.Parse(xmlAttribute.Value, CultureInfo.InvariantCulture);
 								break;
 							case "speed":
-								enemyUnitDescriptor.speed = float.Parse(xmlAttribute.Value);
+								enemyUnitDescriptor.speed = float.Parse(xmlAttribute.Value, CultureInfo.InvariantCulture);
 								break;
 							case "damage_to_base":
-								enemyUnitDescriptor.damageToBase = float.Parse(xmlAttribute.Value);
+								enemyUnitDescriptor.damageToBase = float.Parse(xmlAttribute.Value, CultureInfo.InvariantCulture);
 								break;
 							case "time_stop_before_shoot":
-								enemyUnitDescriptor.timeStopBeforeShoot = float.Parse(xmlAttribute.Value);
+								enemyUnitDescriptor.timeStopBeforeShoot = float.Parse(xmlAttribute.Value, CultureInfo.InvariantCulture);
 								break;
 							case "track_delta":
-								enemyUnitDescriptor.trackDelta = float.Parse(xmlAttribute.Value);
+								enemyUnitDescriptor.trackDelta = float.Parse(xmlAttribute.Value, CultureInfo.InvariantCulture);
 								break;
 							case "body_disapear_time":
-								enemyUnitDescriptor.bodyDisapearTime = float.Parse(xmlAttribute.Value);
+								enemyUnitDescriptor.bodyDisapearTime = float.Parse(xmlAttribute.Value, CultureInfo.InvariantCulture);
 								break;
 							case "body_disapear_alpha_time":
-								enemyUnitDescriptor.bodyDisapearAlphaTime = float.Parse(xmlAttribute.Value);
+								enemyUnitDescriptor.bodyDisapearAlphaTime = float.Parse(xmlAttribute.Value, CultureInfo.InvariantCulture);
 								break;
 							default:
 								// Unknown attributes only log their name, so a misspelt stat
@@ -134,13 +134,13 @@ internal class EnemyUnitsParser
 													switch (name)
 													{
 													case "bullet_power":
-														enemyCannonDescriptor.bulletPower = float.Parse(xmlAttribute2.Value);
+														enemyCannonDescriptor.bulletPower = float.Parse(xmlAttribute2.Value, CultureInfo.InvariantCulture);
 														break;
 													case "bullet_range":
-														enemyCannonDescriptor.bulletRange = float.Parse(xmlAttribute2.Value);
+														enemyCannonDescriptor.bulletRange = float.Parse(xmlAttribute2.Value, CultureInfo.InvariantCulture);
 														break;
 													case "bullet_speed":
-														enemyCannonDescriptor.bulletSpeed = float.Parse(xmlAttribute2.Value);
+														enemyCannonDescriptor.bulletSpeed = float.Parse(xmlAttribute2.Value, CultureInfo.InvariantCulture);
 														break;
 													default:
 														Debug.Log(xmlAttribute2.Name);
@@ -148,13 +148,13 @@ internal class EnemyUnitsParser
 													}
 													break;
 												case "attack_radius":
-													enemyCannonDescriptor.attackRadius = float.Parse(xmlAttribute2.Value);
+													enemyCannonDescriptor.attackRadius = float.Parse(xmlAttribute2.Value, CultureInfo.InvariantCulture);
 													break;
 												case "attack_speed":
-													enemyCannonDescriptor.attackSpeed = float.Parse(xmlAttribute2.Value);
+													enemyCannonDescriptor.attackSpeed = float.Parse(xmlAttribute2.Value, CultureInfo.InvariantCulture);
 													break;
 												case "rotation_speed":
-													enemyCannonDescriptor.rotationSpeed = float.Parse(xmlAttribute2.Value);
+													enemyCannonDescriptor.rotationSpeed = float.Parse(xmlAttribute2.Value, CultureInfo.InvariantCulture);
 													break;
 												case "bullet_sprite_name":
 													enemyCannonDescriptor.bulletName = xmlAttribute2.Value;
@@ -185,7 +185,7 @@ internal class EnemyUnitsParser
 										}
 										else if (name == "delta_time")
 										{
-											enemyTroopCarrierDescriptor.deltaTime = float.Parse(xmlAttribute3.Value);
+											enemyTroopCarrierDescriptor.deltaTime = float.Parse(xmlAttribute3.Value, CultureInfo.InvariantCulture);
 										}
 										else
 										{

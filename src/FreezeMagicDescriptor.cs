@@ -11,8 +11,8 @@ public class FreezeMagicDescriptor : BaseMagicDescriptor {
 
     public void ReadXML(XmlNode node)
     {
-        // One slot per child node, in document order; z indexes the same sequence, so level i is
-        // the i-th child. A level that omits an attribute keeps 0 or null there.
+        // One slot per child node, in document order; z counts the levels, comments skipped, so
+        // level i is the i-th level element. A level that omits an attribute keeps 0 or null there.
         int lvs_count = node.ChildNodes.Count;
         slow_coefficient = new float[lvs_count];
         time = new float[lvs_count];
@@ -24,6 +24,8 @@ public class FreezeMagicDescriptor : BaseMagicDescriptor {
         int z = 0;
         foreach (XmlNode node_level in node)
         {
+            if (node_level is XmlComment)
+                continue;
 
             foreach (XmlAttribute xa in node_level.Attributes)
             {

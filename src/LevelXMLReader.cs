@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using System.Globalization;
 using System.Xml;
 using System.IO;
 using System.Collections.Generic;
@@ -81,7 +82,7 @@ internal class LevelXMLReader
 						m.moneyFinishAwards = new float[3];
 						
 						for(int i = 0; i < 3 ; i++)
-							m.moneyFinishAwards[i] = float.Parse(MoneyFinishSplit[i]);
+							m.moneyFinishAwards[i] = float.Parse(MoneyFinishSplit[i], CultureInfo.InvariantCulture);
 						
 							break;
 						case "money_start":
@@ -116,7 +117,7 @@ internal class LevelXMLReader
                                 {
                                     case "box_exploding_pos":
                                         string[] spl = attr.Value.Split(' ');
-                                        m.boxExplPos = new Vector2(float.Parse(spl[0]), float.Parse(spl[1]));
+                                        m.boxExplPos = new Vector2(float.Parse(spl[0], CultureInfo.InvariantCulture), float.Parse(spl[1], CultureInfo.InvariantCulture));
                                         break;
 
                                     case "mask":
@@ -192,7 +193,7 @@ internal class LevelXMLReader
                                             lob.spriteName = node5.Attributes["texture"].Value.Replace("game/worlds/", string.Empty).Replace(".png", string.Empty);
 
                                             string[] positionSplited = node5.Attributes["position"].Value.Split(' ');
-                                            lob.pos = new Vector2(float.Parse(positionSplited[0]), float.Parse(positionSplited[1]));
+                                            lob.pos = new Vector2(float.Parse(positionSplited[0], CultureInfo.InvariantCulture), float.Parse(positionSplited[1], CultureInfo.InvariantCulture));
 
                                             m.levelObjects.Add(lob);
                                         }
@@ -202,7 +203,7 @@ internal class LevelXMLReader
                                         foreach (XmlNode node5 in node4.ChildNodes)
                                         {
                                             string[] positionSplited = node5.Attributes["position"].Value.Split(' ');
-                                            m.extraTowerPlaces.Add(new Vector2(float.Parse(positionSplited[0]), float.Parse(positionSplited[1])));
+                                            m.extraTowerPlaces.Add(new Vector2(float.Parse(positionSplited[0], CultureInfo.InvariantCulture), float.Parse(positionSplited[1], CultureInfo.InvariantCulture)));
                                         }
                                         break;
 
@@ -225,7 +226,7 @@ internal class LevelXMLReader
                                                         {
                                                             case "position":
                                                                 string[] positionSplited = attr.Value.Split(' ');
-                                                                lob.pos = new Vector2(float.Parse(positionSplited[0]), float.Parse(positionSplited[1]));
+                                                                lob.pos = new Vector2(float.Parse(positionSplited[0], CultureInfo.InvariantCulture), float.Parse(positionSplited[1], CultureInfo.InvariantCulture));
                                                                 break;
 
                                                             case "id":
@@ -291,7 +292,7 @@ internal class LevelXMLReader
                                             {
                                                 string[] vectorSplited = node6.Attributes["point"].Value.Split(' ');
 
-                                                curVectors.Add(new Vector2(float.Parse(vectorSplited[0]), float.Parse(vectorSplited[1])));
+                                                curVectors.Add(new Vector2(float.Parse(vectorSplited[0], CultureInfo.InvariantCulture), float.Parse(vectorSplited[1], CultureInfo.InvariantCulture)));
                                             }
 
                                             // Adds extra end points to the control list before the
@@ -347,7 +348,7 @@ internal class LevelXMLReader
 
                                                         case "delta_time":
                                                             if (subWave.random <= 0)
-	                                                            subWave.deltaTime = float.Parse(attr.Value.Replace("z", string.Empty).Replace(",", "."));
+	                                                            subWave.deltaTime = float.Parse(attr.Value.Replace("z", string.Empty).Replace(",", "."), CultureInfo.InvariantCulture);
                                                             break;
 
                                                         case "enemy_id":
@@ -356,29 +357,29 @@ internal class LevelXMLReader
                                                             break;
 
                                                         case "carry_probability":
-                                                            subWave.carry_probability = float.Parse(attr.Value);
+                                                            subWave.carry_probability = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                                                             break;
 
                                                         case "factor_health":
                                                             if (subWave.random <= 0)
-	                                                            subWave.factorHealth = float.Parse(attr.Value);
+	                                                            subWave.factorHealth = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                                                             break;
 
                                                         case "factor_hit_power":
-                                                            subWave.factorHitPower = float.Parse(attr.Value);
+                                                            subWave.factorHitPower = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                                                             break;
 
                                                         case "factor_speed_attack":
-                                                            subWave.factorSpeedAttack = float.Parse(attr.Value);
+                                                            subWave.factorSpeedAttack = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                                                             break;
 
                                                         case "factor_speed_move":
-                                                            subWave.factorSpeedMove = float.Parse(attr.Value);
+                                                            subWave.factorSpeedMove = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                                                             break;
 
                                                         case "money":
                                                             if (subWave.random <= 0)
-	                                                            subWave.factorMoney = float.Parse(attr.Value);
+	                                                            subWave.factorMoney = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                                                             break;
 
                                                         case "path_id":
@@ -387,13 +388,13 @@ internal class LevelXMLReader
                                                             break;
 
                                                         case "start_time":
-                                                            subWave.startTime = float.Parse(attr.Value);
+                                                            subWave.startTime = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                                                             break;
 
                                                         case "boss":
                                                             // Any nonzero number sets the boss flag, so "0.5"
                                                             // counts as a boss and "0" does not.
-                                                            subWave.boss = float.Parse(attr.Value) != 0;
+                                                            subWave.boss = float.Parse(attr.Value, CultureInfo.InvariantCulture) != 0;
                                                             break;
 
                                                         case "color":
@@ -404,9 +405,9 @@ internal class LevelXMLReader
                                                             int b = Parse16(attr.Value.Substring(4, 2));
                                                             int a = Parse16(attr.Value.Substring(6, 2));
                                                             // The pairs go into the constructor rotated: the
-                                                            // first pair ends up as alpha. Each channel is the
-                                                            // raw 0..255 value, not scaled to the 0..1 range.
-                                                            subWave.color = new Color(g, b, a, r);
+                                                            // first pair ends up as alpha. Each channel is
+                                                            // scaled from 0..255 to the 0..1 range.
+                                                            subWave.color = new Color(g / 255f, b / 255f, a / 255f, r / 255f);
                                                             break;
 
                                                         default:
@@ -435,6 +436,8 @@ internal class LevelXMLReader
                             int numb = 0;
                             foreach (XmlNode childNode in levelNode)
                             {
+                                if (childNode is XmlComment)
+                                    continue;
                                 foreach (XmlAttribute attr in childNode.Attributes)
                                 {
                                     switch (attr.Name)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Runtime.Serialization;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -210,9 +211,11 @@ public class StatisticData
     public void AddPurchase(Common.Purchases.PurchaseNames name)
     {
         _purchases.Add(name.ToString());
-        // Expects the price string to parse as a number once "$" is removed; any other currency
-        // symbol or format throws.
-        _moneySpent += float.Parse(SingletonMonoBehaviour<Common.Purchases.InnAppSystem>.Instance.GetPrice(name, true).Replace("$", string.Empty));
+        // The store's price text is read once "$" is removed, in the device's number and currency
+        // format; a price in another format adds nothing to the money spent.
+        float price;
+        if (float.TryParse(SingletonMonoBehaviour<Common.Purchases.InnAppSystem>.Instance.GetPrice(name, true).Replace("$", string.Empty), NumberStyles.Currency, CultureInfo.CurrentCulture, out price))
+            _moneySpent += price;
         _statistic["MoneySpent"] = _moneySpent;
         _statistic["PurchaseCount"] = _purchases.Count;
     }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 using TowerWars.Enums;
@@ -46,8 +47,7 @@ public class PurchaseXMLReader
 
 	    foreach (XmlNode node in nodeList[0].ChildNodes)
 	    {
-	        // XML comments are skipped at the top level only. ReadElement recurses into every
-	        // child node, comments included.
+	        // XML comments are skipped here and in ReadElement's recursion.
 	        if (node is XmlComment)
 	            continue;
 
@@ -277,9 +277,9 @@ public class PurchaseXMLReader
 
 		foreach (XmlNode childNode in node.ChildNodes)
 		{
-			// Every child node recurses with no comment filter. A comment or text node here would
-			// create descriptors with no attributes, and the CSV lookup for its id would then
-			// fail.
+			// Comments are skipped here as at the top level.
+			if (childNode is XmlComment)
+				continue;
 			ups[2].next.Add(ReadElement(list, childNode, ups[2], generation+1));
 		}
 
@@ -340,15 +340,15 @@ public class PurchaseXMLReader
                         // Holds three space-separated values, one per level. Fewer than three
                         // throws IndexOutOfRangeException.
                         var defenses = attribute.Value.Split(' ');
-                        ups[0].defense = float.Parse(defenses[0]);
-                        ups[1].defense = float.Parse(defenses[1]);
-                        ups[2].defense = float.Parse(defenses[2]);
+                        ups[0].defense = float.Parse(defenses[0], CultureInfo.InvariantCulture);
+                        ups[1].defense = float.Parse(defenses[1], CultureInfo.InvariantCulture);
+                        ups[2].defense = float.Parse(defenses[2], CultureInfo.InvariantCulture);
                         break;
                     case "defense_time":
                         var defenseTimes = attribute.Value.Split(' ');
-                        ups[0].defenseTime = float.Parse(defenseTimes[0]);
-                        ups[1].defenseTime = float.Parse(defenseTimes[1]);
-                        ups[2].defenseTime = float.Parse(defenseTimes[2]);
+                        ups[0].defenseTime = float.Parse(defenseTimes[0], CultureInfo.InvariantCulture);
+                        ups[1].defenseTime = float.Parse(defenseTimes[1], CultureInfo.InvariantCulture);
+                        ups[2].defenseTime = float.Parse(defenseTimes[2], CultureInfo.InvariantCulture);
                         break;
                     case "self_radius": break;
                     case "sprite_name":
@@ -383,47 +383,47 @@ public class PurchaseXMLReader
             for (int i = 0; i < 3; i++)
             {
                 var item = towersData.FindRecord("id", type + "_" + i);
-                ups[i].attackRadius = float.Parse(item["attack_radius"]);
-                ups[i].attackSpeed = float.Parse(item["attack_speed"]);
-                ups[i].experience = float.Parse(item["experience"]);
-                ups[i].expCoefficient = float.Parse(item["exp_coeff"]);
-                ups[i].health = float.Parse(item["health"]);
+                ups[i].attackRadius = float.Parse(item["attack_radius"], CultureInfo.InvariantCulture);
+                ups[i].attackSpeed = float.Parse(item["attack_speed"], CultureInfo.InvariantCulture);
+                ups[i].experience = float.Parse(item["experience"], CultureInfo.InvariantCulture);
+                ups[i].expCoefficient = float.Parse(item["exp_coeff"], CultureInfo.InvariantCulture);
+                ups[i].health = float.Parse(item["health"], CultureInfo.InvariantCulture);
                 // One coefficient per enemy type, indexed by the EnemyType value in
                 // GetHitCoefficient.
                 var hitCoeff = item["hit_coefficient"].Split(' ');
                 ups[i].hitCoefficients = new float[hitCoeff.Length];
                 for (int ii = 0; ii < hitCoeff.Length; ii++)
                 {
-                    ups[i].hitCoefficients[ii] = float.Parse(hitCoeff[ii]);
+                    ups[i].hitCoefficients[ii] = float.Parse(hitCoeff[ii], CultureInfo.InvariantCulture);
                 }
                 ups[i].gamePrice = int.Parse(item["price"]);
                 ups[i].shopPrice = int.Parse(item["price_shop"]);
                 ups[i].goldShopPrice = int.Parse(item["gold_price_shop"]);
-                ups[i].slow = float.Parse(item["slow"]);
-                ups[i].slow_probability = float.Parse(item["slow_probability"]);
-                ups[i].slowTime = float.Parse(item["slow_time"]);
+                ups[i].slow = float.Parse(item["slow"], CultureInfo.InvariantCulture);
+                ups[i].slow_probability = float.Parse(item["slow_probability"], CultureInfo.InvariantCulture);
+                ups[i].slowTime = float.Parse(item["slow_time"], CultureInfo.InvariantCulture);
                 var slowFlags = item["slow_unit_id"].Split(' ');
                 ups[i].slowflags = new float[slowFlags.Length];
                 for (int a = 0; a < slowFlags.Length; a++)
                 {
-                    ups[i].slowflags[a] = float.Parse(slowFlags[a]);
+                    ups[i].slowflags[a] = float.Parse(slowFlags[a], CultureInfo.InvariantCulture);
                 }
                 ups[i].name = item["title"];
                 ups[i].description = item["description"];
-                ups[i].rotationSpeed = float.Parse(item["rotation_speed"]);
-                ups[i].bulletPower = float.Parse(item["bullet_power"]);
-                ups[i].bulletSpeed = float.Parse(item["bullet_speed"]);
-                ups[i].bulletRange = float.Parse(item["bullet_range"]);
-                ups[i].bulletSplashRadius = float.Parse(item["bullet_splash"]);
-                ups[i].criticalStrikeProbability = float.Parse(item["critical_strike_prob"]);
-                ups[i].criticalStrikeMultiplier  = float.Parse(item["critical_strike_mult"]);
-                ups[i].killingProbability        = float.Parse(item["killing_prob"]);
-                ups[i].burnDamagePerSecond       = float.Parse(item["burning_dps"]);
-                ups[i].burningTime = float.Parse(item["burning_time"]);
+                ups[i].rotationSpeed = float.Parse(item["rotation_speed"], CultureInfo.InvariantCulture);
+                ups[i].bulletPower = float.Parse(item["bullet_power"], CultureInfo.InvariantCulture);
+                ups[i].bulletSpeed = float.Parse(item["bullet_speed"], CultureInfo.InvariantCulture);
+                ups[i].bulletRange = float.Parse(item["bullet_range"], CultureInfo.InvariantCulture);
+                ups[i].bulletSplashRadius = float.Parse(item["bullet_splash"], CultureInfo.InvariantCulture);
+                ups[i].criticalStrikeProbability = float.Parse(item["critical_strike_prob"], CultureInfo.InvariantCulture);
+                ups[i].criticalStrikeMultiplier  = float.Parse(item["critical_strike_mult"], CultureInfo.InvariantCulture);
+                ups[i].killingProbability        = float.Parse(item["killing_prob"], CultureInfo.InvariantCulture);
+                ups[i].burnDamagePerSecond       = float.Parse(item["burning_dps"], CultureInfo.InvariantCulture);
+                ups[i].burningTime = float.Parse(item["burning_time"], CultureInfo.InvariantCulture);
                 // bullet_angle is the only optional column. Every other key listed here must exist
                 // in the row.
                 if(item.ContainsKey("bullet_angle"))
-                    ups[i].coneSize = float.Parse(item["bullet_angle"]);
+                    ups[i].coneSize = float.Parse(item["bullet_angle"], CultureInfo.InvariantCulture);
             }
         }
 

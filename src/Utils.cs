@@ -76,8 +76,8 @@ public class Utils
 	public static void SendEmail(string receiver = " ", string subject = " ", string body = " ")
 	{
 		Application.OpenURL("mailto:" + Uri.EscapeUriString(receiver) +
-		                    "?subject=" + Uri.EscapeUriString(subject) +
-		                    "&body=" + Uri.EscapeUriString(body));
+		                    "?subject=" + Uri.EscapeDataString(subject) +
+		                    "&body=" + Uri.EscapeDataString(body));
 	}
 
 	/// <summary>

@@ -229,7 +229,7 @@ public class UpgradeDescriptor : IShopDescriptor
                     res += "7";
                     break;
                 case UpgradeTypes.termit:
-                    res += "3";
+                    res += "8";
                     break;
                 case UpgradeTypes.fugasflame:
                     res += "9";

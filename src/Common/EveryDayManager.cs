@@ -51,7 +51,7 @@ public class EveryDayManager
 	{
 		// Counts calendar-day boundaries, not 24-hour spans: 86399 and 86400 seconds are one day
 		// apart.
-		return (int)newDate / Day - (int)oldDate / Day;
+		return (int)Math.Floor((double)newDate / Day) - (int)Math.Floor((double)oldDate / Day);
 	}
 
 	private bool IsPlayDayBefore(int time)//time in seconds

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 using TowerWars.Enums;
@@ -33,10 +34,10 @@ namespace TowerWars
                         data.enemyCountDelta = int.Parse(node.Attributes[0].InnerText);
                         break;
                     case "enemy_frequece":
-                        data.enemyFrequeceMultiplier = float.Parse(node.Attributes[0].InnerText);
+                        data.enemyFrequeceMultiplier = float.Parse(node.Attributes[0].InnerText, CultureInfo.InvariantCulture);
                         break;
                     case "enemy_health":
-                        data.enemyHealthDelta = float.Parse(node.Attributes[0].InnerText);
+                        data.enemyHealthDelta = float.Parse(node.Attributes[0].InnerText, CultureInfo.InvariantCulture);
                         break;
                     case "units_params":
                         foreach (XmlNode unitNode in node.ChildNodes)
@@ -50,13 +51,13 @@ namespace TowerWars
                                         unit.type = (EnemyType)Enum.Parse(typeof(EnemyType), attr.InnerText);
                                         break;
                                     case "delta_time":
-                                        unit.deltaTime = float.Parse(attr.InnerText);
+                                        unit.deltaTime = float.Parse(attr.InnerText, CultureInfo.InvariantCulture);
                                         break;
                                     case "count":
                                         unit.count = int.Parse(attr.InnerText);
                                         break;
                                     case "factor_health":
-                                        unit.factorHealth = float.Parse(attr.InnerText);
+                                        unit.factorHealth = float.Parse(attr.InnerText, CultureInfo.InvariantCulture);
                                         break;
                                 }
                             }
@@ -78,7 +79,7 @@ namespace TowerWars
                                         waveId = int.Parse(waveAttr.Value);
                                         break;
                                     case "factor_health":
-                                        factorHealth = float.Parse(waveAttr.Value);
+                                        factorHealth = float.Parse(waveAttr.Value, CultureInfo.InvariantCulture);
                                         break;
                                 }
                             }
