@@ -68,9 +68,11 @@ public class AppearHulkTutorial : BaseTutorial
         )
         {
             Debug.Log("Complete");
-            // 100500 is above every step value tested, so no handler acts after completion.
+            // 100500 is above every step value tested, so no handler acts after completion. Play
+            // undoes the Pause in StartTutorial.
             step = 100500;
             base.Complete();
+            GameService.instance.Play();
         }
     }
     
@@ -181,6 +183,7 @@ public class AppearHulkTutorial : BaseTutorial
             Debug.Log("Complete");
             step = 100500;
             base.Complete();
+            GameService.instance.Play();
         }
     }
 

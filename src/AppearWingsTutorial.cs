@@ -86,9 +86,11 @@ public class AppearWingsTutorial : BaseTutorial
         )
         {
             Debug.Log("Complete");
-            // 100500 is above every step value tested, so no handler acts after completion.
+            // 100500 is above every step value tested, so no handler acts after completion. Play
+            // undoes the Pause in StartTutorial.
             step = 100500;
             base.Complete();
+            GameService.instance.Play();
         }
     }
     
@@ -233,6 +235,7 @@ public class AppearWingsTutorial : BaseTutorial
             Debug.Log("Complete");
             step = 100500;
             base.Complete();
+            GameService.instance.Play();
         }
     }
 

@@ -15,8 +15,7 @@ public class FirstShopTutorial : BaseTutorial
 		if (!ProfileService.instance.tutorialData.CheckTutorial (type)) {
 			Debug.Log ("Subscribe");
 			EventDispatcher.instance.Subscribe (EventTypes.OpenShopBeetweenLevels, OpenShopBeetweenLevelsHandler);
-			// This is a C# event, not a dispatcher subscription. Unsubscribe does not remove it;
-			// only BuyUpgradeHandler does.
+			// This is a C# event, not a dispatcher subscription, so Unsubscribe removes it with -=.
 			CommonEvents.BuyTowerUpgrade += BuyUpgradeHandler;
 		}
 	}
@@ -73,6 +72,7 @@ public class FirstShopTutorial : BaseTutorial
 	protected override void Unsubscribe()
 	{
 		EventDispatcher.instance.Unsubscribe (EventTypes.OpenShopBeetweenLevels, OpenShopBeetweenLevelsHandler);
+		CommonEvents.BuyTowerUpgrade -= BuyUpgradeHandler;
 		base.Unsubscribe();
 	}
 }

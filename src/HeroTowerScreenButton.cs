@@ -113,6 +113,7 @@ public class HeroTowerScreenButton : BaseBehaviour
         // An icon name equal to the bare prefix means no upgrade icon, so the icon object is
         // hidden.
         if(towerDefinition.descriptor.heroIconName != "icons_hero_"){
+            upgrSprite.gameObject.SetActive(true);
             upgrSprite.SetSprite(towerDefinition.descriptor.heroIconName);
         }else{
             upgrSprite.gameObject.SetActive(false);
@@ -135,7 +136,7 @@ public class HeroTowerScreenButton : BaseBehaviour
             tower.cachedTransform.position = pos + new Vector3(0, 100, -5);
             StartCoroutine(ChangeReceiver(tower.mouseEventReceiver));
             GameService.instance.screenUIController.heroesMovablePanel.Hide();
-        }else{
+        }else if(towerDefinition != null){
             string towerName = string.Empty;
 			switch (towerDefinition.root.type){
             case UpgradeTypes.shooter:

@@ -33,6 +33,9 @@ class LevelStartMenu : MainWindowScript {
     // go through the cards and remove
     EnemyCard[] cards = enemiesScroll.contentContainer.GetComponentsInChildren<EnemyCard>();
     foreach (EnemyCard card in cards)	{
+			// Taken out of the content at once, as Destroy waits for the frame end and the
+			// length is measured below.
+			card.transform.parent = null;
 			GameObject.Destroy(card.gameObject);
 		}
 

@@ -74,8 +74,8 @@ internal class MouseDispatcher : BaseBehaviour
             return;
 
         // Entering two-finger mode cancels any holds and takes the starting finger positions for
-        // the pinch ratio.
-        if (OneClicking[0] && OneClicking[1] && !MultiTouch)
+        // the pinch ratio. Two mouse buttons without two touches stay two separate buttons.
+        if (OneClicking[0] && OneClicking[1] && !MultiTouch && Input.touchCount >= OneClicking.Length)
         {
             MultiTouch = true;
             Holding[0] = false;
@@ -121,8 +121,9 @@ internal class MouseDispatcher : BaseBehaviour
                 var oldScale = curScale;
                 // Scale is multiplied by the change in finger spread. Example: spread going from
                 // 200 to 180 turns 1.0 into 0.9, then it is clamped to 0.8..1. Fingers at the same
-                // spot make distOld zero.
-                curScale *= distNew / distOld;
+                // spot make distOld zero, which leaves the scale as it is.
+                if (distOld > 0)
+                    curScale *= distNew / distOld;
                 if (curScale > maxScale)
                     curScale = maxScale;
                 else if (curScale < minScale)
@@ -142,8 +143,8 @@ internal class MouseDispatcher : BaseBehaviour
             {
                 OneClicking[i] = true;
                 OneClickingFrom[i] = Time.time;
-                // The second button going down starts multitouch on the next frame, and this frame
-                // sends no down event.
+                // The second button going down starts multitouch on the next frame when two touches
+                // are down, and this frame sends no down event.
                 if (OneClicking[0] && OneClicking[1])
                     return;
 

@@ -40,13 +40,13 @@ internal class NextWaveIndexLabel : BaseBehaviour
     IEnumerator Dissolve(){
         // Unscaled time keeps the animation running while the game is paused or slowed.
         while(labelTransform.localScale.x < 1){
-            labelTransform.localScale += new Vector3(Time.unscaledDeltaTime,Time.unscaledDeltaTime,  1);
+            labelTransform.localScale += new Vector3(Time.unscaledDeltaTime,Time.unscaledDeltaTime,  0);
             yield return null;
         }
         
         // Fading drops alpha by one per second, so fade-out takes about one second.
         while(label.color.a > 0){
-            labelTransform.localScale += new Vector3(Time.unscaledDeltaTime,Time.unscaledDeltaTime,  1);
+            labelTransform.localScale += new Vector3(Time.unscaledDeltaTime,Time.unscaledDeltaTime,  0);
             label.color -= new Color(0,0,0,Time.unscaledDeltaTime);
             yield return null;
         }

@@ -60,6 +60,11 @@ public class RepairTowerTutorial : BaseTutorial
             TowerMenu tc = (_windowController.mainWindowScript as TowerMenu);
             tc.LightRepair();
 
+            // The old tip is closed first, so only one is ever shown.
+            if (tooltip != null)
+            {
+                tooltip.GetComponent<Tooltip>().CloseByCompleted();
+            }
             tooltip = Instantiate(Resources.Load("ui.tooltip")) as GameObject;
             tooltip.GetComponent<Tooltip>().Open(360, Tooltip.ArrowPos.BottomRight, Tooltip.TextType.ClickToRepair1, new Vector3(tower.cachedTransform.position.x - 94, tower.cachedTransform.position.y + 2120));
         }

@@ -180,14 +180,14 @@ internal class TowerMenu : MainWindowScript {
         if (isOpened) {
             CommonEvents.GameMoneyChanged += UpdateMoneyHandler;
             CommonEvents.BuyTowerUpgrade += BuyUpgradeHandler;
-            // Resets the flag directly, so the tower handlers are left attached or detached as
-            // they are.
-            _activeHandlers = false;
+            // The tower handlers are attached only while the menu is open; SetTower moves them when
+            // the menu is opened for another tower.
+            ActiveHandlers = true;
         }
         else {
             CommonEvents.GameMoneyChanged -= UpdateMoneyHandler; 
             CommonEvents.BuyTowerUpgrade -= BuyUpgradeHandler;
-            _activeHandlers = true;
+            ActiveHandlers = false;
         }
     }
 

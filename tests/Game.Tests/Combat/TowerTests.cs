@@ -93,4 +93,20 @@ public class TowerTests : TestGame
 		Assert.Equal(290 - 60, ProfileService.instance.currentLevelData.money);
 		Assert.False(window.IsOpened);
 	}
+
+	[Fact]
+	public void HoldingAnEmptyHeroSlotShownAfterTheLevelMakesNoTower()
+	{
+		ProfileService.instance.currentLevelData = new CurrentLevelData(WorldTypes.FirstBlood, LevelTypes.Level_1) { finished = true };
+		GameObject go = new GameObject("HeroSlot");
+		HeroTowerScreenButton slot = go.AddComponent<HeroTowerScreenButton>();
+		slot.heroBlock = Program.Child(go, "HeroBlock");
+		slot.mouseEventReceiver = go.AddComponent<MouseEventReceiver>();
+		slot.Init(null);
+		Assert.True(go.activeSelf);
+
+		slot.mouseEventReceiver.HoldingBeginReceive(Vector3.zero);
+
+		Assert.Empty(Object.FindObjectsOfType<BaseTower>());
+	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using TowerWars;
+using TowerWars.Enums;
 using UnityEngine;
 using Xunit;
 
@@ -82,5 +83,40 @@ public class TutorialTests : TestGame
 		Assert.Equal(GameModes.Play, GameService.instance.mode);
 		Assert.True(Tutorial(TutorialType.FirstWaveCompleted).finished);
 		Assert.False(tip);
+	}
+
+	[Theory]
+	[InlineData(EnemyType.hulk, typeof(AppearHulkTutorial))]
+	[InlineData(EnemyType.wings, typeof(AppearWingsTutorial))]
+	public void AppearTutorialWithPurchaseSteps_PausesOnTheEnemy_AndResumesWhenTheLastTipIsClosed(EnemyType enemy, Type tutorial)
+	{
+		foreach (BaseTutorial other in ProfileService.instance.tutorialData.tutorials.Where(t => t.GetType() != tutorial))
+			other.finished = true;
+		ProfileService.instance.currentLevelData = new CurrentLevelData(WorldTypes.FirstBlood, LevelTypes.Level_8);
+		// The level's build place and the HUD's buy menu, as the tips point at them.
+		GameObject level = new GameObject("LevelManager");
+		level.SetActive(false);
+		GameService.instance.levelManager = level.AddComponent<NewLevelManager>();
+		TowerTargetPlace place = new GameObject("TowerPlace").AddComponent<TowerTargetPlace>();
+		GameService.instance.levelManager.towerPlaces.Add(place);
+		GameObject panel = new GameObject("PurchasePanel");
+		panel.SetActive(false);
+		TargetTowerMenu menu = panel.AddComponent<TargetTowerMenu>();
+		menu.ackAckButton = new GameObject("AckAckButton");
+		menu.cannonButton = new GameObject("CannonButton");
+		GameService.instance.screenUIController.purchasePanel = menu;
+		ProfileService.instance.tutorialData.Reinit();
+
+		EventDispatcher.instance.FireEvent(EventTypes.NewEnemyAppear, enemy);
+		Assert.Equal(GameModes.Pause, GameService.instance.mode);
+		MouseDispatcher.instance.onMouseDown(0, Vector3.zero, null); // closes the intro tip
+		EventDispatcher.instance.FireEvent(EventTypes.BuyTowerMenuOpened, place);
+		EventDispatcher.instance.FireEvent(EventTypes.BuyTowerButtonPressed, UpgradeTypes.sniper);
+		MouseDispatcher.instance.onMouseDown(0, Vector3.zero, null); // closes the buy tip
+		Engine.Step(1);
+
+		Assert.True(ProfileService.instance.tutorialData.tutorials.Single(t => t.GetType() == tutorial).finished);
+		Assert.Equal(GameModes.Play, GameService.instance.mode);
+		Assert.False(UnityEngine.Object.FindObjectOfType<Tooltip>());
 	}
 }
