@@ -125,7 +125,7 @@ class ScrollPanel : BaseBehaviour
 		if(receivers != null)
 		{
 			if(additReceivers != null)
-				this._additReceivers = receivers;
+				additReceivers.AddRange(receivers);
 			foreach (MouseEventReceiver item in receivers) 
 			{
 				item.onHoldingBegin += HoldingBeginHandler;
@@ -158,6 +158,7 @@ class ScrollPanel : BaseBehaviour
 			item.onHolding -= HoldingHandler;
 			item.onUp -= MouseUpHandler;
 		}
+		additReceivers.Clear();
 	}
 
 	protected void HoldingBeginHandler(Vector3 pos)
@@ -189,11 +190,13 @@ class ScrollPanel : BaseBehaviour
 	}
 	
 	/// <summary>
-	/// Assumes at least one element; with none, the index into elements throws.
+	/// With no elements there is nothing to snap to.
 	/// </summary>
 	protected void MouseUpHandler(Vector3 pos)
 	{
 		holding = false;
+		if (elements.Count == 0)
+			return;
 		float minDist = float.MaxValue;
 		Transform newElement = null;
 		int index = 0;
@@ -247,7 +250,7 @@ class ScrollPanel : BaseBehaviour
 		{
 			float nextPosition = this.cachedTransform.localPosition.x + speed * Time.deltaTime;
 			// Halving both speed and the slow-down zone each time the next step lands inside it
-			// gives a stepwise slow-down; movement stops once speed drops below 1 unit per second.
+			// gives a stepwise slow-down; movement stops on the end once speed drops below 1 unit per second.
 			while(Math.Abs(end - nextPosition) < curSlowlyDistance )
 			{	
 				speed /= 2;
@@ -257,6 +260,9 @@ class ScrollPanel : BaseBehaviour
 			if(Math.Abs(speed) < 1)
 			{
 				moving = false;		
+				Vector3 position = this.cachedTransform.localPosition;
+				position.x = end;
+				this.cachedTransform.localPosition = position;
 			}
 			UpdatePoints();
 			yield return null;
@@ -265,6 +271,8 @@ class ScrollPanel : BaseBehaviour
 	
 	public void UpdatePoints()
 	{
+		if (elements.Count == 0)
+			return;
 		float minDist = float.MaxValue;
 		Transform newElement = null;
 		int index = 0;

@@ -40,7 +40,7 @@ internal class ShopCastleElement : ShopBuyElement
             if (item.bought)
             {
                 level.text = "5/5";
-                _icon.SetSprite(backName[3]);
+                _icon.SetSprite(backName[5]);
             }
             else
             {
@@ -51,7 +51,16 @@ internal class ShopCastleElement : ShopBuyElement
             }
         }
 
-        EnableThis();
+        if (EnableThis())
+        {
+            icon.SetSprite(enableSpriteName);
+            border.SetSprite(enableBorderSpriteName);
+        }
+        else
+        {
+            icon.SetSprite(disableSpriteName);
+            border.SetSprite(disableBorderSpriteName);
+        }
 
         base.Init();
     }

@@ -104,6 +104,7 @@ internal class ShopTabsController : BaseBehaviour
         }
 
 		Debug.Log(upgradeType.ToString());
+		TabClicked(tab);
 		ShopBuyElement shopBuyElement = tab.elements.AsEnumerable().First(a => ((a as ShopUpgradeElement).upgradeType == upgradeType));
 		
 		UpgradeElementClicked(shopBuyElement as ShopUpgradeElement);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -121,5 +122,24 @@ public class SceneFlowTests : FlowTest
 		Assert.Equal(1, MainMenusShown());
 		Assert.Null(Workflow.GetMap());
 		Assert.Null(ProfileService.instance.currentLevelData);
+	}
+
+	/// <summary>The map opens again after elements came with receivers of their own; a drag on any of those no longer moves the panel.</summary>
+	[Fact]
+	public void ReopeningTheMapUnhooksTheReceiversOfEveryElementAddedBefore()
+	{
+		Boot();
+		Workflow.FromMainMenuToMap();
+		ScrollPanel panel = Workflow.GetMap().GetComponent<Map>().levelPanel;
+		MouseEventReceiver first = new GameObject("first").AddComponent<MouseEventReceiver>();
+		panel.AddElement(new GameObject("a").transform, new List<MouseEventReceiver> { first });
+		panel.AddElement(new GameObject("b").transform, new List<MouseEventReceiver> { new GameObject("second").AddComponent<MouseEventReceiver>() });
+
+		Workflow.FromMainMenuToMap();
+		first.HoldingBeginReceive(Vector3.zero);
+		first.HoldingReceive(new Vector3(-500, 0, 0));
+
+		Assert.Equal(2, panel.elements.Count);
+		Assert.Equal(0, panel.transform.localPosition.x);
 	}
 }

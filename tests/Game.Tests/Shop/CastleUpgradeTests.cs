@@ -43,6 +43,23 @@ public class CastleUpgradeTests : ShopTest
 		Assert.Same(second, saved.purchasesData.GetBoughtCastleDescriptor(CastleUpgrades.CastleDurability));
 	}
 
+	/// <summary>A castle upgrade whose prerequisite is not bought shows its icon gray until that prerequisite is bought.</summary>
+	[Fact]
+	public void ACastleUpgradeLockedByItsPrerequisiteShowsItsIconGray()
+	{
+		StartScene(1);
+		Level(CastleUpgrades.TowersDamage, UpgradeLevels.Level_1).previous = Level(CastleUpgrades.CastleDurability, UpgradeLevels.Level_3);
+		ShopCastleElement element = Part<ShopCastleElement>("ShopIcon_turquoise", "ShopIcon_turquoise_gray");
+		element.upgradeType = CastleUpgrades.TowersDamage;
+		ShopWindow(element);
+		Assert.Equal("ShopIcon_turquoise_gray", element.icon.CurrentSprite.name);
+
+		Buy(CastleUpgrades.CastleDurability, UpgradeLevels.Level_1, UpgradeLevels.Level_2, UpgradeLevels.Level_3);
+		element.Init();
+
+		Assert.Equal("ShopIcon_turquoise", element.icon.CurrentSprite.name);
+	}
+
 	/// <summary>Only a run of levels bought from the first one counts; the highest of that run gives the value.</summary>
 	[Theory]
 	[InlineData(new UpgradeLevels[0], null)]

@@ -34,23 +34,33 @@ public abstract class ShopTest : TestGame
 	/// </summary>
 	internal static ShopTabsController ShopWindow(params ShopBuyElement[] elements)
 	{
+		return ShopWindow(new[] { elements });
+	}
+
+	/// <summary>The same with a tab for each list of elements.</summary>
+	internal static ShopTabsController ShopWindow(params ShopBuyElement[][] tabElements)
+	{
 		ShopElementInfo info = Part<ShopElementInfo>();
 		info.buyUpgradeForStarsButton.AddComponent<tk2dButton>().targetObject = info.gameObject;
 		ShopTabsController tabs = Part<ShopTabsController>();
 		tabs.shopElementInfo = info;
-		ShopTab tab = Part<ShopTab>();
-		tab.controller = tabs;
-		tabs.tabs.Add(tab);
-		tab.icon = elements[0];
-		foreach (ShopBuyElement element in elements)
+		info.gameObject.SetActive(true);
+		tabs.gameObject.SetActive(true);
+		foreach (ShopBuyElement[] elements in tabElements)
 		{
-			element.gameObject.AddComponent<tk2dSprite>().SetSprite(element.icon.Collection, 0);
-			element.tab = tab;
-			tab.elements.Add(element);
-			element.gameObject.SetActive(true);
+			ShopTab tab = Part<ShopTab>();
+			tab.controller = tabs;
+			tabs.tabs.Add(tab);
+			tab.icon = elements[0];
+			foreach (ShopBuyElement element in elements)
+			{
+				element.gameObject.AddComponent<tk2dSprite>().SetSprite(element.icon.Collection, 0);
+				element.tab = tab;
+				tab.elements.Add(element);
+				element.gameObject.SetActive(true);
+			}
+			tab.gameObject.SetActive(true);
 		}
-		foreach (MonoBehaviour part in new MonoBehaviour[] { info, tabs, tab })
-			part.gameObject.SetActive(true);
 		tabs.Init();
 		return tabs;
 	}

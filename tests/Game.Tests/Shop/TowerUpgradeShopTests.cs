@@ -122,4 +122,23 @@ public class TowerUpgradeShopTests : ShopTest
 		Assert.True(Item(UpgradeTypes.shooter, UpgradeLevels.Level_3).bought);
 		Assert.Equal("ShopIcon_green", machinegun.icon.CurrentSprite.name);
 	}
+
+	/// <summary>Showing an upgrade of a tab other than the one shown switches to that tab and selects the upgrade.</summary>
+	[Fact]
+	public void ShowingAnUpgradeOfAnotherTabShowsThatTab()
+	{
+		StartScene(1);
+		shooter = Part<ShopUpgradeElement>("ShopIcon_green", "ShopIcon_green_gray");
+		shooter.upgradeType = UpgradeTypes.shooter;
+		ShopUpgradeElement flamethrower = Part<ShopUpgradeElement>("ShopIcon_green", "ShopIcon_green_gray");
+		flamethrower.upgradeType = UpgradeTypes.flamethrower;
+		tabs = ShopWindow(new ShopBuyElement[] { shooter }, new ShopBuyElement[] { flamethrower });
+		Assert.False(tabs.tabs[1].content.activeSelf);
+
+		tabs.ShowUpgrade(UpgradeTypes.flamethrower);
+
+		Assert.True(tabs.tabs[1].content.activeSelf);
+		Assert.False(tabs.tabs[0].activeTab.activeSelf);
+		Assert.Equal(LanguageDispatcher.instance.GetString(ProfileService.instance.purchasesData.GetNextUpgradeDescriptor(UpgradeTypes.flamethrower).name), tabs.shopElementInfo.name.text);
+	}
 }
