@@ -44,7 +44,7 @@ class ModifiedScrollPanel : ScrollPanel {
 		if(receivers != null)
 		{
 			if(additReceivers != null)
-				this._additReceivers = receivers;
+				additReceivers.AddRange(receivers);
 			foreach (MouseEventReceiver item in receivers) 
 			{
 				item.onHoldingBegin += HoldingBeginHandler;
