@@ -19,8 +19,8 @@ internal class AttackMarkerManager : BaseBehaviour
     {
         waveManager = GameService.instance.levelManager.waveManager;
 
-        // Init can run again; old markers are destroyed and the path flags are rebuilt from the
-        // current wave manager's splines.
+        // Init can run again; the earlier fade loop is stopped, old markers are destroyed and the
+        // path flags are rebuilt from the current wave manager's splines.
         _activePathes.Clear();
 
         foreach (var attackMarker in _attackMarkers)
@@ -31,7 +31,8 @@ internal class AttackMarkerManager : BaseBehaviour
         foreach (var pathId in waveManager.Splines.Keys)
             _activePathes[pathId] = false;
 
-        StartCoroutine(CycleCoroutine());
+        StopCoroutine("CycleCoroutine");
+        StartCoroutine("CycleCoroutine");
     }
 
     public void UpdateState(float time)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 using UnityEngine;
@@ -21,12 +22,13 @@ internal class EffectManager: BaseBehaviour
 
     public GameObject PlayEffect(string _name)
     {
-        EffectDescriptor ed = effects[_name];
-        // The configured position is used in x and y only; z is always -5.
-        Vector3 pos = new Vector3(ed.position.x, ed.position.y, -5);
+        EffectDescriptor ed;
+        effects.TryGetValue(_name, out ed);
 
         if (ed != null)
         {
+            // The configured position is used in x and y only; z is always -5.
+            Vector3 pos = new Vector3(ed.position.x, ed.position.y, -5);
             return PlayEffect(ed, pos);
         }
 
@@ -35,7 +37,8 @@ internal class EffectManager: BaseBehaviour
 
     public GameObject PlayEffect(string _name, Vector3 pos)
     {
-        EffectDescriptor ed = effects[_name];
+        EffectDescriptor ed;
+        effects.TryGetValue(_name, out ed);
 
         if (ed != null)
         {
@@ -97,7 +100,7 @@ internal class EffectManager: BaseBehaviour
                     // element wins. Example: "500 400" gives (20, 80).
                     case "offset":
                         string[] arr = attr.Value.Split(' ');
-                        ed.position = new Vector2(-480 + float.Parse(arr[0]), -320 + float.Parse(arr[1]));
+                        ed.position = new Vector2(-480 + float.Parse(arr[0], CultureInfo.InvariantCulture), -320 + float.Parse(arr[1], CultureInfo.InvariantCulture));
                         break;
 
                     case "loop":
@@ -109,7 +112,7 @@ internal class EffectManager: BaseBehaviour
                         break;
 
                     case "period":
-                        ed.period = float.Parse(attr.Value);
+                        ed.period = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                         break;
 
                     case "random":

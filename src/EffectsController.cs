@@ -132,7 +132,8 @@ public class EffectsController : MonoBehaviour
         {
             foreach (var sys in particleSys)
             {
-                if (sys != null)
+                // A stopped effect stays stopped when the game resumes.
+                if (sys != null && !isStopped)
                 {
                     sys.Play();
                 }
@@ -210,6 +211,7 @@ public class EffectsController : MonoBehaviour
                 }    
             }
         }
+        isStopped = true;
         
         while (timeOfLife > 0)
         {

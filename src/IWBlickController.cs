@@ -103,6 +103,11 @@ public class IWBlickController : MonoBehaviour {
 		
 	public void EndAnimationPlay(){
 		
+		// Reading material during the glint made a copy of blickMaterial; it is destroyed once the
+		// shared material is back.
+		Material blickInstance = mRenderer.sharedMaterial;
 		mRenderer.sharedMaterial = sharedMaterial;			
+		if (blickInstance != blickMaterial && blickInstance != sharedMaterial)
+			Destroy(blickInstance);
 	}
 }

@@ -174,6 +174,11 @@ public class IsometricAnimation : MonoBehaviour {
 		EventDispatcher.instance.Subscribe(EventTypes.SpeedChanged, SpeedChangedHandler);
 	}
 
+	void OnDestroy() {
+		EventDispatcher.instance.Unsubscribe(EventTypes.GameModeChanged, GameModeChangedHandler);
+		EventDispatcher.instance.Unsubscribe(EventTypes.SpeedChanged, SpeedChangedHandler);
+	}
+
 	private void GameModeChangedHandler() {
 		if (_anim.CurrentClip == null) {
 			return;

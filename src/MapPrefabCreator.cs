@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 
@@ -49,8 +50,8 @@ public class MapPrefabCreator : MonoBehaviour
             file = file.Substring(0, file.Length - 4);
             Debug.Log(file + " x=" + x + " y=" + y);
 
-            float posx = (float.Parse(x) + float.Parse(width) / 2) * scale / pixelPerUnits;
-            float posy = (float.Parse(y) + float.Parse(height) / 2) * scale / pixelPerUnits;
+            float posx = (float.Parse(x, CultureInfo.InvariantCulture) + float.Parse(width, CultureInfo.InvariantCulture) / 2) * scale / pixelPerUnits;
+            float posy = (float.Parse(y, CultureInfo.InvariantCulture) + float.Parse(height, CultureInfo.InvariantCulture) / 2) * scale / pixelPerUnits;
             
             var gameObject = createObject(posx, posy, file, --order);
             gameObject.transform.parent = gameObj.transform;           
@@ -63,12 +64,6 @@ public class MapPrefabCreator : MonoBehaviour
         var obj = new GameObject();
         obj.name = name;
         obj.transform.position = new Vector3(x, -y, 0);
-        var render = obj.GetComponent<Renderer>();
-        if (render != null)
-        {
-            render.sortingOrder = order;
-            render.sortingLayerName = sortingLayerName;
-        }
         var collData = findSpriteCollectionData(name);
         if(collData != null)
         {
@@ -80,6 +75,13 @@ public class MapPrefabCreator : MonoBehaviour
         {
             Debug.LogError("can't find sprite '" + name + "' in collections");
             obj.name = "ERROR" + name;
+        }
+        // Looked up once the sprite has added its renderer.
+        var render = obj.GetComponent<Renderer>();
+        if (render != null)
+        {
+            render.sortingOrder = order;
+            render.sortingLayerName = sortingLayerName;
         }
 		return obj;
     }

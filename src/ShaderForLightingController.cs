@@ -10,9 +10,9 @@ using UnityEngine;
 internal class ShaderForLightingController : MonoBehaviour
 {
 	/// <summary>
-	/// Static, so the material is shared by all instances and the last one started owns it.
+	/// This component's own copy of the sprite's material, pulsed by its coroutine.
 	/// </summary>
-	static Material selectMaterial;
+	Material selectMaterial;
 
 	public float brightness = 1;
 	public float maxValue = 2;
@@ -32,7 +32,7 @@ internal class ShaderForLightingController : MonoBehaviour
 
 	void Start()
 	{
-		selectMaterial = new Material(renderer.material);
+		selectMaterial = new Material(renderer.sharedMaterial);
 		selectMaterial.shader = Shader.Find("ShaderForLighting");
 		selectMaterial.SetFloat("_Threshold", threshold);
 
@@ -78,8 +78,9 @@ internal class ShaderForLightingController : MonoBehaviour
 
 	public void Stop()
 	{
-		// Puts back the original material before the component removes itself.
+		// Puts back the original material and destroys the copy before the component removes itself.
 		renderer.sharedMaterial = oldMaterial;
+		Destroy(selectMaterial);
 		Destroy(this);
 	}
 }

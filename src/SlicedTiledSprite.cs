@@ -75,7 +75,7 @@ public class SlicedTiledSprite : tk2dSlicedSprite
 		rowPositions[vertexIndex++] = new Vector3(0f, 0f, 0f);
 		// Row y positions start after the bottom border; the loop stops early, clamping the last
 		// edge to the top border, once a whole tile would pass it.
-		for (int j = 2; j < iIndexCountY - 1; j++) {
+		for (int j = 2; j < iIndexCountY; j++) {
 			rowPositions[vertexIndex++] = new Vector3(0f, borderBottomSize + ((float)j - 2f) * centerHeight, 0f);
 			if (borderBottomSize + ((float)j - 1f) * centerHeight >= totalHeight - borderTopSize) {
 				rowPositions[vertexIndex++] = new Vector3(0f, totalHeight - borderTopSize, 0f);
@@ -86,7 +86,7 @@ public class SlicedTiledSprite : tk2dSlicedSprite
 		rowPositions[vertexIndex++] = new Vector3(0f, totalHeight, 0f);
 		Vector2[] rowUvs = new Vector2[rowCount];
 		rowUvs[uvIndex++] = uvs[0];
-		for (int j = 2; j < iIndexCountY - 1; j++) {
+		for (int j = 2; j < iIndexCountY; j++) {
 			if (borderBottomSize + ((float)j - 1f) * centerHeight >= totalHeight - borderTopSize) {
 				// Fraction of a full centre tile the last row still covers, used to pull its lower
 				// UV edge up so the cut tile shows its top part instead of a squashed copy.
@@ -139,6 +139,8 @@ public class SlicedTiledSprite : tk2dSlicedSprite
 		mesh.colors32 = this.meshColors;
 		mesh.triangles = this.meshIndices;
 		mesh.RecalculateBounds();
+		// The mesh of the previous build is replaced, so it is destroyed.
+		Destroy(GetComponent<MeshFilter>().mesh);
 		GetComponent<MeshFilter>().mesh = mesh;
 	}
 }

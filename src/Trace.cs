@@ -123,11 +123,11 @@ public class Trace : MonoBehaviour
             // Alpha drops by 1 every fadeTime seconds of real time, so with fadeTime 2 it falls
             // 0.5 per second.
             c.a -= (1.0f / fadeTime) * Time.deltaTime;
-            traceSprite.color = c;
             if (c.a < 0)
             {
                 c.a = 0;
             }
+            traceSprite.color = c;
         }
         else
         {

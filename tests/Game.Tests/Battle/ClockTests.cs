@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -69,5 +70,40 @@ public class ClockTests : TestGame
 		game.Play();
 		Engine.Step(30);
 		Assert.Equal(1f, ticked, 3);
+	}
+
+	[Fact]
+	public void EachLightingPulsesTheMaterialOfItsOwnSprite()
+	{
+		ShaderForLightingController[] lights = new ShaderForLightingController[2];
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject go = new GameObject("Lit" + i);
+			go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Sprite"));
+			lights[i] = go.AddComponent<ShaderForLightingController>();
+		}
+
+		Engine.Step(15);
+
+		foreach (ShaderForLightingController light in lights)
+			Assert.Equal(1.5f, light.renderer.sharedMaterial.GetFloat("_Brightness"), 3);
+	}
+
+	[Fact]
+	public void AnAnimatorsControllerGoneWithItsFlagNoLongerPausesItsAnimators()
+	{
+		StartLevel();
+		Press(GameService.instance.screenUIController.playButton);
+		GameObject flag = new GameObject("Flag");
+		tk2dSpriteAnimator animator = flag.AddComponent<tk2dSpriteAnimator>();
+		flag.AddComponent<AnimatorsController>().animators = new List<tk2dSpriteAnimator> { animator };
+		Engine.Step(1);
+		Object.Destroy(flag);
+		Engine.Step(1);
+
+		Press(GameService.instance.screenUIController.pauseButton);
+
+		Assert.Equal(GameModes.Pause, GameService.instance.mode);
+		Assert.False(animator.Paused);
 	}
 }

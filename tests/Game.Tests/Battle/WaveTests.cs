@@ -68,6 +68,31 @@ public class WaveTests : TestGame
 	}
 
 	[Fact]
+	public void AMarkerManagerInitedAgainShowsItsMarkersAtItsNewCycleOnly()
+	{
+		Play(LevelTypes.Level_2);
+		Engine.Step(1); // path 0's first subwave has begun
+		GameObject prefab = Engine.Prefab("ui.attack.marker");
+		AttackMarker marker = prefab.AddComponent<AttackMarker>();
+		marker.sprite = prefab.AddComponent<tk2dSprite>();
+		marker.arrow = LevelScene.Child(prefab, "Arrow").AddComponent<tk2dSprite>();
+		marker.arrowTransform = marker.arrow.transform;
+		Resources.Register("ui.attack.marker", prefab);
+		AttackMarkerManager markers = new GameObject("AttackMarkers").AddComponent<AttackMarkerManager>();
+
+		markers.Init();
+		Engine.Step(30);
+		markers.Init();
+		markers.UpdateState(0);
+
+		// A cycle fades in and out over two seconds; the marker comes at the start of the next one.
+		Engine.Step(45);
+		Assert.Empty(Object.FindObjectsOfType<AttackMarker>());
+		Engine.Step(30);
+		Assert.Single(Object.FindObjectsOfType<AttackMarker>());
+	}
+
+	[Fact]
 	public void TheNextWaveStartsWhenTheWaitRunsOut()
 	{
 		Play(LevelTypes.Level_1);

@@ -77,4 +77,24 @@ public class EnemyDeathTests : TestGame
 			Kill(unit);
 		Assert.True(ProfileService.instance.currentLevelData.finished);
 	}
+
+	[Fact]
+	public void AGoneBodyNoLongerFollowsTheGameModeOrSpeed()
+	{
+		NewLevelManager level = CombatScene.Start(WorldTypes.FirstBlood, LevelTypes.Level_1);
+		GameService.instance.Play();
+		CombatScene.StepUntil(() => level.waveManager.attackers.Count > 0, 100);
+		EnemyUnit walker = level.waveManager.attackers[0];
+		tk2dSpriteAnimator animator = walker.GetComponent<tk2dSpriteAnimator>();
+		Kill(walker);
+		CombatScene.StepUntil(() => !walker, 30 * 40);
+		Assert.False(walker);
+		float fps = animator.ClipFps;
+
+		GameService.instance.timeManager.timeScale = 3;
+		GameService.instance.Pause();
+
+		Assert.Equal(fps, animator.ClipFps);
+		Assert.False(animator.Paused);
+	}
 }
