@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using TowerWars.Enums;
 using UnityEngine;
 using Xunit;
@@ -34,8 +33,8 @@ public class LevelStartTests : TestGame
 		MapPrefabCreator creator = new GameObject("MapPrefabCreator").AddComponent<MapPrefabCreator>();
 		creator.collectionsData = new[] { sprites };
 		// The map file as the editor hands it over: a text asset.
-		creator.mapXml = (TextAsset)typeof(TextAsset).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(string) }, null).Invoke(new object[] {
-			"<Images><Image File=\"tree.png\" Rect=\"{X=10,Y=20,Width=30,Height=40}\"/><Image File=\"house.png\" Rect=\"{X=100,Y=200,Width=50,Height=60}\"/></Images>" });
+		creator.mapXml = new TextAsset(
+			"<Images><Image File=\"tree.png\" Rect=\"{X=10,Y=20,Width=30,Height=40}\"/><Image File=\"house.png\" Rect=\"{X=100,Y=200,Width=50,Height=60}\"/></Images>");
 
 		creator.createFromXml();
 
