@@ -27,6 +27,7 @@ public class BaseTower : BaseBehaviour
 
     public string healingEffectName = "Healing";
     private EffectsController healingEffect;
+    private int healingRuns;
 
     public string graveEffectName = "BaseGlow";
     private EffectsController graveHighlightEffect;
@@ -581,7 +582,8 @@ public class BaseTower : BaseBehaviour
                     (experience - descriptor.previous.experience) / (descriptor.experience - descriptor.previous.experience) : 
                     experience / descriptor.experience;
             // Subscribed on each open and removed in CloseMenu, so the bar follows experience only
-            // while the menu is shown.
+            // while the menu is shown; a click on the open menu's tower subscribes it only once.
+            onExpChanged -= ExpChangedHandler;
             onExpChanged += ExpChangedHandler;
             OpenMenu();
         }
@@ -606,6 +608,7 @@ public class BaseTower : BaseBehaviour
     private void OpenMenu()
     {
         isOpenedMenu = true;
+        MouseDispatcher.instance.onMouseUp -= MissclickHandler;
         MouseDispatcher.instance.onMouseUp += MissclickHandler;
         towerPanelController = WindowManager.instance.OpenWindow(WindowTypes.TowerMenu) as TowerMenuPanelController;
 
@@ -643,6 +646,7 @@ public class BaseTower : BaseBehaviour
             expBar.Value = (descriptor.previous != null) ?
                     (experience - descriptor.previous.experience) / (descriptor.experience - descriptor.previous.experience) :
                     experience / descriptor.experience;
+            onExpChanged -= ExpChangedHandler;
             onExpChanged += ExpChangedHandler;
             OpenMenu();
         }
@@ -905,7 +909,9 @@ public class BaseTower : BaseBehaviour
 
     private IEnumerator HealingTower(float time, float speed)
     {
-        while (time > 0)
+        // A later AutoRepair takes over from this one, and a dead tower is not healed.
+        int run = ++healingRuns;
+        while (time > 0 && run == healingRuns && state != TowerStates.Died)
         {
             if (GameService.instance.mode == GameModes.Play)
             {
@@ -937,7 +943,7 @@ public class BaseTower : BaseBehaviour
             }
             yield return null;
         }
-        if (healingEffect != null)
+        if (healingEffect != null && run == healingRuns)
         {
             healingEffect.DestroySoftly();
         }

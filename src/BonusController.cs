@@ -281,8 +281,12 @@ class BonusController: BaseBehaviour
         PlayFireWorksEffect(fmd.time[level]);
 
         // The countdown and each enemy's slow share one duration. Only enemies present now are
-        // slowed.
-        StartCoroutine(slowCountDown(fmd.time[level]));
+        // slowed. A countdown still running takes the new duration rather than a second one.
+        if (slowTimer > 0) {
+            slowTimer = fmd.time[level];
+        } else {
+            StartCoroutine(slowCountDown(fmd.time[level]));
+        }
         for (int i = GameService.instance.levelManager.waveManager.attackers.Count - 1; i >= 0; i--) {
             EnemyUnit eu = GameService.instance.levelManager.waveManager.attackers[i];
             eu.Slow(null, fmd.slow_coefficient[level], fmd.time[level]);

@@ -69,6 +69,8 @@ public class CurrentLevelData
         this._spent = crd.spent;
         this._finished = crd.finished;
         this._award = crd.award;
+        // destroyedTowers is left out: restoring a saved dead tower kills it again and counts it.
+        this._supplyUsage = new Dictionary<BonusTypes, int>(crd.SupplyUsage);
         result = crd.result;
         _isSlowOn = false;
     }

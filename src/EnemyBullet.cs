@@ -71,8 +71,10 @@ internal class EnemyBullet : BaseBehaviour {
                 step = distance;
                 distance = 0.0f;
             }
+            else {
+                distance -= step;
+            }
             cachedTransform.Translate(step, 0.0f, 0.0f);
-            distance -= step;
             if (!isWalker) {
                 return;
             }

@@ -92,8 +92,9 @@ class NewLevelManager : MonoBehaviour
             var pathesObj = mapFromObjects.GetComponentsInChildren<EditablePath>();
             foreach (var p in pathesObj)
             {
-                // Paths are appended to the shared mission descriptor, so each load of a prefab
-                // map adds its paths to that list again.
+                // Paths go to the shared mission descriptor, replacing any path of the same id, so
+                // a later load of the prefab map does not add its paths again.
+                missionDescriptor.pathes.RemoveAll(a => a.Id == p.Id);
                 missionDescriptor.pathes.Add(new WavePath(p.Id, p.GetPointPositions()));
                 // The path marker objects are only needed to read point positions, so they are
                 // removed once copied.

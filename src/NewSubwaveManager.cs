@@ -10,6 +10,8 @@ class NewSubwaveManager
 	private static Dictionary<EnemyType, int[]> NewEnemiesTutorial;
 	private static int[] FreezeTutorStartParams = new []{2, 2, 18} /*{ {levelType}, {waveIndex}, {startDelay} }*/;
 	private static int[] BombingTutorStartParams = new []{3, 2, 15} /*{ {levelType}, {waveIndex}, {startDelay} }*/;
+	// One generator for all subwaves: generators made in the same clock tick give the same values.
+	private static System.Random rand = new System.Random();
 	
 	public SubWave subwave;
 	public int createdUnits;
@@ -176,8 +178,6 @@ class NewSubwaveManager
 	
 	EnemyUnit CreateUnit()
 	{
-		System.Random rand = new System.Random();
-		
 		bool isGirl = rand.Next(2) == 0;
 		
 		EnemyUnit unit = waveManager.CreateUnit(subwave.type, isGirl);

@@ -70,8 +70,7 @@ internal class TowerBullet : BaseBehaviour {
             // An instant kill deals the goal's full health and skips splash, slow, burn and the
             // landing effect.
             if (tower.descriptor.killingProbability > 0.0) {
-                System.Random random = new System.Random();
-                if (random.NextDouble() < tower.descriptor.killingProbability) {
+                if (UnityEngine.Random.value < tower.descriptor.killingProbability) {
                     // Experience is the damage dealt divided by the tower's experience
                     // coefficient.
                     tower.experience += goal.GetDamage(goal.health) / tower.descriptor.expCoefficient;
@@ -100,8 +99,7 @@ internal class TowerBullet : BaseBehaviour {
             foreach (EnemyUnit target in enemyUnitList) {
                 float targetDamage = damage;
                 if (tower.descriptor.criticalStrikeProbability > 0.0) {
-                    System.Random random = new System.Random();
-                    if (random.NextDouble() < tower.descriptor.criticalStrikeProbability) {
+                    if (UnityEngine.Random.value < tower.descriptor.criticalStrikeProbability) {
                         // A critical multiplies the damage of this target only.
                         targetDamage *= tower.descriptor.criticalStrikeMultiplier;
                     }
@@ -113,8 +111,7 @@ internal class TowerBullet : BaseBehaviour {
                         target.Slow(tower, tower.descriptor.slow, tower.descriptor.slowTime);
                     }
                     else {
-                        System.Random random = new System.Random();
-                        if (random.NextDouble() < tower.descriptor.slow_probability) {
+                        if (UnityEngine.Random.value < tower.descriptor.slow_probability) {
                             target.Slow(tower, tower.descriptor.slow, tower.descriptor.slowTime);
                         }
                     }
@@ -187,7 +184,9 @@ internal class TowerBullet : BaseBehaviour {
                             }
                             if (fireBullet && (UnityEngine.Object)enemyUnit.fire == null) {
                                 enemyUnit.fire = GameService.instance.effectManager.PlayEffect("enemy_in_fire");
-                                enemyUnit.fire.transform.position = enemyUnit.cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
+                                if (enemyUnit.fire != null) {
+                                    enemyUnit.fire.transform.position = enemyUnit.cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
+                                }
                             }
                         }
                     }
@@ -209,7 +208,9 @@ internal class TowerBullet : BaseBehaviour {
                             tower.experience += enemyUnit.GetDamage(damage * p1 * hitCoefficient) / tower.descriptor.expCoefficient;
                             if (fireBullet && (UnityEngine.Object)enemyUnit.fire == null) {
                                 enemyUnit.fire = GameService.instance.effectManager.PlayEffect("enemy_in_fire");
-                                enemyUnit.fire.transform.position = enemyUnit.cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
+                                if (enemyUnit.fire != null) {
+                                    enemyUnit.fire.transform.position = enemyUnit.cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
+                                }
                             }
                         }
                     }

@@ -24,4 +24,18 @@ public class LevelStartTests : TestGame
 		Assert.Equal(new[] { 0 }, level.waveManager.Splines.Keys);
 		Assert.Empty(level.waveManager.attackers);
 	}
+
+	[Fact]
+	public void RestartingALevelOnAMapPrefabKeepsTheMissionsPaths()
+	{
+		NewLevelManager first = LevelScene.Start(WorldTypes.FirstBlood, LevelTypes.Level_1);
+		List<WavePath> paths = first.missionDescriptor.pathes;
+		int count = paths.Count;
+
+		GameService.instance.mainWorkflow.RestartLevel();
+		Engine.Step(2);
+
+		Assert.NotSame(first, GameService.instance.levelManager); // built again
+		Assert.Equal(count, paths.Count);
+	}
 }

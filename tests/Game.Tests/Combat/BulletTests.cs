@@ -98,6 +98,21 @@ public class BulletTests : TestGame
 	}
 
 	[Fact]
+	public void AFireFlameWithNoFireEffectToShowStillHitsTheConeOnceAndIsGone()
+	{
+		Tower("Flamethrower");
+		((GameObject)Resources.Load("TowerBullet")).GetComponent<TowerBullet>().fireBullet = true; // the flames of a fire cannon
+		Resources.Register("Particles/enemy_in_fire", null); // no effect file
+		Enemy(EnemyType.walker, 500, 50, 0);
+		EnemyUnit inCone = Enemy(EnemyType.walker, 100, 80, 5);
+
+		FirstBulletLands();
+
+		Assert.Empty(Object.FindObjectsOfType<TowerBullet>());
+		Assert.Equal(95f, inCone.health);
+	}
+
+	[Fact]
 	public void ASlowingBulletSlowsItsTargetForTheSlowTime()
 	{
 		Tower("Rifleman"); // given the values of a slowing tower: no shipped tower slows

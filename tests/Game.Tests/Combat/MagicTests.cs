@@ -49,6 +49,28 @@ public class MagicTests : TestGame
 	}
 
 	[Fact]
+	public void ASecondRepairHealsAtTheSameRateAndADeadTowerIsNoLongerHealed()
+	{
+		Start();
+		BaseTower tower = CombatScene.PlaceTower(level.towerPlaces[0], "Rifleman");
+		BaseTower dying = CombatScene.PlaceTower(level.towerPlaces[3], "Rifleman");
+		tower.GetDamage(80);
+		dying.GetDamage(80);
+		CombatScene.Icon(BonusTypes.Repair).Click();
+		Engine.Step(30);
+		dying.GetDamage(dying.MaxHealth);
+
+		CombatScene.Icon(BonusTypes.Repair).Click(); // the living tower only
+		Engine.Step(30);
+		Assert.InRange(tower.health, 40f, 40.5f); // still 10 % a second
+		Engine.Step(150);
+
+		Assert.InRange(tower.health, 80f, 80.5f); // the second repair's full 5 s
+		Assert.Equal(TowerStates.Died, dying.state);
+		Assert.Equal(1, ProfileService.instance.currentLevelData.destroyedTowers);
+	}
+
+	[Fact]
 	public void RessurectionRaisesTheDeadTowerNearestTheTap()
 	{
 		Start();
