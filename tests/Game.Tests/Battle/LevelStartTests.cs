@@ -67,4 +67,18 @@ public class LevelStartTests : TestGame
 		Vector3[] vertices = go.GetComponent<MeshFilter>().mesh.vertices;
 		Assert.Equal(new[] { 0f, 10f, 20f, 30f }, new[] { vertices[0].y, vertices[4].y, vertices[8].y, vertices[12].y });
 	}
+
+	[Fact]
+	public void RestartingALevelOnAMapPrefabKeepsTheMissionsPaths()
+	{
+		NewLevelManager first = LevelScene.Start(WorldTypes.FirstBlood, LevelTypes.Level_1);
+		List<WavePath> paths = first.missionDescriptor.pathes;
+		int count = paths.Count;
+
+		GameService.instance.mainWorkflow.RestartLevel();
+		Engine.Step(2);
+
+		Assert.NotSame(first, GameService.instance.levelManager); // built again
+		Assert.Equal(count, paths.Count);
+	}
 }
