@@ -1,5 +1,4 @@
 using System.Globalization;
-using TowerWars;
 using TowerWars.Enums;
 using UnityEngine;
 using Xunit;
