@@ -45,7 +45,7 @@ internal class BonusWindow : MainWindowScript
 	{
 		ProfileService.instance.commonData.stars += starsBonus;
 		var pack = (from a in packs.AsEnumerable() where a.type == bonusType select a).First();
-		ProfileService.instance.purchasesData.GetBonusItem(bonusType).count += (int)((pack.count));
+		ProfileService.instance.purchasesData.GetBonusItem(bonusType).count += pack.count;
 
 	}
 

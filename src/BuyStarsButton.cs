@@ -12,8 +12,7 @@ internal class BuyStarsButton : MonoBehaviour
     public tk2dTextMesh result;
     public void Init()
     {
-        var priceInCents = SingletonMonoBehaviour<InnAppSystem>.Instance.GetPrice(packageType);
-        var priceText = priceInCents;
+        var priceText = SingletonMonoBehaviour<InnAppSystem>.Instance.GetPrice(packageType);
         var info = SingletonMonoBehaviour<PurchaseConsumer>.Instance.GetCurrencyPurchaseInfo(packageType);
         var resultText = info.Amount.ToString();
         // The price gets a dollar sign whatever the store currency is.

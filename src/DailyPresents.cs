@@ -23,28 +23,28 @@ internal class DailyPresents : MainWindowScript
         if (rewards[0] > 0)
         {
             repairText.text = rewards[0].ToString();
-            ProfileService.instance.purchasesData.GetBonusItem(BonusTypes.Repair).count += (int)(rewards[0]);  
+            ProfileService.instance.purchasesData.GetBonusItem(BonusTypes.Repair).count += rewards[0];  
             repairGO.SetActive(true);
             buttons.Add(repairGO);
         }
         if (rewards[1] > 0)
         {
             resurectText.text = rewards[1].ToString();
-			ProfileService.instance.purchasesData.GetBonusItem(BonusTypes.Ressurection).count += (int)(rewards[1]);  
+			ProfileService.instance.purchasesData.GetBonusItem(BonusTypes.Ressurection).count += rewards[1];  
             resurectGO.SetActive(true);
             buttons.Add(resurectGO);
         }
         if (rewards[2] > 0)
         {
             freezeText.text = rewards[2].ToString();
-            ProfileService.instance.purchasesData.GetBonusItem(BonusTypes.Freeze).count += (int)(rewards[2]);  
+            ProfileService.instance.purchasesData.GetBonusItem(BonusTypes.Freeze).count += rewards[2];  
             freezeGO.SetActive(true);
             buttons.Add(freezeGO);
         }
         if (rewards[3] > 0)
         {
             meteorText.text = rewards[3].ToString();
-            ProfileService.instance.purchasesData.GetBonusItem(BonusTypes.Meteor).count += (int)(rewards[3]);  
+            ProfileService.instance.purchasesData.GetBonusItem(BonusTypes.Meteor).count += rewards[3];  
             meteorGO.SetActive(true);
             buttons.Add(meteorGO);
         }
