@@ -24,7 +24,7 @@ public class AchievementsData
 	}
 
 	[DataMember]
-	public global::System.Collections.Generic.List<AchievementsData.AchievementState> achievements = new global::System.Collections.Generic.List<AchievementsData.AchievementState>();
+	public List<AchievementState> achievements = new List<AchievementState>();
 
 	/// <summary>
 	/// Needs the MyAchievementSystem instance to exist already. It makes one fresh state (value 0,
@@ -35,7 +35,7 @@ public class AchievementsData
 	{
 		foreach (MyAchievement achievement in Common.SingletonMonoBehaviour<MyAchievementSystem>.Instance.Achievements)
 		{
-			this.achievements.Add(new AchievementsData.AchievementState
+			this.achievements.Add(new AchievementState
 			{
 				Type = achievement.Type
 			});
@@ -51,24 +51,24 @@ public class AchievementsData
 	{
 		foreach (MyAchievement achievement in Common.SingletonMonoBehaviour<MyAchievementSystem>.Instance.Achievements)
 		{
-			AchievementsData.AchievementState achievementsData = this.GetAchievementState(achievement.Type);
-			if (achievementsData == null)
+			AchievementState state = this.GetAchievementState(achievement.Type);
+			if (state == null)
 			{
-				achievementsData = new AchievementsData.AchievementState
+				state = new AchievementState
 				{
 					Type = achievement.Type
 				};
-				this.achievements.Add(achievementsData);
+				this.achievements.Add(state);
 			}
-			achievement.State = achievementsData;
+			achievement.State = state;
 		}
 	}
 
-	public AchievementsData.AchievementState GetAchievementState(AchievementTypes type)
+	public AchievementState GetAchievementState(AchievementTypes type)
 	{
 		// Returns the first match, or null when none; later duplicates of a type are ignored.
-		return (from a in this.achievements.AsEnumerable<AchievementsData.AchievementState>()
+		return (from a in this.achievements.AsEnumerable()
 			where a.Type == type
-			select a).FirstOrDefault<AchievementsData.AchievementState>();
+			select a).FirstOrDefault();
 	}
 }
