@@ -65,17 +65,17 @@ class AttackMarker : BaseBehaviour
 
 		// World units per screen pixel for an orthographic camera, used to turn screen width into
 		// world width.
-		float konst = Camera.main.orthographicSize * 2.0f / Screen.height;
+		float unitsPerPixel = Camera.main.orthographicSize * 2.0f / Screen.height;
 		// The top margins are subtracted in world units, while left and right use screen width
-		// scaled by konst.
+		// scaled by unitsPerPixel.
 		float top = Camera.main.orthographicSize - 90;
 		float smallTop = Camera.main.orthographicSize - 150;
 		float bigTop = Camera.main.orthographicSize - 130;
 		float bottom = -Camera.main.orthographicSize + 150;
-		float left = -Screen.width * konst / 2 + 50;
-		float smallLeft = -Screen.width * konst / 2 + 150;
-		float right = Screen.width * konst / 2 - 50;
-		float smallRight = Screen.width * konst / 2 - 130;
+		float left = -Screen.width * unitsPerPixel / 2 + 50;
+		float smallLeft = -Screen.width * unitsPerPixel / 2 + 150;
+		float right = Screen.width * unitsPerPixel / 2 - 50;
+		float smallRight = Screen.width * unitsPerPixel / 2 - 130;
 		
 		// The eight points trace an outline with notched top corners; the loop tests its edges in
 		// a fixed order.
@@ -90,22 +90,22 @@ class AttackMarker : BaseBehaviour
 		Vector3 bottomLeft = new Vector3(left, bottom, 0);
 		Vector3 bottomRight = new Vector3(right, bottom, 0);
 		
-		Vector3 a = new Vector3();
+		Vector3 markerPosition = new Vector3();
 		// If no segment crosses the outline, the marker stays at the first spline point and the
 		// arrow keeps its old rotation.
-		a = spline.pts[0];
+		markerPosition = spline.pts[0];
 		// Segments are walked from the path start, so the first crossing along the path wins;
 		// within one segment the edge order decides.
 		for(int i = 0; i < spline.pts.Length - 1; i++) {
 			if (SegmentsIntersects(spline.pts[i], spline.pts[i+1], topLeft, topSmallLeft)) {
-				a = SegmentsIntersectionPoint(spline.pts[i], spline.pts[i+1], topLeft, topSmallLeft);
+				markerPosition = SegmentsIntersectionPoint(spline.pts[i], spline.pts[i+1], topLeft, topSmallLeft);
 				// Every branch lifts y by 2000 after finding the crossing, so the stored position
 				// is not the crossing itself.
-				a.y += 2000;
+				markerPosition.y += 2000;
 				// A vertical segment divides by zero here; Atan of the resulting infinity gives
 				// ±90 degrees.
 				float k = (spline.pts[i+1].y - spline.pts[i].y) / (spline.pts[i+1].x - spline.pts[i].x);
-				float angle = (float) (System.Math.Atan((double) k) * 180 / Mathf.PI);
+				float angle = (float) (System.Math.Atan(k) * 180 / Mathf.PI);
 				// Atan only covers -90..90, so 180 is added when the segment runs toward +x to
 				// make the arrow face back along the path.
 				if (spline.pts[i+1].x > spline.pts[i].x)
@@ -117,10 +117,10 @@ class AttackMarker : BaseBehaviour
 			}
 
 			if (SegmentsIntersects(spline.pts[i], spline.pts[i+1], topSmallLeft, BigSmallLeft)) {
-				a = SegmentsIntersectionPoint(spline.pts[i], spline.pts[i+1], topSmallLeft, BigSmallLeft);
-				a.y += 2000;
+				markerPosition = SegmentsIntersectionPoint(spline.pts[i], spline.pts[i+1], topSmallLeft, BigSmallLeft);
+				markerPosition.y += 2000;
 				float k = (spline.pts[i+1].y - spline.pts[i].y) / (spline.pts[i+1].x - spline.pts[i].x);
-				float angle = (float) (System.Math.Atan((double) k) * 180 / Mathf.PI);
+				float angle = (float) (System.Math.Atan(k) * 180 / Mathf.PI);
 				if (spline.pts[i+1].x > spline.pts[i].x)
 					angle += 180;
 				Quaternion transRotation = arrowTransform.localRotation;
@@ -130,10 +130,10 @@ class AttackMarker : BaseBehaviour
 			}
 
 			if (SegmentsIntersects(spline.pts[i], spline.pts[i+1], BigSmallLeft, bigSmallRight)) {
-				a = SegmentsIntersectionPoint(spline.pts[i], spline.pts[i+1], BigSmallLeft, bigSmallRight);
-				a.y += 2000;
+				markerPosition = SegmentsIntersectionPoint(spline.pts[i], spline.pts[i+1], BigSmallLeft, bigSmallRight);
+				markerPosition.y += 2000;
 				float k = (spline.pts[i+1].y - spline.pts[i].y) / (spline.pts[i+1].x - spline.pts[i].x);
-				float angle = (float) (System.Math.Atan((double) k) * 180 / Mathf.PI);
+				float angle = (float) (System.Math.Atan(k) * 180 / Mathf.PI);
 				if (spline.pts[i+1].x > spline.pts[i].x)
 					angle += 180;
 				Quaternion transRotation = arrowTransform.localRotation;
@@ -143,10 +143,10 @@ class AttackMarker : BaseBehaviour
 			}
 
 			if (SegmentsIntersects(spline.pts[i], spline.pts[i+1], bigSmallRight, topSmallRight)) {
-				a = SegmentsIntersectionPoint(spline.pts[i], spline.pts[i+1], bigSmallRight, topSmallRight);
-				a.y += 2000;
+				markerPosition = SegmentsIntersectionPoint(spline.pts[i], spline.pts[i+1], bigSmallRight, topSmallRight);
+				markerPosition.y += 2000;
 				float k = (spline.pts[i+1].y - spline.pts[i].y) / (spline.pts[i+1].x - spline.pts[i].x);
-				float angle = (float) (System.Math.Atan((double) k) * 180 / Mathf.PI);
+				float angle = (float) (System.Math.Atan(k) * 180 / Mathf.PI);
 				if (spline.pts[i+1].x > spline.pts[i].x)
 					angle += 180;
 				Quaternion transRotation = arrowTransform.localRotation;
@@ -156,10 +156,10 @@ class AttackMarker : BaseBehaviour
 			}
 
 			if (SegmentsIntersects(spline.pts[i], spline.pts[i+1], topSmallRight, smallTopRight)) {
-				a = SegmentsIntersectionPoint(spline.pts[i], spline.pts[i+1], topSmallRight, smallTopRight);
-				a.y += 2000;
+				markerPosition = SegmentsIntersectionPoint(spline.pts[i], spline.pts[i+1], topSmallRight, smallTopRight);
+				markerPosition.y += 2000;
 				float k = (spline.pts[i+1].y - spline.pts[i].y) / (spline.pts[i+1].x - spline.pts[i].x);
-				float angle = (float) (System.Math.Atan((double) k) * 180 / Mathf.PI);
+				float angle = (float) (System.Math.Atan(k) * 180 / Mathf.PI);
 				if (spline.pts[i+1].x > spline.pts[i].x)
 					angle += 180;
 				Quaternion transRotation = arrowTransform.localRotation;
@@ -169,10 +169,10 @@ class AttackMarker : BaseBehaviour
 			}
 
 			if (SegmentsIntersects(spline.pts[i], spline.pts[i+1], bottomLeft, bottomRight)) {
-				a = SegmentsIntersectionPoint(spline.pts[i], spline.pts[i+1], bottomLeft, bottomRight);
-				a.y += 2000;
+				markerPosition = SegmentsIntersectionPoint(spline.pts[i], spline.pts[i+1], bottomLeft, bottomRight);
+				markerPosition.y += 2000;
 				float k = (spline.pts[i+1].y - spline.pts[i].y) / (spline.pts[i+1].x - spline.pts[i].x);
-				float angle = (float) (System.Math.Atan((double) k) * 180 / Mathf.PI);
+				float angle = (float) (System.Math.Atan(k) * 180 / Mathf.PI);
 				if (spline.pts[i+1].x > spline.pts[i].x)
 					angle += 180;
 				Quaternion transRotation = arrowTransform.localRotation;
@@ -182,10 +182,10 @@ class AttackMarker : BaseBehaviour
 			}
 
 			if (SegmentsIntersects(spline.pts[i], spline.pts[i+1], topLeft, bottomLeft)) {
-				a = SegmentsIntersectionPoint(spline.pts[i], spline.pts[i+1], topLeft, bottomLeft);
-				a.y += 2000;
+				markerPosition = SegmentsIntersectionPoint(spline.pts[i], spline.pts[i+1], topLeft, bottomLeft);
+				markerPosition.y += 2000;
 				float k = (spline.pts[i+1].y - spline.pts[i].y) / (spline.pts[i+1].x - spline.pts[i].x);
-				float angle = (float) (System.Math.Atan((double) k) * 180 / Mathf.PI);
+				float angle = (float) (System.Math.Atan(k) * 180 / Mathf.PI);
 				if (spline.pts[i+1].x > spline.pts[i].x)
 					angle += 180;
 				Quaternion transRotation = arrowTransform.localRotation;
@@ -195,10 +195,10 @@ class AttackMarker : BaseBehaviour
 			}
 
 			if (SegmentsIntersects(spline.pts[i], spline.pts[i+1], smallTopRight, bottomRight)) {
-				a = SegmentsIntersectionPoint(spline.pts[i], spline.pts[i+1], smallTopRight, bottomRight);
-				a.y += 2000;
+				markerPosition = SegmentsIntersectionPoint(spline.pts[i], spline.pts[i+1], smallTopRight, bottomRight);
+				markerPosition.y += 2000;
 				float k = (spline.pts[i+1].y - spline.pts[i].y) / (spline.pts[i+1].x - spline.pts[i].x);
-				float angle = (float) (System.Math.Atan((double) k) * 180 / Mathf.PI);
+				float angle = (float) (System.Math.Atan(k) * 180 / Mathf.PI);
 				if (spline.pts[i+1].x > spline.pts[i].x)
 					angle += 180;
 				Quaternion transRotation = arrowTransform.localRotation;
@@ -208,7 +208,7 @@ class AttackMarker : BaseBehaviour
 			}
 		}
 
-		cachedTransform.position = a;
+		cachedTransform.position = markerPosition;
 	}
 
 	/// <summary>
