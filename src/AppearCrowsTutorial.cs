@@ -46,12 +46,12 @@ public class AppearCrowsTutorial : BaseTutorial
         StartTutorial();
     }
     
-    private void NewEnemyAppearHandler(object _object)
+    private void NewEnemyAppearHandler(object enemyType)
     {
         // Stops a second crow from opening another tip and pausing again.
         if (!started)
         {
-            if ((int)_object == (int)EnemyType.crows)
+            if ((int)enemyType == (int)EnemyType.crows)
             {
                 StartTutorial();
             }    

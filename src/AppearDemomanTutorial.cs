@@ -46,12 +46,12 @@ public class AppearDemomanTutorial : BaseTutorial
         StartTutorial();
     }
     
-    private void NewEnemyAppearHandler(object _object)
+    private void NewEnemyAppearHandler(object enemyType)
     {
         // Stops a second demoman from opening another tip.
         if (!started)
         {
-            if ((int)_object == (int)EnemyType.demoman)
+            if ((int)enemyType == (int)EnemyType.demoman)
             {
                 StartTutorial();
             }    

@@ -46,12 +46,12 @@ public class AppearDogTutorial : BaseTutorial
         StartTutorial();
     }
     
-    private void NewEnemyAppearHandler(object _object)
+    private void NewEnemyAppearHandler(object enemyType)
     {
         // Stops a second dog from opening another tip.
         if (!started)
         {
-            if ((int)_object == (int)EnemyType.dog)
+            if ((int)enemyType == (int)EnemyType.dog)
             {
                 StartTutorial();
             }    

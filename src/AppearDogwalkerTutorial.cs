@@ -46,12 +46,12 @@ public class AppearDogwalkerTutorial : BaseTutorial
         StartTutorial();
     }
     
-    private void NewEnemyAppearHandler(object _object)
+    private void NewEnemyAppearHandler(object enemyType)
     {
         // Stops a second dogwalker from opening another tip.
         if (!started)
         {
-            if ((int)_object == (int)EnemyType.dogwalker)
+            if ((int)enemyType == (int)EnemyType.dogwalker)
             {
                 StartTutorial();
             }    

@@ -43,12 +43,12 @@ public class AppearFlyingfatTutorial : BaseTutorial
         StartTutorial();
     }
     
-    private void NewEnemyAppearHandler(object _object)
+    private void NewEnemyAppearHandler(object enemyType)
     {
         // Stops a second flyingfat from opening another tip.
         if (!started)
         {
-            if ((int)_object == (int)EnemyType.flyingfat)
+            if ((int)enemyType == (int)EnemyType.flyingfat)
             {
                 StartTutorial();
             }    

@@ -191,9 +191,9 @@ public class AppearHulkTutorial : BaseTutorial
     {
     }
     
-    private void NewEnemyAppearHandler(object _object)
+    private void NewEnemyAppearHandler(object enemyType)
     {
-        if (step == 0 && (int)_object == (int)EnemyType.hulk)
+        if (step == 0 && (int)enemyType == (int)EnemyType.hulk)
         {
             StartTutorial();
         }
@@ -209,12 +209,12 @@ public class AppearHulkTutorial : BaseTutorial
         // equal heights. towerPlaces must not be empty, or place stays null and place.Tower
         // throws.
         float maxY = -100500;
-        foreach (var infunctionPlace in GameService.instance.levelManager.towerPlaces)
+        foreach (var towerPlace in GameService.instance.levelManager.towerPlaces)
         {
-            if (infunctionPlace.cachedTransform.position.y > maxY)
+            if (towerPlace.cachedTransform.position.y > maxY)
             {
-                maxY = infunctionPlace.cachedTransform.position.y;
-                place = infunctionPlace;
+                maxY = towerPlace.cachedTransform.position.y;
+                place = towerPlace;
             }
         }
         

@@ -46,12 +46,12 @@ public class AppearPhoenixTutorial : BaseTutorial
         StartTutorial();
     }
     
-    private void NewEnemyAppearHandler(object _object)
+    private void NewEnemyAppearHandler(object enemyType)
     {
         // Stops a second phoenix from opening another tip.
         if (!started)
         {
-            if ((int)_object == (int)EnemyType.phoenix)
+            if ((int)enemyType == (int)EnemyType.phoenix)
             {
                 StartTutorial();
             }    

@@ -46,12 +46,12 @@ public class AppearToxicTutorial : BaseTutorial
         StartTutorial();
     }
     
-    private void NewEnemyAppearHandler(object _object)
+    private void NewEnemyAppearHandler(object enemyType)
     {
         // Stops a second toxic enemy from opening another tip.
         if (!started)
         {
-            if ((int)_object == (int)EnemyType.toxic)
+            if ((int)enemyType == (int)EnemyType.toxic)
             {
                 StartTutorial();
             }    

@@ -243,9 +243,9 @@ public class AppearWingsTutorial : BaseTutorial
     {
     }
     
-    private void NewEnemyAppearHandler(object _object)
+    private void NewEnemyAppearHandler(object enemyType)
     {
-        if (step == 0 && (int)_object == (int)EnemyType.wings)
+        if (step == 0 && (int)enemyType == (int)EnemyType.wings)
         {
             // This must be set before StartTutorial, which picks the place and the tip sides from
             // it. It stays true if StartTutorial is reached any other way.
@@ -265,25 +265,25 @@ public class AppearWingsTutorial : BaseTutorial
             // Starts above any place, so the first place replaces it. This branch picks the lowest
             // place, and the first one wins on ties.
             float minY = 100500;
-            foreach (var infunctionPlace in GameService.instance.levelManager.towerPlaces)
+            foreach (var towerPlace in GameService.instance.levelManager.towerPlaces)
             {
-                if (infunctionPlace.cachedTransform.position.y < minY)
+                if (towerPlace.cachedTransform.position.y < minY)
                 {
-                    minY = infunctionPlace.cachedTransform.position.y;
-                    place = infunctionPlace;
+                    minY = towerPlace.cachedTransform.position.y;
+                    place = towerPlace;
                 }
             }
         }
         else
         {
             // The first pass keeps the place with the largest x.
-            float minX = -100500;
-            foreach (var infunctionPlace in GameService.instance.levelManager.towerPlaces)
+            float maxX = -100500;
+            foreach (var towerPlace in GameService.instance.levelManager.towerPlaces)
             {
-                if (infunctionPlace.cachedTransform.position.x > minX)
+                if (towerPlace.cachedTransform.position.x > maxX)
                 {
-                    minX = infunctionPlace.cachedTransform.position.x;
-                    place = infunctionPlace;
+                    maxX = towerPlace.cachedTransform.position.x;
+                    place = towerPlace;
                 }
             }
             
@@ -291,13 +291,13 @@ public class AppearWingsTutorial : BaseTutorial
             // second-rightmost place. For x values 100, 300 and 500, the first pass keeps 500 and
             // this one keeps 300. With a single place, or with every place at the largest x,
             // nothing matches here and the rightmost place stays chosen.
-            float smallMinX = -100500;
-            foreach (var infunctionPlace in GameService.instance.levelManager.towerPlaces)
+            float nextMaxX = -100500;
+            foreach (var towerPlace in GameService.instance.levelManager.towerPlaces)
             {
-                if (infunctionPlace.cachedTransform.position.x > smallMinX && infunctionPlace.cachedTransform.position.x < minX)
+                if (towerPlace.cachedTransform.position.x > nextMaxX && towerPlace.cachedTransform.position.x < maxX)
                 {
-                    smallMinX = infunctionPlace.cachedTransform.position.x;
-                    place = infunctionPlace;
+                    nextMaxX = towerPlace.cachedTransform.position.x;
+                    place = towerPlace;
                 }
             }
         }
