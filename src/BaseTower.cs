@@ -238,8 +238,7 @@ public class BaseTower : BaseBehaviour
         if (!withoutMoney && state == TowerStates.BuyHero)
         {
             float price = descriptor.gamePrice*HeroTowerScreenButton.heroPriceCoef;
-            int int_price = (int) price;
-            ProfileService.instance.currentLevelData.money -= int_price;
+            ProfileService.instance.currentLevelData.money -= (int) price;
         }
         
         // Max-exp handling is hooked up only here, so it reacts only once the tower is placed.
@@ -310,10 +309,10 @@ public class BaseTower : BaseBehaviour
         // Atan only returns -90..90 degrees, so 180 is added when the target lies to the left.
         // Example: target at (-1, 1) from the tower gives atan(-1) = -45, plus 180 = 135. With
         // equal x the float division gives infinity and Atan returns ±90.
-        float tan = (float)(System.Math.Atan((finish.y - start.y) / (finish.x - start.x)) * 180 / System.Math.PI);
+        float angle = (float)(System.Math.Atan((finish.y - start.y) / (finish.x - start.x)) * 180 / System.Math.PI);
         if (start.x > finish.x)
-            tan += 180;
-        _animation.Angle = (int)tan;
+            angle += 180;
+        _animation.Angle = (int)angle;
 
         Attack(eu);
     }
@@ -780,10 +779,10 @@ public class BaseTower : BaseBehaviour
         // The hit effect plays only if the tower survived the damage.
         if (health > 0)
         {
-            GameObject fire = GameService.instance.effectManager.PlayEffect("hit_tower");
-            if (fire != null)
+            GameObject hit = GameService.instance.effectManager.PlayEffect("hit_tower");
+            if (hit != null)
             {
-                fire.transform.position = cachedTransform.position + new Vector3(0f, 0f, -0.5f);
+                hit.transform.position = cachedTransform.position + new Vector3(0f, 0f, -0.5f);
             }
         }
     }
