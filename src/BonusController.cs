@@ -389,8 +389,8 @@ class BonusController: BaseBehaviour
 
         for (int i = GameService.instance.levelManager.waveManager.attackers.Count - 1; i >= 0; i--)
         {
-            EnemyUnit eu = GameService.instance.levelManager.waveManager.attackers[i]; ;
-            Vector2 vectorToEnemy = (Vector2)(eu.cachedTransform.position - worldPos);
+            EnemyUnit eu = GameService.instance.levelManager.waveManager.attackers[i];
+            Vector2 vectorToEnemy = eu.cachedTransform.position - worldPos;
             
             // Uses the same ellipse test (0.7) and radius as BurningArea, so the blast and the
             // fire cover one area.
@@ -519,8 +519,8 @@ class BonusController: BaseBehaviour
 				time -= GameService.instance.timeManager.LastDeltaTime;
 				
 				for (int i=GameService.instance.levelManager.waveManager.attackers.Count-1; i>=0; i--) {
-					EnemyUnit eu = GameService.instance.levelManager.waveManager.attackers[i];;
-					Vector2 vectorToEnemy = (Vector2)(eu.cachedTransform.position - position);
+					EnemyUnit eu = GameService.instance.levelManager.waveManager.attackers[i];
+					Vector2 vectorToEnemy = eu.cachedTransform.position - position;
 					if (Utils.IsInElips(vectorToEnemy ,  radius, 0.7f))
 					{
 						eu.GetDamage (eu.health * damage * GameService.instance.timeManager.LastDeltaTime);
