@@ -76,36 +76,36 @@ internal class BankController : MainWindowScript
 		}
 	}
 
-	private bool coroutinesAdded = false;
+	private bool handlersAdded = false;
 	/// <summary>
-	/// coroutinesAdded tracks whether the three currency handlers are attached. Repeated open or
+	/// handlersAdded tracks whether the three currency handlers are attached. Repeated open or
 	/// close calls then neither attach them twice nor detach them when absent.
 	/// </summary>
 	protected override void OnChangeStateHandler(bool isOpened, bool isShown)
 	{
 		Debug.Log("Bank Cahged State");
-		if (isOpened && !coroutinesAdded)
+		if (isOpened && !handlersAdded)
 		{
 			Debug.Log("+ event");
 			CommonEvents.StarsMoneyChanged += OnCurrency;
 			CommonEvents.GoldMoneyChanged += OnCurrency;
 			CommonEvents.GameMoneyChanged += OnCurrency;
-			coroutinesAdded = true;
+			handlersAdded = true;
 		}
-		if (!isOpened && coroutinesAdded)
+		if (!isOpened && handlersAdded)
 		{
 			Debug.Log("- event");
 			CommonEvents.StarsMoneyChanged -= OnCurrency;
 			CommonEvents.GoldMoneyChanged -= OnCurrency;
 			CommonEvents.GameMoneyChanged -= OnCurrency;
-			coroutinesAdded = false;
+			handlersAdded = false;
 		}
 	}
 
 	/// <summary>
 	/// The event value is ignored and every label is re-read from the profile.
 	/// </summary>
-	private void OnCurrency(int currentStars)
+	private void OnCurrency(int amount)
 	{
 		UpdateLabels();
 	}
