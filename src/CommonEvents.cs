@@ -52,7 +52,7 @@ public class CommonEvents
 
 	public delegate void SoundVolumeChangedDelegate(float value);
 
-	public delegate void MusicVolumeChangedDelegate(float count);
+	public delegate void MusicVolumeChangedDelegate(float value);
 
 	public delegate void ProfileLoadedDelegate();
 
