@@ -32,9 +32,9 @@ class AchievementWindow : MainWindowScript
             Debug.LogError("no achievements");
             return;
         }
-        foreach (var i in data)
+        foreach (var achievement in data)
         {
-            var item = MyAchievementSystem.Instance.CreateItem(i.Type);
+            var item = MyAchievementSystem.Instance.CreateItem(achievement.Type);
             item.ActivateButton(cam);
             item.transform.parent = Content.transform;
             item.transform.localPosition = pos;

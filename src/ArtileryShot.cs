@@ -54,9 +54,9 @@ public class ArtileryShot : MonoBehaviour
         // past the destination.
         if (_distanceToTarget > 0)
         {
-            var timeDelta = GameService.GameDeltaTime()*Speed;
-            _transform.position += _normalizedVectorToTarget*timeDelta;
-            _distanceToTarget -= timeDelta;
+            var step = GameService.GameDeltaTime()*Speed;
+            _transform.position += _normalizedVectorToTarget*step;
+            _distanceToTarget -= step;
             FlyObject.transform.position = _transform.position;
             if (_distanceToTarget <= 0)
             {

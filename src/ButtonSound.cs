@@ -8,10 +8,10 @@ public class ButtonSound : MonoBehaviour
 
 	private void Start()
 	{
-		var a = gameObject.GetComponent<AudioSource>();
-		if (a != null)
+		var audioSource = gameObject.GetComponent<AudioSource>();
+		if (audioSource != null)
 		{
-			a.enabled = false;
+			audioSource.enabled = false;
 
 		}
 

@@ -47,8 +47,8 @@ public class BuyTowerTutorial : BaseTutorial
         // Each step overwrites the field, so Complete closes only the tooltip from the latest
         // step.
         tooltip = UnityEngine.Object.Instantiate(Resources.Load("ui.tooltip")) as GameObject;
-        var tempVec = GameService.instance.screenUIController.purchasePanel.riflemanButton.transform.position;
-		tooltip.GetComponent<Tooltip>().Open(360f, Tooltip.ArrowPos.Right, Tooltip.TextType.BuyTower1, tempVec, this);
+        var buttonPosition = GameService.instance.screenUIController.purchasePanel.riflemanButton.transform.position;
+		tooltip.GetComponent<Tooltip>().Open(360f, Tooltip.ArrowPos.Right, Tooltip.TextType.BuyTower1, buttonPosition, this);
 		// Parenting the tooltip to the rifleman button makes it move with the purchase panel.
 		// Local -360,-40 puts it to the button's left.
 		tooltip.transform.parent = GameService.instance.screenUIController.purchasePanel.riflemanButton.transform;
@@ -59,8 +59,8 @@ public class BuyTowerTutorial : BaseTutorial
     {
         Debug.Log("Step2");
         tooltip = UnityEngine.Object.Instantiate(Resources.Load("ui.tooltip")) as GameObject;
-        var tempVec = GameService.instance.screenUIController.purchasePanel.riflemanButton.transform.position;
-		tooltip.GetComponent<Tooltip>().Open(360f, Tooltip.ArrowPos.Right, Tooltip.TextType.BuyTower2, tempVec, this);
+        var buttonPosition = GameService.instance.screenUIController.purchasePanel.riflemanButton.transform.position;
+		tooltip.GetComponent<Tooltip>().Open(360f, Tooltip.ArrowPos.Right, Tooltip.TextType.BuyTower2, buttonPosition, this);
 		tooltip.transform.parent = GameService.instance.screenUIController.purchasePanel.riflemanButton.transform;
 		tooltip.transform.localPosition = new Vector3 (-360.0f, -40.0f);
 

@@ -33,12 +33,12 @@ public class DailyGifts
     public int[] GetReward()
     {
         var mod = 1f + 0.1f * ProfileService.instance.commonData.completedLevels;
-        int[] _return = new int[defPresents.Length];
+        int[] presents = new int[defPresents.Length];
         for(int i = 0; i < defPresents.Length; i++)
             if(GameService.instance.shopDescriptorCollection.GetBonusDescriptor((BonusTypes)i).minLevels <= ProfileService.instance.commonData.completedLevels)
-                _return[i] = (int)(defPresents[i] * mod);
+                presents[i] = (int)(defPresents[i] * mod);
         _previousTimeRewarded = ProfileService.instance.everyDayManager.LastSavedTime;
-        return _return;
+        return presents;
     }
     #endregion
 }
