@@ -29,8 +29,6 @@ public class MeteorMagicDescriptor : BaseMagicDescriptor
 	public float[] radius;
 	public float[] burning_area_damage;
 	public float[] burning_area_time;
-
-  static Dictionary<string, int> km;
 	
 	public void ReadXML(XmlNode node) {
 		// Every array gets one slot per child node, and slots are filled in document order.
@@ -92,8 +90,6 @@ public class RessurectMagicDescriptor : BaseMagicDescriptor
 	public float[] tower_health_percent;
 	public float[] castle_health_percent;
 	public float[] immortal_time;
-
-  static Dictionary<string, int> kn;
 	
 	public void ReadXML(XmlNode node) {
 		// Same layout as the meteor reader: one slot per child node, filled in document order.
@@ -145,8 +141,6 @@ public class RepairingMagicDescriptor : BaseMagicDescriptor
 	public float[] repair_time;
 	public float[] castle_health_repair;
 	public float[] tower_health_repair;
-
-  static Dictionary<string, int> kp;
 	
 	public void ReadXML(XmlNode node) {
 		// Same layout as the other readers: one slot per child node, filled in document order.
