@@ -12,8 +12,8 @@ public class AttackEffect : MonoBehaviour
 
 	public void PlayEffect(int direction, Transform targetTransform)
 	{
-		GameObject go = Resources.Load(effectName) as GameObject;
-		effectLoaded = (go != null);
+		GameObject prefab = Resources.Load(effectName) as GameObject;
+		effectLoaded = (prefab != null);
 
 		if (effectLoaded) {
 			// The previous effect only stops emitting, so its live particles still fade out
@@ -25,11 +25,11 @@ public class AttackEffect : MonoBehaviour
 				}
 			}
 
-			GameObject _go = Instantiate (go) as GameObject;
-			prevEffect = _go;
-			_go.transform.parent = transform;
-			_go.transform.localPosition = Vector3.zero;
-			ParticleSystem[] psl = _go.GetComponentsInChildren<ParticleSystem> ();
+			GameObject effect = Instantiate (prefab) as GameObject;
+			prevEffect = effect;
+			effect.transform.parent = transform;
+			effect.transform.localPosition = Vector3.zero;
+			ParticleSystem[] psl = effect.GetComponentsInChildren<ParticleSystem> ();
 			for (int i = 0; i < psl.Length; i++) {
 				psl [i].Stop ();
 			}
@@ -39,7 +39,7 @@ public class AttackEffect : MonoBehaviour
 			int offsetIndex = direction / 45;
 			if (offsetIndex < effectOffset.Count)
 
-				_go.transform.localPosition = effectOffset [offsetIndex];
+				effect.transform.localPosition = effectOffset [offsetIndex];
 
 			foreach (ParticleSystem ps in psl) {
 				ps.startRotation = 0;
@@ -48,7 +48,7 @@ public class AttackEffect : MonoBehaviour
 				ps.Play (true);
 			}
 		
-			EffectsController efc = _go.GetComponent<EffectsController>();
+			EffectsController efc = effect.GetComponent<EffectsController>();
 			if (efc != null)
 			{
 				efc.SetDeepAndLayer ("AirUnitsShadow", 0);
@@ -59,7 +59,7 @@ public class AttackEffect : MonoBehaviour
 			}
 			else
 			{
-				Destroy (_go.gameObject, psl [0].duration + psl [0].startLifetime);
+				Destroy (effect.gameObject, psl [0].duration + psl [0].startLifetime);
 			}
 		}
 	}
@@ -69,15 +69,15 @@ public class AttackEffect : MonoBehaviour
 	/// </summary>
 	public void PlayEffectLooped(int direction, Transform targetTransform)
 	{
-		GameObject go = Resources.Load(effectName) as GameObject;
-		effectLoaded = (go != null);
+		GameObject prefab = Resources.Load(effectName) as GameObject;
+		effectLoaded = (prefab != null);
 
 		if (effectLoaded) {
-			GameObject _go = Instantiate (go) as GameObject;
+			GameObject effect = Instantiate (prefab) as GameObject;
 
-			_go.transform.parent = transform;
-			_go.transform.localPosition = Vector3.zero;
-			ParticleSystem[] psl = _go.GetComponentsInChildren<ParticleSystem> ();
+			effect.transform.parent = transform;
+			effect.transform.localPosition = Vector3.zero;
+			ParticleSystem[] psl = effect.GetComponentsInChildren<ParticleSystem> ();
 			for (int i = 0; i < psl.Length; i++) {
 				psl [i].Stop ();
 			}
@@ -85,9 +85,9 @@ public class AttackEffect : MonoBehaviour
 			int offsetIndex = direction / 45;
 			if (offsetIndex < effectOffset.Count)
 
-				_go.transform.localPosition = effectOffset [offsetIndex];
+				effect.transform.localPosition = effectOffset [offsetIndex];
 
-			EffectsController efc = _go.GetComponent<EffectsController>();
+			EffectsController efc = effect.GetComponent<EffectsController>();
 			if (efc != null)
 			{
 				efc.TargetTransform = targetTransform;
@@ -104,16 +104,16 @@ public class AttackEffect : MonoBehaviour
 
 	public void PlayEffectFree()
 	{
-		GameObject go = Resources.Load(effectName) as GameObject;
-		effectLoaded = (go != null);
+		GameObject prefab = Resources.Load(effectName) as GameObject;
+		effectLoaded = (prefab != null);
 
 		if (effectLoaded) {
-			GameObject _go = Instantiate (go) as GameObject;
+			GameObject effect = Instantiate (prefab) as GameObject;
 
 			// With no parent, the effect stays where it spawned when the unit moves or is
 			// destroyed.
-			_go.transform.localPosition = transform.position;
-			ParticleSystem[] psl = _go.GetComponentsInChildren<ParticleSystem> ();
+			effect.transform.localPosition = transform.position;
+			ParticleSystem[] psl = effect.GetComponentsInChildren<ParticleSystem> ();
 			for (int i = 0; i < psl.Length; i++) {
 				psl [i].Stop ();
 			}
@@ -124,11 +124,11 @@ public class AttackEffect : MonoBehaviour
 				ps.Play (true);
 			}
 
-			EffectsController efc = _go.GetComponent<EffectsController>();
+			EffectsController efc = effect.GetComponent<EffectsController>();
 			if (efc != null) {
 				efc.DestroyWithDelay (psl[0].duration + psl[0].startLifetime);
 			} else {
-				Destroy (_go.gameObject, psl[0].duration + psl[0].startLifetime);
+				Destroy (effect.gameObject, psl[0].duration + psl[0].startLifetime);
 			}
 
 
