@@ -51,7 +51,7 @@ class BuyTowerScreenButton : BaseBehaviour
 		descriptor = GameService.instance.shopDescriptorCollection.GetUpgradeDescriptor (towerType, UpgradeLevels.Level_1);
 		
 		// Locked only in FirstBlood levels before the tower's unlock level.
-		locked = ((int)descriptor.unlockLevel > (int)ProfileService.instance.currentLevelData.levelType) && (ProfileService.instance.currentLevelData.worldType == WorldTypes.FirstBlood);
+		locked = (descriptor.unlockLevel > (int)ProfileService.instance.currentLevelData.levelType) && (ProfileService.instance.currentLevelData.worldType == WorldTypes.FirstBlood);
 		
         CastleDescriptor cd = ProfileService.instance.purchasesData.GetBoughtCastleDescriptor(CastleUpgrades.TowersCost);
         if (cd != null)
@@ -89,7 +89,7 @@ class BuyTowerScreenButton : BaseBehaviour
 	{
         descriptor = GameService.instance.shopDescriptorCollection.GetUpgradeDescriptor(towerType, UpgradeLevels.Level_1);
 
-        locked = ((int)descriptor.unlockLevel > (int)ProfileService.instance.currentLevelData.levelType) && (ProfileService.instance.currentLevelData.worldType == WorldTypes.FirstBlood);
+        locked = (descriptor.unlockLevel > (int)ProfileService.instance.currentLevelData.levelType) && (ProfileService.instance.currentLevelData.worldType == WorldTypes.FirstBlood);
 
         CastleDescriptor cd = ProfileService.instance.purchasesData.GetBoughtCastleDescriptor(CastleUpgrades.TowersCost);
         if (cd != null)
