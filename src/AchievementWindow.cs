@@ -53,8 +53,8 @@ class AchievementWindow : MainWindowScript
         if (afterLevel)
         {
             // The shop is opened before this window closes.
-            var _windowController = WindowManager.instance.OpenWindow(WindowTypes.UpgradesShop);
-            (_windowController.mainWindowScript as Shop).InitAfterFinish();
+            var shopWindow = WindowManager.instance.OpenWindow(WindowTypes.UpgradesShop);
+            (shopWindow.mainWindowScript as Shop).InitAfterFinish();
         }
         windowController.Close();
     }
@@ -85,12 +85,12 @@ public class AchievementWindowItem:MonoBehaviour
     public void Init(MyAchievement achievement)
     {
         _achievement = achievement;
-        bool _complete = achievement.Completed;
+        bool complete = achievement.Completed;
 
         var picture = achievement.GetComponentInChildren<tk2dSprite>();
         
         sprite.SetSprite(picture.Collection,picture.spriteId);
-        Utils.SetGrayscale(sprite.renderer, !_complete, "tk2d/BlendVertexColor");
+        Utils.SetGrayscale(sprite.renderer, !complete, "tk2d/BlendVertexColor");
 
         title.text = achievement.Title;
         title.Commit();
