@@ -29,7 +29,7 @@ internal class EnemyBullet : BaseBehaviour {
     public void Init(BaseTower _goal, EnemyUnit _unit, float dist, EnemyCannonDescriptor descr, float hitFactor) {
         goal = _goal;
         // Only WalkerUnit shells get the arc scaling in Update.
-        isWalker = (object)_unit is WalkerUnit;
+        isWalker = _unit is WalkerUnit;
         soundName = GetSoundName(_unit);
         distance = dist;
         fullDistance = dist;
@@ -80,17 +80,17 @@ internal class EnemyBullet : BaseBehaviour {
             }
             // Parabola over travelled distance d: scale = -2d²/L² + 2d/L + 0.3, so 0.3 at both
             // ends and 0.8 at mid-flight (d = L/2).
-            float num = -2f / fullDistance / fullDistance;
-            float p0 = -num * fullDistance;
-            float num2 = fullDistance - distance;
-            float num3 = num * num2 * num2 + p0 * num2 + 0.3f;
-            cachedTransform.localScale = new Vector3(num3, num3, 1f);
+            float quadratic = -2f / fullDistance / fullDistance;
+            float p0 = -quadratic * fullDistance;
+            float travelled = fullDistance - distance;
+            float scale = quadratic * travelled * travelled + p0 * travelled + 0.3f;
+            cachedTransform.localScale = new Vector3(scale, scale, 1f);
         } else {
             if (landingEffect != string.Empty) {
                 UnityEngine.Object original = Resources.Load(landingEffect) as GameObject;
                 // The goal may already be destroyed; the landing effect is then skipped but damage
                 // still applies.
-                if (original != null && (bool)(UnityEngine.Object)goal) {
+                if (original != null && goal != null) {
                     GameObject effect = Instantiate(original) as GameObject;
                     effect.transform.parent = goal.transform;
                     effect.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
