@@ -11,23 +11,23 @@ internal class EnemyUnitsParser
 	{
 		// Loads a text asset by path relative to a Resources folder, without an extension; the
 		// whole file is parsed before any unit is built.
-		TextAsset textAsset = Resources.Load(EnemyUnitsParser.GetPathByWorld(worldType)) as TextAsset;
+		TextAsset textAsset = Resources.Load(GetPathByWorld(worldType)) as TextAsset;
 		StringReader stringReader = new StringReader(textAsset.text);
 		string xml = stringReader.ReadToEnd();
 		XmlDocument xmlDocument = new XmlDocument();
 		xmlDocument.LoadXml(xml);
-		XmlNodeList elementsByTagName = xmlDocument.GetElementsByTagName("units");
-		List<EnemyUnitDescriptor> list = new List<EnemyUnitDescriptor>();
+		XmlNodeList unitsNodes = xmlDocument.GetElementsByTagName("units");
+		List<EnemyUnitDescriptor> descriptors = new List<EnemyUnitDescriptor>();
 		// The file must contain a units element. Only the first one is read, and each non-comment
 		// child becomes one descriptor, kept in document order.
-		foreach (XmlNode xmlNode in elementsByTagName[0].ChildNodes)
+		foreach (XmlNode xmlNode in unitsNodes[0].ChildNodes)
 		{
 			if (xmlNode.NodeType != XmlNodeType.Comment)
 			{
 				EnemyUnitDescriptor enemyUnitDescriptor = new EnemyUnitDescriptor();
 				// The element name must exactly match an EnemyType member name, or Enum.Parse
 				// throws and the whole read fails.
-				EnemyType enemyType = (EnemyType)((int)Enum.Parse(typeof(EnemyType), xmlNode.Name));
+				EnemyType enemyType = (EnemyType)Enum.Parse(typeof(EnemyType), xmlNode.Name);
 				enemyUnitDescriptor.type = enemyType;
 				foreach (XmlAttribute xmlAttribute in xmlNode.Attributes)
 				{
@@ -53,11 +53,11 @@ internal class EnemyUnitsParser
 							case "health_delta":{
                                 // Needs at least two space-separated numbers, e.g. "5 10" gives
                                 // {5, 10}. Extra values are ignored, and fewer throws.
-                                string[] array = xmlAttribute.Value.Split(' ');
+                                string[] values = xmlAttribute.Value.Split(' ');
 								enemyUnitDescriptor.healthDelta = new float[]
 								{
-									float.Parse(array[0], CultureInfo.InvariantCulture),
-									float.Parse(array[1], CultureInfo.InvariantCulture)
+									float.Parse(values[0], CultureInfo.InvariantCulture),
+									float.Parse(values[1], CultureInfo.InvariantCulture)
 								};
 								break;
 							}
@@ -102,62 +102,62 @@ internal class EnemyUnitsParser
 						break;
 					}
 				}
-				foreach (XmlNode xmlNode2 in xmlNode.ChildNodes)
+				foreach (XmlNode childNode in xmlNode.ChildNodes)
 				{
-					if (xmlNode2.NodeType != XmlNodeType.Comment)
+					if (childNode.NodeType != XmlNodeType.Comment)
 					{
-						string name2 = xmlNode2.Name;
-						switch (name2)
+						string childName = childNode.Name;
+						switch (childName)
 						{
 						default:
 							// A base child is skipped silently, while other unknown children are
 							// logged.
-							if (name2 == "base") break;
+							if (childName == "base") break;
 							
-							if (name2 == "cannons")
+							if (childName == "cannons")
 							{
-								foreach (XmlNode xmlNode3 in xmlNode2.ChildNodes)
+								foreach (XmlNode cannonNode in childNode.ChildNodes)
 								{
-									if (xmlNode3.NodeType != XmlNodeType.Comment)
+									if (cannonNode.NodeType != XmlNodeType.Comment)
 									{
 										// Non-cannon children of cannons are ignored without a log
 										// entry.
-										if (xmlNode3.Name == "cannon")
+										if (cannonNode.Name == "cannon")
 										{
 											EnemyCannonDescriptor enemyCannonDescriptor = new EnemyCannonDescriptor();
-											foreach (XmlAttribute xmlAttribute2 in xmlNode3.Attributes)
+											foreach (XmlAttribute cannonAttribute in cannonNode.Attributes)
 											{
-												string name = xmlAttribute2.Name;
+												string name = cannonAttribute.Name;
 												switch (name)
 												{
 												default:
 													switch (name)
 													{
 													case "bullet_power":
-														enemyCannonDescriptor.bulletPower = float.Parse(xmlAttribute2.Value, CultureInfo.InvariantCulture);
+														enemyCannonDescriptor.bulletPower = float.Parse(cannonAttribute.Value, CultureInfo.InvariantCulture);
 														break;
 													case "bullet_range":
-														enemyCannonDescriptor.bulletRange = float.Parse(xmlAttribute2.Value, CultureInfo.InvariantCulture);
+														enemyCannonDescriptor.bulletRange = float.Parse(cannonAttribute.Value, CultureInfo.InvariantCulture);
 														break;
 													case "bullet_speed":
-														enemyCannonDescriptor.bulletSpeed = float.Parse(xmlAttribute2.Value, CultureInfo.InvariantCulture);
+														enemyCannonDescriptor.bulletSpeed = float.Parse(cannonAttribute.Value, CultureInfo.InvariantCulture);
 														break;
 													default:
-														Debug.Log(xmlAttribute2.Name);
+														Debug.Log(cannonAttribute.Name);
 														break;
 													}
 													break;
 												case "attack_radius":
-													enemyCannonDescriptor.attackRadius = float.Parse(xmlAttribute2.Value, CultureInfo.InvariantCulture);
+													enemyCannonDescriptor.attackRadius = float.Parse(cannonAttribute.Value, CultureInfo.InvariantCulture);
 													break;
 												case "attack_speed":
-													enemyCannonDescriptor.attackSpeed = float.Parse(xmlAttribute2.Value, CultureInfo.InvariantCulture);
+													enemyCannonDescriptor.attackSpeed = float.Parse(cannonAttribute.Value, CultureInfo.InvariantCulture);
 													break;
 												case "rotation_speed":
-													enemyCannonDescriptor.rotationSpeed = float.Parse(xmlAttribute2.Value, CultureInfo.InvariantCulture);
+													enemyCannonDescriptor.rotationSpeed = float.Parse(cannonAttribute.Value, CultureInfo.InvariantCulture);
 													break;
 												case "bullet_sprite_name":
-													enemyCannonDescriptor.bulletName = xmlAttribute2.Value;
+													enemyCannonDescriptor.bulletName = cannonAttribute.Value;
 													break;
 												}
 											}
@@ -166,30 +166,30 @@ internal class EnemyUnitsParser
 									}
 								}
 							}
-							else if (name2 == "troop_carrier")
+							else if (childName == "troop_carrier")
 							{
 								EnemyTroopCarrierDescriptor enemyTroopCarrierDescriptor = new EnemyTroopCarrierDescriptor();
-								foreach (XmlAttribute xmlAttribute3 in xmlNode2.Attributes)
+								foreach (XmlAttribute carrierAttribute in childNode.Attributes)
 								{
-									string name = xmlAttribute3.Name;
+									string name = carrierAttribute.Name;
 									switch (name)
 									{
 									case "contain_id":
 										// contain_id must also name an EnemyType member.
-										enemyTroopCarrierDescriptor.type = (EnemyType)((int)Enum.Parse(typeof(EnemyType), xmlAttribute3.Value));
+										enemyTroopCarrierDescriptor.type = (EnemyType)Enum.Parse(typeof(EnemyType), carrierAttribute.Value);
 										break;
 									default:
 										if (name == "count")
 										{
-											enemyTroopCarrierDescriptor.count = int.Parse(xmlAttribute3.Value);
+											enemyTroopCarrierDescriptor.count = int.Parse(carrierAttribute.Value);
 										}
 										else if (name == "delta_time")
 										{
-											enemyTroopCarrierDescriptor.deltaTime = float.Parse(xmlAttribute3.Value, CultureInfo.InvariantCulture);
+											enemyTroopCarrierDescriptor.deltaTime = float.Parse(carrierAttribute.Value, CultureInfo.InvariantCulture);
 										}
 										else
 										{
-											Debug.Log(xmlAttribute3.Name);
+											Debug.Log(carrierAttribute.Name);
 										}
 										break;
 									}
@@ -199,16 +199,16 @@ internal class EnemyUnitsParser
 							}
 							else
 							{
-								Debug.Log(xmlNode2.Name);
+								Debug.Log(childNode.Name);
 							}
 							break;
 						}
 					}
 				}
-				list.Add(enemyUnitDescriptor);
+				descriptors.Add(enemyUnitDescriptor);
 			}
 		}
-		return list;
+		return descriptors;
 	}
 
 	/// <summary>
