@@ -24,24 +24,24 @@ internal class HalfwalkerUnit : EnemyUnit {
     protected override void ExplodeEffect() {
         // PlayEffect may return null, so each placement is guarded; the -0.5 z offset draws the
         // effect in front of the unit.
-        GameObject obj1 = GameService.instance.effectManager.PlayEffect("parts_truck");
-        if (obj1 != null) {
-            obj1.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
+        GameObject partsEffect = GameService.instance.effectManager.PlayEffect("parts_truck");
+        if (partsEffect != null) {
+            partsEffect.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
         }
         // Range(0, 2) on ints excludes 2, so each explosion variant is picked with equal chance.
         string name = UnityEngine.Random.Range(0, 2) != 0 ? "exploding_technics_2" : "exploding_technics_1";
-        GameObject obj2 = GameService.instance.effectManager.PlayEffect(name);
-        if (obj2 == null) {
+        GameObject explosionEffect = GameService.instance.effectManager.PlayEffect(name);
+        if (explosionEffect == null) {
             return;
         }
-        obj2.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
+        explosionEffect.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
     }
 
     protected override void HitEffect() {
-        GameObject obj = GameService.instance.effectManager.PlayEffect("hit_ground");
-        if (obj == null) {
+        GameObject hitEffect = GameService.instance.effectManager.PlayEffect("hit_ground");
+        if (hitEffect == null) {
             return;
         }
-        obj.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
+        hitEffect.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
     }
 }

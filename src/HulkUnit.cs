@@ -12,16 +12,16 @@ internal class HulkUnit : EnemyUnit {
     }
 
     protected override void ExplodeEffect() {
-        GameObject obj1 = GameService.instance.effectManager.PlayEffect("parts_soldier");
-        if (obj1 != null) {
-            obj1.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
+        GameObject partsEffect = GameService.instance.effectManager.PlayEffect("parts_soldier");
+        if (partsEffect != null) {
+            partsEffect.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
         }
 
-        GameObject obj2 = GameService.instance.effectManager.PlayEffect("exploding_soldier");
-        if (obj2 == null) {
+        GameObject explosionEffect = GameService.instance.effectManager.PlayEffect("exploding_soldier");
+        if (explosionEffect == null) {
             return;
         }
-        obj2.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
+        explosionEffect.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
     }
 
     protected override void PlayEngineSound() {
@@ -29,11 +29,11 @@ internal class HulkUnit : EnemyUnit {
     }
 
     protected override void HitEffect() {
-        GameObject obj = GameService.instance.effectManager.PlayEffect("hit_soldier");
-        if (obj == null) {
+        GameObject hitEffect = GameService.instance.effectManager.PlayEffect("hit_soldier");
+        if (hitEffect == null) {
             return;
         }
-        obj.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
+        hitEffect.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
     }
 
     protected override void OnAttackEffect(int index) {
@@ -49,12 +49,10 @@ internal class HulkUnit : EnemyUnit {
             if (nearestTower == null) {
                 continue;
             }
-            Vector3 position = cachedTransform.position;
-            Vector3 vector3 = nearestTower.cachedTransform.position;
             // The cast to Vector2 drops z, so the shot distance is measured on the play plane
             // only.
-            Vector2 vector = (Vector2)(nearestTower.cachedTransform.position - cannon.cachedTransform.position);
-            cannon.Shoot(nearestTower, vector.magnitude, subwave.factorHitPower);
+            Vector2 toTower = (Vector2)(nearestTower.cachedTransform.position - cannon.cachedTransform.position);
+            cannon.Shoot(nearestTower, toTower.magnitude, subwave.factorHitPower);
             // The timer is reset right after each shot so the cannon's cooldown restarts from this
             // volley.
             cannon.ResetTimer();
