@@ -29,7 +29,7 @@ public class IWBlickController : MonoBehaviour {
 	
 	void sStart() {
 		
-		mRenderer = (MeshRenderer)GetComponent<MeshRenderer>();
+		mRenderer = GetComponent<MeshRenderer>();
 		sharedMaterial = mRenderer.sharedMaterial;
 	}
 	

@@ -186,7 +186,7 @@ internal class LevelXMLReader
                                             }
 
                                             LevelBackObject lob = new LevelBackObject();
-                                            lob.type = (LevelObjectType)(int)tempType;
+                                            lob.type = (LevelObjectType)tempType;
                                             // Both "texture" and "position" must be present; a
                                             // missing attribute makes the indexer return null and
                                             // the access throws.
@@ -353,7 +353,7 @@ internal class LevelXMLReader
 
                                                         case "enemy_id":
                                                             if (subWave.random <= 0)
-	                                                            subWave.type = (EnemyType)(int)Enum.Parse(typeof(EnemyType), attr.Value);
+	                                                            subWave.type = (EnemyType)Enum.Parse(typeof(EnemyType), attr.Value);
                                                             break;
 
                                                         case "carry_probability":

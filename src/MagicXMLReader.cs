@@ -39,7 +39,7 @@ public class MagicXMLReader
                     case "id":
                         // An id that is not a BonusTypes name throws, which stops the whole read
                         // instead of skipping that entry.
-                        type = (BonusTypes)(int)Enum.Parse(typeof(BonusTypes), attr.Value);
+                        type = (BonusTypes)Enum.Parse(typeof(BonusTypes), attr.Value);
                         correct = true;
                         break;
                     case "cooldown_reset_price":
