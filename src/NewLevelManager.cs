@@ -87,8 +87,7 @@ class NewLevelManager : MonoBehaviour
         // sprites; otherwise the level is built from sprite collections and level objects.
         if (missionDescriptor.mapPrefabName.Length != 0)
         {
-            var ob = Resources.Load(missionDescriptor.mapPrefabName);
-            mapFromObjects = Instantiate(ob) as GameObject;
+            mapFromObjects = Instantiate(Resources.Load(missionDescriptor.mapPrefabName)) as GameObject;
             var pathesObj = mapFromObjects.GetComponentsInChildren<EditablePath>();
             foreach (var p in pathesObj)
             {
@@ -162,7 +161,7 @@ class NewLevelManager : MonoBehaviour
                         boxOverlaySprite.transform.position = XmlPosToWorldPos(levObject.pos) + new Vector3(0, 0, -1.01f);
                         break;
                     case LevelObjectType.flag:
-                        var flag = Instantiate(Resources.Load("Flag") as GameObject) as GameObject;
+                        var flag = Instantiate(Resources.Load("Flag")) as GameObject;
                         flag.transform.position = XmlPosToWorldPos(levObject.pos) + new Vector3(0, 0, -1.05f);
                         flag.GetComponent<AnimatorsController>().Pause();
                         break;
@@ -282,8 +281,8 @@ class NewLevelManager : MonoBehaviour
                 continue;
             }
 
-            Vector2 towerPos = unit.cachedTransform.position;
-            if (Utils.IsInElips(towerPos - position, radius + unit.GetSelfRadius, 0.7f))
+            Vector2 unitPos = unit.cachedTransform.position;
+            if (Utils.IsInElips(unitPos - position, radius + unit.GetSelfRadius, 0.7f))
             {
                 ret.Add(unit);
             }
@@ -303,8 +302,8 @@ class NewLevelManager : MonoBehaviour
                 continue;
             }
 
-            Vector2 towerPos = unit.cachedTransform.position;
-            if (Utils.IsInCone(towerPos - position, radius + unit.GetSelfRadius, attackDirection, coneSize, 0.7f))
+            Vector2 unitPos = unit.cachedTransform.position;
+            if (Utils.IsInCone(unitPos - position, radius + unit.GetSelfRadius, attackDirection, coneSize, 0.7f))
             {
                 ret.Add(unit);
             }
