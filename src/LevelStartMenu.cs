@@ -57,22 +57,22 @@ class LevelStartMenu : MainWindowScript {
       }
     }
     
-    GameObject card2 = null;
+    GameObject cardObject = null;
 	  bool isBack = true;
 
     foreach (EnemyType enemytype in enemies.Keys) {
-			card2 = Instantiate(Resources.Load(enemyCardPrefab)) as GameObject;
-			EnemyCard cardDescriptor = card2.GetComponent<EnemyCard>();
+			cardObject = Instantiate(Resources.Load(enemyCardPrefab)) as GameObject;
+			EnemyCard cardDescriptor = cardObject.GetComponent<EnemyCard>();
 
 			// set tip
-			tk2dButton jojo = cardDescriptor.enemyPicture.GetComponent<tk2dButton>();
-			jojo.viewCamera = scrollCamera;
-			jojo.targetObject = tipText.gameObject;
-			jojo.messageName = "TipFor_" + enemytype.ToString();
+			tk2dButton pictureButton = cardDescriptor.enemyPicture.GetComponent<tk2dButton>();
+			pictureButton.viewCamera = scrollCamera;
+			pictureButton.targetObject = tipText.gameObject;
+			pictureButton.messageName = "TipFor_" + enemytype.ToString();
 
-			tk2dUIItem joji = cardDescriptor.enemyPicture.GetComponent<tk2dUIItem>();
-			joji.SendMessageOnDownMethodName = "TipFor_" + enemytype.ToString();
-			joji.sendMessageTarget = tipText.gameObject;
+			tk2dUIItem pictureItem = cardDescriptor.enemyPicture.GetComponent<tk2dUIItem>();
+			pictureItem.SendMessageOnDownMethodName = "TipFor_" + enemytype.ToString();
+			pictureItem.sendMessageTarget = tipText.gameObject;
 
       cardDescriptor.Init(enemytype, enemies[enemytype]);
 			cardDescriptor.SetBack(isBack);
@@ -80,8 +80,8 @@ class LevelStartMenu : MainWindowScript {
 			isBack = !isBack;
 
 			// set object
-			card2.transform.parent = enemiesScroll.contentContainer.transform;
-			card2.transform.localPosition = nextPosition;
+			cardObject.transform.parent = enemiesScroll.contentContainer.transform;
+			cardObject.transform.localPosition = nextPosition;
       
       // Cards are laid out in one row: the n-th card sits at x = n * distance, e.g. 0, 150, 300
       // with the default.

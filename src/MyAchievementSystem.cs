@@ -86,10 +86,10 @@ public class MyAchievementSystem : SingletonMonoBehaviour<MyAchievementSystem>
     {
         // The prototype Item is cloned and then activated, so the prototype itself can stay
         // inactive in the scene.
-        AchievementWindowItem item1 = Instantiate(Item) as AchievementWindowItem;
-        item1.gameObject.SetActive(true);
-        item1.Init(GetAchievement(type));
-        return item1;
+        AchievementWindowItem item = Instantiate(Item) as AchievementWindowItem;
+        item.gameObject.SetActive(true);
+        item.Init(GetAchievement(type));
+        return item;
     }
     
     public List<MyAchievement> GetUncollectedAchievements()
