@@ -331,8 +331,8 @@ public class EnemyUnit : BaseBehaviour
     }
     public void OneStep()
     {
-        var f = false;
-        var point = spline.GetPointByDistance(distance, out f) + randomCorrection;
+        var finished = false;
+        var point = spline.GetPointByDistance(distance, out finished) + randomCorrection;
         point.z = (int)descriptor.type < 5  ? -0.5f : -4f;
         cachedTransform.position = point;
     }
@@ -343,12 +343,12 @@ public class EnemyUnit : BaseBehaviour
         // Path speed is speed / 1.7 per second times the slow factor; TimeToFinishPath and troop
         // spacing use the same divisor.
         distance += speed * GameService.GameDeltaTime() / 1.7f * speedCoef;
-        var f = false;
-        var point = spline.GetPointByDistance(distance, out f);
+        var finished = false;
+        var point = spline.GetPointByDistance(distance, out finished);
         var newPos = cachedTransform.position;
         // The end flag comes from the point after moving, but the facing below uses the position
         // the distance setter has already applied.
-        if (f)
+        if (finished)
             ReachTheEnd();
         else
         {
@@ -531,12 +531,12 @@ public class EnemyUnit : BaseBehaviour
 
     protected virtual void Death()
     {
-        var t = Instantiate(Resources.Load("EnemyDeathBonus")) as GameObject;
+        var bonusText = Instantiate(Resources.Load("EnemyDeathBonus")) as GameObject;
         // Money is paid and the kill counted here before the state becomes Lost; deathEvent is
         // raised after the carried troops are counted as waiting, so they keep the wave going.
         healthBar.gameObject.SetActive(false);
-        t.GetComponent<EnemyDeathBonusText>().Init("@ " + money);
-        t.transform.position = transform.position + new Vector3(0, 20, -5);
+        bonusText.GetComponent<EnemyDeathBonusText>().Init("@ " + money);
+        bonusText.transform.position = transform.position + new Vector3(0, 20, -5);
         ProfileService.instance.currentLevelData.money += (int)money;
         ProfileService.instance.currentLevelData.killed += 1;
         CommonEvents.EnemyDeath();
