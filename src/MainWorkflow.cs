@@ -254,13 +254,13 @@ internal class MainWorkflow : MonoBehaviour
 
     public void FromLevelToMapIncomplete()
     {
-        bool val = false;
+        bool keepShopListener = false;
 
         // With no level data, loadedWorld keeps its previous value and the map opens on that
         // world.
         if (ProfileService.instance.currentLevelData != null)
 		{
-			val = ProfileService.instance.currentLevelData.levelType == LevelTypes.Level_Special || ProfileService.instance.currentLevelData.levelType == LevelTypes.Level_6;
+			keepShopListener = ProfileService.instance.currentLevelData.levelType == LevelTypes.Level_Special || ProfileService.instance.currentLevelData.levelType == LevelTypes.Level_6;
 
             // A non-finishing mission continues at the first entry of openedLevels. A finishing
             // one moves to Level_1 of the next world, or to the main menu after the last world.
@@ -290,14 +290,14 @@ internal class MainWorkflow : MonoBehaviour
         GameObject mp = map;
         mp.SetActive(true);
 
-        // Cleared only after the destination and val have been read from it.
+        // Cleared only after the destination and keepShopListener have been read from it.
         ProfileService.instance.currentLevelData = null;
 
         Map map_component = mp.GetComponent<Map>();
         map_component.Init();
         map_component.ToWorld(worlds.AsEnumerable().First(a => a.worldType == loadedWorld));
 
-        if (val)
+        if (keepShopListener)
             EventDispatcher.instance.ClearAllExcept(EventTypes.OpenShopBeetweenLevels);
         else
             EventDispatcher.instance.ClearAll();
@@ -494,14 +494,14 @@ internal class MainWorkflow : MonoBehaviour
 		yield return null;
 	}
 
-	void OnApplicationFocus(bool val)
+	void OnApplicationFocus(bool hasFocus)
 	{
 		// Pauses on any focus change during play, including regaining focus. The game saves on
 		// losing focus and rechecks play time on regaining it.
 		if (GameService.instance.mode == GameModes.Play)
 			GameService.instance.Pause();
 		
-		if (!val)
+		if (!hasFocus)
 			SaveLoader.Save();
 		else
 			ProfileService.instance.everyDayManager.CheckPlayTime();

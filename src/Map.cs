@@ -90,7 +90,7 @@ class Map : BaseBehaviour
         currentWorld = worldDefinition;
         int i = worldDefinition.levelCount;
         GameObject new_element = null;
-        bool di = false;
+        bool reuseElement = false;
         // Fills pages until every level is placed; i counts remaining levels, so the level index
         // is levelCount - i.
         while(i > 0)
@@ -99,20 +99,20 @@ class Map : BaseBehaviour
             LevelsPage levelPage = new_page_obj.GetComponent<LevelsPage>();
             for(; i > 0; --i)
             {
-                if(!di)
+                if(!reuseElement)
                     new_element = Instantiate(Resources.Load(levelElementPrefab)) as GameObject;
                 
                 new_element.GetComponent<LevelCard>().Init(worldDefinition, levelsCamera, (LevelTypes)(worldDefinition.levelCount - i), this);
-                // A full page rejects the card; di keeps that card so it is reused on the next
+                // A full page rejects the card; reuseElement keeps that card so it is reused on the next
                 // page instead of creating another.
                 if(!levelPage.AddLevelElement(new_element.transform))
                 {
-                    di = true;
+                    reuseElement = true;
                     break;
                 }
                 else
                 {
-                    di = false;
+                    reuseElement = false;
                 }
             }
            
