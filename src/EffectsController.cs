@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -18,7 +17,7 @@ public class EffectsController : MonoBehaviour
     /// Each listed system's start rotation minus this object's own system's, so aiming turns the
     /// whole group and keeps each system's offset.
     /// </summary>
-    Dictionary<ParticleSystem, Single> startRotationsOffsets = new Dictionary<ParticleSystem, float>();
+    Dictionary<ParticleSystem, float> startRotationsOffsets = new Dictionary<ParticleSystem, float>();
     private bool firstTime = true;
 
     private void Awake()
