@@ -12,18 +12,18 @@ internal class WalkerUnit : EnemyUnit {
     }
 
     protected override void ExplodeEffect() {
-        GameObject obj1 = GameService.instance.effectManager.PlayEffect("parts_soldier");
-        if (obj1 != null) {
-            obj1.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
+        GameObject debris = GameService.instance.effectManager.PlayEffect("parts_soldier");
+        if (debris != null) {
+            debris.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
         }
 
         // Debris and explosion are placed independently, so one missing effect does not block the
         // other.
-        GameObject obj2 = GameService.instance.effectManager.PlayEffect("exploding_soldier");
-        if (obj2 == null) {
+        GameObject explosion = GameService.instance.effectManager.PlayEffect("exploding_soldier");
+        if (explosion == null) {
             return;
         }
-        obj2.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
+        explosion.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
     }
 
     protected override void PlayEngineSound() {
@@ -31,10 +31,10 @@ internal class WalkerUnit : EnemyUnit {
     }
 
     protected override void HitEffect() {
-        GameObject obj = GameService.instance.effectManager.PlayEffect("hit_soldier");
-        if (obj == null) {
+        GameObject hit = GameService.instance.effectManager.PlayEffect("hit_soldier");
+        if (hit == null) {
             return;
         }
-        obj.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
+        hit.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
     }
 }

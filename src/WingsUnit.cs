@@ -24,24 +24,24 @@ internal class WingsUnit : EnemyUnit {
     }
 
     protected override void ExplodeEffect() {
-        GameObject obj1 = GameService.instance.effectManager.PlayEffect("parts_bomber");
-        if (obj1 != null) {
-            obj1.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
+        GameObject debris = GameService.instance.effectManager.PlayEffect("parts_bomber");
+        if (debris != null) {
+            debris.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
         }
         // Picks one of two explosion variants at even odds.
         string name = UnityEngine.Random.Range(0, 2) != 0 ? "exploding_technics_2" : "exploding_technics_1";
-        GameObject obj2 = GameService.instance.effectManager.PlayEffect(name);
-        if (obj2 == null) {
+        GameObject explosion = GameService.instance.effectManager.PlayEffect(name);
+        if (explosion == null) {
             return;
         }
-        obj2.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
+        explosion.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
     }
 
     protected override void HitEffect() {
-        GameObject obj = GameService.instance.effectManager.PlayEffect("hit_air");
-        if (obj == null) {
+        GameObject hit = GameService.instance.effectManager.PlayEffect("hit_air");
+        if (hit == null) {
             return;
         }
-        obj.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
+        hit.transform.position = cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
     }
 }
