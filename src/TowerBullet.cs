@@ -36,31 +36,31 @@ internal class TowerBullet : BaseBehaviour {
         coneSize = descr.coneSize;
         sprite.SetSprite(descr.bulletSpriteName);
         correctPos = new Vector3(UnityEngine.Random.Range(-_goal.GetSelfRadius / 2f, _goal.GetSelfRadius / 2f), UnityEngine.Random.Range(-_goal.GetSelfRadius / 2f, _goal.GetSelfRadius / 2f), 0.0f);
-        Vector3 position1 = goal.cachedTransform.position + correctPos;
-        Vector3 position2 = cachedTransform.position;
+        Vector3 targetPos = goal.cachedTransform.position + correctPos;
+        Vector3 startPos = cachedTransform.position;
         // Flight distance stops short by the sprite's half-width so the bullet's tip, not its
         // centre, reaches the target.
-        distance = (float)Math.Sqrt(Math.Pow(position1.x - position2.x, 2.0) + Math.Pow(position1.y - position2.y, 2.0)) - renderer.bounds.extents.x;
+        distance = (float)Math.Sqrt(Math.Pow(targetPos.x - startPos.x, 2.0) + Math.Pow(targetPos.y - startPos.y, 2.0)) - renderer.bounds.extents.x;
         fullDistance = distance;
         // Atan gives only -90 to 90 degrees; adding 180 when the target is to the left covers the
         // other half-circle.
-        float num = (float)(Math.Atan((position1.y - position2.y) / (position1.x - position2.x)) * 180.0 / Math.PI);
-        if (position1.x < position2.x) {
-            num += 180f;
+        float angle = (float)(Math.Atan((targetPos.y - startPos.y) / (targetPos.x - startPos.x)) * 180.0 / Math.PI);
+        if (targetPos.x < startPos.x) {
+            angle += 180f;
         }
         Quaternion rotation = cachedTransform.rotation;
-        rotation.eulerAngles = new Vector3(0.0f, 0.0f, num);
+        rotation.eulerAngles = new Vector3(0.0f, 0.0f, angle);
         cachedTransform.rotation = rotation;
         CastleDescriptor boughtCastleDescriptor = ProfileService.instance.purchasesData.GetBoughtCastleDescriptor(CastleUpgrades.TowersDamage);
         if (boughtCastleDescriptor != null) {
             // The bought damage upgrade is a percentage, e.g. value 25 makes damageCoef 1.25.
             damageCoef += boughtCastleDescriptor.value / 100f;
         }
-        if (!(flyingEffect != null)) {
+        if (flyingEffect == null) {
             return;
         }
         // The looped flying effect is turned 180 degrees from the flight angle.
-        flyingEffect.PlayEffectLooped((int)num + 180, _goal.cachedTransform);
+        flyingEffect.PlayEffectLooped((int)angle + 180, _goal.cachedTransform);
     }
 
     private void DamageTarget() {
@@ -123,7 +123,7 @@ internal class TowerBullet : BaseBehaviour {
                     target.Burning(tower, tower.descriptor.burnDamagePerSecond, tower.descriptor.burningTime);
                 }
             }
-            if (!(landingEffect != null)) {
+            if (landingEffect == null) {
                 return;
             }
             landingEffect.PlayEffectFree();
@@ -150,26 +150,26 @@ internal class TowerBullet : BaseBehaviour {
                 else {
                     distance -= step;
                 }
-                if ((bool)(UnityEngine.Object)goal) {
-                    float num = (float)(Math.Atan((goal.transform.position.y - transform.position.y) / (goal.transform.position.x - transform.position.x)) * 180.0 / Math.PI);
+                if (goal != null) {
+                    float angle = (float)(Math.Atan((goal.transform.position.y - transform.position.y) / (goal.transform.position.x - transform.position.x)) * 180.0 / Math.PI);
                     if (goal.transform.position.x < transform.position.x) {
-                        num += 180f;
+                        angle += 180f;
                     }
                     Quaternion rotation = cachedTransform.rotation;
-                    rotation.eulerAngles = new Vector3(0.0f, 0.0f, num);
+                    rotation.eulerAngles = new Vector3(0.0f, 0.0f, angle);
                     cachedTransform.rotation = rotation;
                 }
                 cachedTransform.Translate(step, 0.0f, 0.0f);
             }
             else {
                 if (coneSize > 0.0) {
-                    Vector3 position1 = tower.cachedTransform.position;
+                    Vector3 towerPos = tower.cachedTransform.position;
                     float attackRadius = tower.descriptor.attackRadius;
                     // The cone points from the tower toward the goal, or toward the bullet if the
                     // goal is gone.
-                    Vector3 position2 = goal != null ? goal.cachedTransform.position - position1 : cachedTransform.position - position1;
+                    Vector3 coneDirection = goal != null ? goal.cachedTransform.position - towerPos : cachedTransform.position - towerPos;
                     // coneSize is in degrees and converted to radians here.
-                    List<EnemyUnit> enemiesInCone = GameService.instance.levelManager.GetEnemiesInCone(position1, attackRadius, position2, coneSize * (float)Math.PI / 180f);
+                    List<EnemyUnit> enemiesInCone = GameService.instance.levelManager.GetEnemiesInCone(towerPos, attackRadius, coneDirection, coneSize * (float)Math.PI / 180f);
                     foreach (EnemyUnit enemyUnit in enemiesInCone) {
                         // The goal takes the full DamageTarget path; other enemies in the cone
                         // take plain damage plus fire.
@@ -182,7 +182,7 @@ internal class TowerBullet : BaseBehaviour {
                             if (fireBullet && enemyUnit.state == EnemyUnitState.Lost) {
                                 CommonEvents.EnemyKilledByFire.Invoke(enemyUnit);
                             }
-                            if (fireBullet && (UnityEngine.Object)enemyUnit.fire == null) {
+                            if (fireBullet && enemyUnit.fire == null) {
                                 enemyUnit.fire = GameService.instance.effectManager.PlayEffect("enemy_in_fire");
                                 if (enemyUnit.fire != null) {
                                     enemyUnit.fire.transform.position = enemyUnit.cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
@@ -199,14 +199,14 @@ internal class TowerBullet : BaseBehaviour {
                             DamageTarget();
                         }
                         else {
-                            Vector2 position2 = position - enemyUnit.cachedTransform.position;
-                            float num = range + enemyUnit.GetSelfRadius;
+                            Vector2 offset = position - enemyUnit.cachedTransform.position;
+                            float reach = range + enemyUnit.GetSelfRadius;
                             // Splash falls off linearly with distance: at half of range plus the
-                            // enemy's radius, p1 is 0.5.
-                            float p1 = 1f - position2.magnitude / num;
+                            // enemy's radius, falloff is 0.5.
+                            float falloff = 1f - offset.magnitude / reach;
                             float hitCoefficient = tower.descriptor.GetHitCoefficient(enemyUnit.descriptor.type) * damageCoef;
-                            tower.experience += enemyUnit.GetDamage(damage * p1 * hitCoefficient) / tower.descriptor.expCoefficient;
-                            if (fireBullet && (UnityEngine.Object)enemyUnit.fire == null) {
+                            tower.experience += enemyUnit.GetDamage(damage * falloff * hitCoefficient) / tower.descriptor.expCoefficient;
+                            if (fireBullet && enemyUnit.fire == null) {
                                 enemyUnit.fire = GameService.instance.effectManager.PlayEffect("enemy_in_fire");
                                 if (enemyUnit.fire != null) {
                                     enemyUnit.fire.transform.position = enemyUnit.cachedTransform.position + new Vector3(0.0f, 0.0f, -0.5f);
