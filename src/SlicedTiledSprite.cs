@@ -63,8 +63,8 @@ public class SlicedTiledSprite : tk2dSlicedSprite
 		float centerV = 1f - this.borderTop - this.borderBottom;
 		float centerWidth = centerU * spriteWidth;
 		float centerHeight = centerV * spriteHeight;
-		float totalWidth = (float)this.dimensions.x * texelSizeX;
-		float totalHeight = (float)this.dimensions.y * texelSizeY;
+		float totalWidth = this.dimensions.x * texelSizeX;
+		float totalHeight = this.dimensions.y * texelSizeY;
 		Vector2[] uvs = this.CurrentSprite.uvs;
 		Vector2 uvStepX = uvs[1] - uvs[0];
 		Vector2 uvStepY = uvs[2] - uvs[0];

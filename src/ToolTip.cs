@@ -41,7 +41,7 @@ internal class Tooltip : BaseBehaviour {
         Debug.Log("tooltip open");
         _width = 360;//_width is unused
         width = _width;
-        label.wordWrapWidth = (int)40000;
+        label.wordWrapWidth = 40000;
 
         // Only the chosen arrow is placed; the other is hidden. Arrows are never re-enabled here,
         // so a tooltip is opened once and then destroyed.

@@ -136,7 +136,7 @@ internal class TowerMenu : MainWindowScript {
 
         // Repair cost is the price in proportion to missing health, rounded up. For example, 50 of
         // 100 health missing with fullGamePrice 200 gives 100 * repairCoef.
-        float repairPrice = (_tower.MaxHealth - _tower.health) / _tower.MaxHealth * (float)_tower.descriptor.fullGamePrice * UpgradeDescriptor.repairCoef;
+        float repairPrice = (_tower.MaxHealth - _tower.health) / _tower.MaxHealth * _tower.descriptor.fullGamePrice * UpgradeDescriptor.repairCoef;
         _repairPriceInt = (int)Math.Ceiling(repairPrice);
         this.repairPrice.text = _repairPriceInt.ToString();
 
@@ -234,7 +234,7 @@ internal class TowerMenu : MainWindowScript {
         UpgradeDescriptor descriptor = _tower.descriptor;
 
         // Converts the paid price back to health points, the inverse of the repair price formula.
-        float repairCount = (_tower.MaxHealth * _repairPriceInt) / ((float)descriptor.fullGamePrice * UpgradeDescriptor.repairCoef);
+        float repairCount = (_tower.MaxHealth * _repairPriceInt) / (descriptor.fullGamePrice * UpgradeDescriptor.repairCoef);
 
         // Strictly greater than: with money exactly equal to the price, the else branch runs and
         // money is set to 0.

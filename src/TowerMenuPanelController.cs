@@ -23,7 +23,7 @@ class TowerMenuPanelController : WindowPanelController {
 
         // Visible world size from the orthographic camera: height is twice orthographicSize, and
         // width follows the screen aspect.
-        float scale = (float)(UnityEngine.Camera.main.orthographicSize * 2) / Screen.height;
+        float scale = UnityEngine.Camera.main.orthographicSize * 2 / Screen.height;
         float h = scale * Screen.height;
         float w = scale * Screen.width;
 

@@ -209,7 +209,7 @@ internal class VictoryWindow : MainWindowScript
 		if (!GameService.instance.worldDescriptorCollection.GetWorldDescriptor(currentLevelData.worldType).missions[(int)currentLevelData.levelType].finishingLevel) {
 			for (int i = 0; i<temp.Length; i++) {
 
-				LevelData desiredLevel = (LevelData)ProfileService.instance.worlds[currentLevelData.worldType].levels.AsEnumerable().First((LevelData a) =>
+				LevelData desiredLevel = ProfileService.instance.worlds[currentLevelData.worldType].levels.AsEnumerable().First((LevelData a) =>
 				{
 					return (int)a.levelType == temp[i];
 				});
@@ -221,7 +221,7 @@ internal class VictoryWindow : MainWindowScript
 			}).nextWorld;
 			//opening first mission in new world, if available.
 			if (nextWorld != WorldTypes.None) {
-				LevelData desiredLevel = (LevelData)ProfileService.instance.worlds [nextWorld].levels.AsEnumerable ().First ((LevelData a) => {
+				LevelData desiredLevel = ProfileService.instance.worlds [nextWorld].levels.AsEnumerable ().First ((LevelData a) => {
 					return a.levelType == LevelTypes.Level_1;
 				});
 				desiredLevel.opened = true;
