@@ -151,9 +151,9 @@ public class ProfileService
     public void HardReset()
     {
         int gold = _instance.commonData.gold;
-        AchievementsData temp = _instance.achievementsData;
+        AchievementsData achievements = _instance.achievementsData;
         _instance = null;
-        instance.achievementsData = temp;
+        instance.achievementsData = achievements;
         instance.commonData.gold = gold;
         CommonEvents.OnProfileLoaded.Invoke();
     }

@@ -130,16 +130,16 @@ public class PurchaseXMLReader
             ups[3].level = TowerWars.Enums.UpgradeLevels.Level_4;
             ups[4].level = TowerWars.Enums.UpgradeLevels.Level_5;
 
-            foreach (XmlNode node1 in node)
+            foreach (XmlNode child in node)
             {
-                switch (node1.Name)
+                switch (child.Name)
                 {
                     
                     case "parameters":
                         // The i-th child of "parameters" fills level i+1. Children beyond the
                         // fifth all overwrite Level_5 because i is clamped to 4.
                         int i = 0;
-                        foreach(XmlNode levelNode in node1)
+                        foreach(XmlNode levelNode in child)
                         {
                             foreach (XmlAttribute attribute in levelNode.Attributes)
                             {
@@ -174,7 +174,7 @@ public class PurchaseXMLReader
                         break;
 
                     default:
-                        Debug.Log(node1.Name);
+                        Debug.Log(child.Name);
                         break;
                 }
             }

@@ -75,7 +75,7 @@ internal class ShopCastleElement : ShopBuyElement
 		Click();
 		
 
-        GameObject effect = GameService.instance.effectManager.PlayEffect("shop_stars_effect");
+        GameService.instance.effectManager.PlayEffect("shop_stars_effect");
 	}
 	
 	private bool EnableThis()

@@ -125,7 +125,7 @@ internal class ShopUpgradeElement : ShopBuyElement
 
         Click();
 
-        GameObject buyEffect = GameService.instance.effectManager.PlayEffect("shop_stars_effect");
+        GameService.instance.effectManager.PlayEffect("shop_stars_effect");
     }
 
     /// <summary>

@@ -137,8 +137,7 @@ internal class VictoryWindow : MainWindowScript
 			nextStarAppearsTimer += Time.deltaTime;
 			if (nextStarAppearsTimer > nextStarAppearsTimeInterval)
 			{
-				var justOpenedStar = currOpenedStars;
-				ShowStar(justOpenedStar);
+				ShowStar(currOpenedStars);
 				currOpenedStars++;
 				if (currOpenedStars >= starsToOpen)
 				{
@@ -203,15 +202,15 @@ internal class VictoryWindow : MainWindowScript
 
 		prevRes.Init(currentLevelData);
 
-		int[] temp = GameService.instance.worldDescriptorCollection.GetWorldDescriptor(currentLevelData.worldType).missions[(int)currentLevelData.levelType].openedLevels;
+		int[] openedLevels = GameService.instance.worldDescriptorCollection.GetWorldDescriptor(currentLevelData.worldType).missions[(int)currentLevelData.levelType].openedLevels;
 		// A regular mission unlocks its listed levels; a finishing mission unlocks the first level
 		// of the next world, if one exists.
 		if (!GameService.instance.worldDescriptorCollection.GetWorldDescriptor(currentLevelData.worldType).missions[(int)currentLevelData.levelType].finishingLevel) {
-			for (int i = 0; i<temp.Length; i++) {
+			for (int i = 0; i<openedLevels.Length; i++) {
 
 				LevelData desiredLevel = ProfileService.instance.worlds[currentLevelData.worldType].levels.AsEnumerable().First((LevelData a) =>
 				{
-					return (int)a.levelType == temp[i];
+					return (int)a.levelType == openedLevels[i];
 				});
 				desiredLevel.opened = true;
 			}

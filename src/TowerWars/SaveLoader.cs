@@ -72,8 +72,7 @@ namespace TowerWars
 
 		static string FileNameInit(string fileName)
 		{
-			string str = Application.persistentDataPath + "/" + fileName;
-			return str;
+			return Application.persistentDataPath + "/" + fileName;
 		}
 	}
 }
