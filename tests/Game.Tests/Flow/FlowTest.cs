@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// StartScene built as host/Program.cs builds it (its worlds set by the test), a Level scene that
-/// only counts its loads, and the map prefabs the flow opens, made as data-formats.md describes them.
+/// only counts its loads, and the map prefabs the flow opens, made as the prefabs would be.
 /// </summary>
 public abstract class FlowTest : TestGame
 {

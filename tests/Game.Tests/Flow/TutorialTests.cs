@@ -48,7 +48,7 @@ public class TutorialTests : TestGame
 
 		Assert.Equal(GameModes.Play, GameService.instance.mode);
 		Assert.True(Tutorial(TutorialType.SkipWave).finished);
-		// One entry per tutorial, each kept with its type. BonusTutorial is not registered (fault 34).
+		// One entry per tutorial, each kept with its type. BonusTutorial is not registered.
 		Assert.Equal(Enum.GetValues(typeof(TutorialType)).Cast<TutorialType>().Where(t => t != TutorialType.Bonuses),
 			ProfileService.instance.tutorialData.tutorials.Select(t => t.type).OrderBy(t => t));
 	}

@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// A new game started as the host starts it, and the windows these jobs open made as their
+/// A new game started as the host starts it, and the windows these tests open made as their
 /// prefabs would be.
 /// </summary>
 public abstract class ProfileGame : TestGame
