@@ -71,7 +71,7 @@ public class PurchaseXMLReader
         xmldoc.LoadXml(xml);
 
         XmlNodeList nodeList = xmldoc.GetElementsByTagName("Upgrade");
-        List<CastleDescriptor> list = new List<CastleDescriptor>();
+        List<CastleDescriptor> upgrades = new List<CastleDescriptor>();
         // The array is reused, but every slot gets a new object on each pass, so descriptors
         // already added to the list are never overwritten.
         CastleDescriptor[] ups = new CastleDescriptor[5];
@@ -111,7 +111,7 @@ public class PurchaseXMLReader
                         // An enum value of 0 means no prerequisite.
                         if(previousType != 0)
                         {
-                            ups[0].previous = list.AsEnumerable().FirstOrDefault(a => a.type == previousType && a.level == TowerWars.Enums.UpgradeLevels.Level_3);
+                            ups[0].previous = upgrades.AsEnumerable().FirstOrDefault(a => a.type == previousType && a.level == TowerWars.Enums.UpgradeLevels.Level_3);
                         }
                         else
                         {
@@ -178,13 +178,13 @@ public class PurchaseXMLReader
                         break;
                 }
             }
-            list.Add(ups[0]);
-            list.Add(ups[1]);
-            list.Add(ups[2]);
-            list.Add(ups[3]);
-            list.Add(ups[4]);
+            upgrades.Add(ups[0]);
+            upgrades.Add(ups[1]);
+            upgrades.Add(ups[2]);
+            upgrades.Add(ups[3]);
+            upgrades.Add(ups[4]);
         }
-        return list;
+        return upgrades;
     }
 
     /// <summary>

@@ -364,7 +364,7 @@ internal class ScreenUIController : MonoBehaviour
         // about 3.3 seconds.
         _alpha = 0;
         // Покажем врагов, которые свалятся нам на голову при начале новой волны
-        var list = waveManager.GetNextAttackersTypes2();
+        var nextAttackersIndexes = waveManager.GetNextAttackersTypes2();
 
         for (int i = 0; i < NextWaveZombieIcons.Count; i++)
             GameObject.Destroy(NextWaveZombieIcons[i]);
@@ -373,10 +373,10 @@ internal class ScreenUIController : MonoBehaviour
         horizTable.allChildren.Clear();
         // This clears the bounds list again, so it ends up holding only the next-wave renderers.
         BoundsParent.GetComponent<BoundsCalculater>().elements.Clear();
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < nextAttackersIndexes.Count; i++)
         {
-            GameObject ico = Instantiate(NextWaveZombieIconsPrefabs[(int)list[i]], NextWaveZombieIconsPrefabs[(int)list[i]].transform.position, NextWaveZombieIconsPrefabs[(int)list[i]].transform.rotation) as GameObject;
-                ico.transform.parent = NextWaveZombieIconsPrefabs[(int)list[i]].transform.parent;
+            GameObject ico = Instantiate(NextWaveZombieIconsPrefabs[(int)nextAttackersIndexes[i]], NextWaveZombieIconsPrefabs[(int)nextAttackersIndexes[i]].transform.position, NextWaveZombieIconsPrefabs[(int)nextAttackersIndexes[i]].transform.rotation) as GameObject;
+                ico.transform.parent = NextWaveZombieIconsPrefabs[(int)nextAttackersIndexes[i]].transform.parent;
                 ico.GetComponent<tk2dSprite>().SetAlpha(0);
                 ico.SetActive(true);
                 NextWaveZombieIcons.Add(ico);
