@@ -71,7 +71,7 @@ public class PurchaseXMLReader
         xmldoc.LoadXml(xml);
 
         XmlNodeList nodeList = xmldoc.GetElementsByTagName("Upgrade");
-        List<CastleDescriptor> list = new List<CastleDescriptor>();
+        List<CastleDescriptor> upgrades = new List<CastleDescriptor>();
         // The array is reused, but every slot gets a new object on each pass, so descriptors
         // already added to the list are never overwritten.
         CastleDescriptor[] ups = new CastleDescriptor[5];
@@ -111,7 +111,7 @@ public class PurchaseXMLReader
                         // An enum value of 0 means no prerequisite.
                         if(previousType != 0)
                         {
-                            ups[0].previous = list.AsEnumerable().FirstOrDefault(a => a.type == previousType && a.level == TowerWars.Enums.UpgradeLevels.Level_3);
+                            ups[0].previous = upgrades.AsEnumerable().FirstOrDefault(a => a.type == previousType && a.level == TowerWars.Enums.UpgradeLevels.Level_3);
                         }
                         else
                         {
@@ -130,16 +130,16 @@ public class PurchaseXMLReader
             ups[3].level = TowerWars.Enums.UpgradeLevels.Level_4;
             ups[4].level = TowerWars.Enums.UpgradeLevels.Level_5;
 
-            foreach (XmlNode node1 in node)
+            foreach (XmlNode child in node)
             {
-                switch (node1.Name)
+                switch (child.Name)
                 {
                     
                     case "parameters":
                         // The i-th child of "parameters" fills level i+1. Children beyond the
                         // fifth all overwrite Level_5 because i is clamped to 4.
                         int i = 0;
-                        foreach(XmlNode levelNode in node1)
+                        foreach(XmlNode levelNode in child)
                         {
                             foreach (XmlAttribute attribute in levelNode.Attributes)
                             {
@@ -174,17 +174,17 @@ public class PurchaseXMLReader
                         break;
 
                     default:
-                        Debug.Log(node1.Name);
+                        Debug.Log(child.Name);
                         break;
                 }
             }
-            list.Add(ups[0]);
-            list.Add(ups[1]);
-            list.Add(ups[2]);
-            list.Add(ups[3]);
-            list.Add(ups[4]);
+            upgrades.Add(ups[0]);
+            upgrades.Add(ups[1]);
+            upgrades.Add(ups[2]);
+            upgrades.Add(ups[3]);
+            upgrades.Add(ups[4]);
         }
-        return list;
+        return upgrades;
     }
 
     /// <summary>
